@@ -12,20 +12,18 @@ using CommonUtils;
 using EventsManagerStatus.Views;
 using EventsManagerStatus.Observer;
 using EventsManagerStatus.DatabaseModel;
-using GfiAppFramework;
-using GfiAppFramework.UI;
-using GfiAppFramework.UI.ToolStrips;
+using LandetroAppFramework;
+using LandetroAppFramework.UI;
+using LandetroAppFramework.UI.ToolStrips;
 using monitorop;
 using monitorop.MonitorData;
-using EventsManagerMonitorPanels;
 using NSESMSettings;
-using NSESMSettings.Tools.CsQueryParser;
-using NSESMSettings.Tools.XmlMaker;
 using selmcrmi;
 using selmcrmi.DbStructure;
 using selmcrmi.SQLServerAudit;
 using selmcrmi.ComputersSettings;
 using Message = monitorop.MonitorData.Message;
+using GFILog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus
 {
@@ -642,7 +640,7 @@ namespace EventsManagerStatus
                 for (int j = 0; j < settings.Groups[i].Servers.Count; j++)
                 {
                     computers.Add(new EventSource(settings.Groups[i].Servers[j].Name,
-                        (group.SqlServerType == SQLServerType.MsSql ? EventSourceType.MsSql : EventSourceType.Oracle)));
+                        (group.SqlServerType == SQLServerType.MsSql ? EventSourceType.SQLServer : EventSourceType.OracleServer)));
                 }
             }
             return computers;
@@ -1202,13 +1200,13 @@ namespace EventsManagerStatus
         private System.Windows.Forms.Panel panelMain;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip;
         private System.Windows.Forms.ToolStripMenuItem refreshToolStripMenuItem;
-        private GfiAppFramework.UI.ActionsNavigationPanel actionsNavigationPanelCommonTaks;
-        private GfiAppFramework.UI.NavigationPanel navigationPanel;
+        private LandetroAppFramework.UI.ActionsNavigationPanel actionsNavigationPanelCommonTaks;
+        private LandetroAppFramework.UI.NavigationPanel navigationPanel;
         private System.Windows.Forms.RadioButton radioButtonComputers;
         private System.Windows.Forms.RadioButton radioButtonStatistics;
         private System.Windows.Forms.RadioButton radioButtonJobActivity;
         private System.Windows.Forms.RadioButton radioButtonGeneralStatus;
-        private GfiAppFramework.UI.ActionLinkLabel lblRefresh;
+        private LandetroAppFramework.UI.ActionLinkLabel lblRefresh;
         private System.ComponentModel.BackgroundWorker backgroundWorkerRegisterObserver;
         private System.Windows.Forms.Timer timerDatabase;
         private System.ComponentModel.BackgroundWorker backgroundWorkerClearMessages;
@@ -1240,9 +1238,9 @@ namespace EventsManagerStatus
             this.panelMain = new System.Windows.Forms.Panel();
             this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.refreshToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.actionsNavigationPanelCommonTaks = new GfiAppFramework.UI.ActionsNavigationPanel();
-            this.lblRefresh = new GfiAppFramework.UI.ActionLinkLabel();
-            this.navigationPanel = new GfiAppFramework.UI.NavigationPanel();
+            this.actionsNavigationPanelCommonTaks = new LandetroAppFramework.UI.ActionsNavigationPanel();
+            this.lblRefresh = new LandetroAppFramework.UI.ActionLinkLabel();
+            this.navigationPanel = new LandetroAppFramework.UI.NavigationPanel();
             this.radioButtonComputers = new System.Windows.Forms.RadioButton();
             this.radioButtonStatistics = new System.Windows.Forms.RadioButton();
             this.radioButtonJobActivity = new System.Windows.Forms.RadioButton();

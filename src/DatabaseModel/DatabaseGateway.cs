@@ -6,6 +6,7 @@ namespace EventsManagerStatus.DatabaseModel
     using System.Data.SqlClient;
     using System.ServiceProcess;
     using selmcrmi;
+    using GFILog=LANDETRO.Logger.LANDETROLog;
    
     /// <summary>
     /// Wraps one SqlConnection and one reusable SqlCommand per instance, while the connection

@@ -7,6 +7,7 @@ namespace EventsManagerStatus.DatabaseModel
     using System.Data.SqlServerCe;
     using System.Collections.Generic;
     using selmcrmi;
+    using GFILog=LANDETRO.Logger.LANDETROLog;
 
     /// <summary>
     /// Static pool of up to maxPoolConnections open SQL Server Compact connections to the dashboard
@@ -87,10 +88,6 @@ namespace EventsManagerStatus.DatabaseModel
                     catch (Exception e)
                     {
                         GFILog.LogError("Error opening dashboard cache database: {0}", e.ToString());
-                        // This sets connectionPool to null while the lock on the old queue is
-                        // still held, so later code in the loop and its callers must handle a null
-                        // pool.
-                        EmptyConnectionPool();
                         bSuccess = false;
                     }
 

@@ -8,20 +8,18 @@ using System.Drawing;
 using System.Data;
 using System.Data.SqlServerCe;
 using System.Globalization;
-using EventsManagerStatus.DataSource;
 using PresentationControls;
 
 using DevExpress.XtraCharts;
-using DevExpress.XtraCharts.ViewInfo;
 using DevExpress.Utils;
 
-using gfiappio;
 
 using selmcrmi;
 using System.Xml.XPath;
 using System.Diagnostics;
 using DevExpress.XtraCharts.Native;
 using EventsManagerStatus.DatabaseModel;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

@@ -11,6 +11,7 @@ using System.Drawing;
 using selmcrmi;
 using PresentationControls;
 using EventsManagerStatus.Properties;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

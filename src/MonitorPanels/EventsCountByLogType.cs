@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using LandetroAppFramework.UI.ToolStrips;
 using CommonUtils;
 using EventsManagerStatus.Properties;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

@@ -8,6 +8,7 @@ using EventsManagerStatus.DatabaseModel;
 using System.Data.SqlClient;
 using System.ComponentModel;
 using CommonUtils;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 
 namespace EventsManagerStatus.MonitorPanels

@@ -20,16 +20,10 @@ using CommonUtils;
 using EventsManagerStatus.Charts;
 using EventsManagerStatus.DatabaseModel;
 using EventsManagerStatus.Properties;
-using EventsManagerStatus.Utils;
-using EventsManagerStatus.Widgets;
-using LandetroAppCM;
 using LandetroAppFramework.UI;
-using LandetroAppFramework.UI.PluginConnector;
 using LandetroAppFramework.UI.ToolStrips;
-using LandetroAppFramework.Utils;
-using GalvilorLib;
 using selmcrmi;
-using selmcrmi.Log;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 #endregion
 

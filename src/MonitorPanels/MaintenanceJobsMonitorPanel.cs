@@ -10,6 +10,7 @@ using CommonUtils;
 using selmcrmi.ImportExportSettings;
 using monitorop.MonitorData;
 using EventsManagerStatus.Properties;
+using GFILog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

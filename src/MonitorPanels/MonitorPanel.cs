@@ -7,7 +7,6 @@ using System.Data.SqlServerCe;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
-using LANDETRO.MonitorOP.DbGateway;
 
 using PresentationControls;
 
@@ -16,11 +15,8 @@ using DevExpress.XtraCharts;
 using System.Xml;
 using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
-using LANDETRO.MonitorOP.LiveUpdate;
-using LandetroAppFramework.ServInfo;
 using EventsManagerStatus.DatabaseModel;
 using EventsManagerStatus.Properties;
-using LANDETRO.COMMONUtils;
 
 
 using LandetroAppFramework.UI;
@@ -542,6 +538,24 @@ namespace EventsManagerStatus.MonitorPanels
 			{
 				combo.Text = text;
 			}
+		}
+
+		/// <summary>
+		/// Puts the view type on the chart's series, measures the X axis in days for the last N
+		/// days and in hours for the last 24 hours or a picked date, then applies the scale.
+		/// </summary>
+		public void SetChartAjustments(ref ChartControl chart, string timeRange, ViewType viewType, bool logarithmicScale)
+		{
+			chart.SeriesTemplate.ChangeView(viewType);
+			foreach (Series series in chart.Series)
+			{
+				series.ChangeView(viewType);
+				UpdateSeries(series);
+			}
+			AxisBase x = chart.Diagram is XYDiagram3D ? (AxisBase)((XYDiagram3D)chart.Diagram).AxisX : ((XYDiagram)chart.Diagram).AxisX;
+			x.DateTimeMeasureUnit = timeRange.Equals(String.Format(Resources.filterLastXDays, ChartTimeRange))
+				? DateTimeMeasurementUnit.Day : DateTimeMeasurementUnit.Hour;
+			SetChartAjustments(ref chart, logarithmicScale);
 		}
 
 		/// <summary>

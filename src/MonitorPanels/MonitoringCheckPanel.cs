@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.IO;
 using System.Drawing;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

@@ -12,15 +12,13 @@ using CommonUtils;
 using DevExpress.XtraCharts;
 using EventsManagerStatus.Charts;
 using EventsManagerStatus.DatabaseModel;
-using EventsManagerStatus.DataSourceAdapter;
 using EventsManagerStatus.MonitorPanels;
 using EventsManagerStatus.Properties;
 using LandetroAppFramework.UI.ToolStrips;
 using IpLookup;
-using Logger;
-using MonitorOp;
 using PresentationControls;
 using selmcrmi;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

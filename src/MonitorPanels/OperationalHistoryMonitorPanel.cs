@@ -12,7 +12,8 @@ using EventsManagerStatus.DatabaseModel;
 using EventsManagerStatus.MonitorPanels;
 using LandetroAppFramework.UI.ToolStrips;
 using monitorop;
-using Logger;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
+using MonitorData=monitorop.MonitorData;
 using LandetroAppFramework.UI.Dialogs;
 
 namespace EventsManagerStatus.MonitorPanels

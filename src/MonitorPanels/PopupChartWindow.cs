@@ -11,6 +11,7 @@ using DevExpress.Utils;
 using System.Text;
 using System.Xml;
 using System.Data;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

@@ -9,6 +9,7 @@ using EventsManagerStatus.DatabaseModel;
 using EventsManagerStatus.Dialogs;
 using EventsManagerStatus.Properties;
 using monitorop.MonitorData;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 #endregion Using Directives
 

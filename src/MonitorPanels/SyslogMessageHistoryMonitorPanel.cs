@@ -8,6 +8,7 @@ using monitorop.MonitorData;
 using System.Globalization;
 using EventsManagerStatus.Properties;
 using LandetroAppFramework.UI.ToolStrips;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

@@ -11,18 +11,16 @@ using System.Security.Cryptography;
 
 using EventsManagerStatus.Charts;
 using EventsManagerStatus.DatabaseModel;
-using EventsManagerStatus.MasterProbeAPIServices;
 using EventsManagerStatus.Properties;
 
-using LandetroAppFramework.UI.MonitorControls;
 
 using DevExpress.XtraCharts;
 using System.ServiceProcess;
 using PresentationControls;
-using LandetroAppFramework.ApplicationHelpers;
 using LandetroAppFramework.UI.ToolStrips;
 
 using CommonUtils;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 
 namespace EventsManagerStatus.MonitorPanels

@@ -9,6 +9,7 @@ using EventsManagerStatus.Properties;
 using LandetroAppFramework.UI.ToolStrips;
 using monitorop;
 using monitorop.MonitorData;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

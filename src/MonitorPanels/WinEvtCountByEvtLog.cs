@@ -8,7 +8,8 @@ using EventsManagerStatus.Charts;
 using monitorop;
 using selmcrmi.DbStructure;
 using LandetroAppFramework.UI.ToolStrips;
-using Logger;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
+using MonitorData=monitorop.MonitorData;
 
 namespace EventsManagerStatus.MonitorPanels
 {

@@ -15,6 +15,7 @@ using NSDbControls;
 using NSESMSettings;
 using PluginCommon;
 using SMMS.Reporting.Helpers;
+using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels
 {

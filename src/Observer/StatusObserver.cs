@@ -1,6 +1,6 @@
 using System;
 using monitorop;
-using Logger;
+using MonitorData=monitorop.MonitorData;
 namespace EventsManagerStatus.Observer
 {
 	/// <summary>

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlServerCe;
 using selmcrmi;
-using selmcrmi.AGS;
-using gfiappframework;
+using GFILog=LANDETRO.Logger.LANDETROLog;
 
 namespace SqlCEUtils
 {

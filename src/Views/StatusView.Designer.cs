@@ -1,6 +1,6 @@
 using CommonUtils;
 using CommonUtils.Panels;
-using GfiAppFramework.UI;
+using LandetroAppFramework.UI;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -36,8 +36,8 @@ namespace EventsManagerStatus.Views
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(StatusView));
-            this.pageHeader = new GfiAppFramework.UI.PageHeader();
-            this.dashboardControl = new GfiAppFramework.UI.DashboardControl();
+            this.pageHeader = new LandetroAppFramework.UI.PageHeader();
+            this.dashboardControl = new LandetroAppFramework.UI.DashboardControl();
             this.panelMain = new System.Windows.Forms.Panel();
             this.headerPanelBorder = new CommonUtils.Panels.HeaderPanelBorder();
             this.panelMain.SuspendLayout();

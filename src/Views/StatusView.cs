@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using GfiAppFramework;
+using LandetroAppFramework;
 using selmcrmi.PanelSettings;
 using selmcrmi;
 
@@ -14,6 +14,7 @@ using Microsoft.Win32;
 using CommonUtils.Panels;
 using System.ServiceProcess;
 using EventsManagerStatus.Properties;
+using GFILog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.Views
 {

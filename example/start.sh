@@ -1,0 +1,15 @@
+#!/usr/bin/env bash
+# Starts the example host showing the Status page (under Xvfb when there is no display).
+#   bash example/start.sh [dataFolder]
+# The data folder defaults to the Data folder beside the built host, a copy of src/Data.
+set -u
+root=$(cd "$(dirname "$0")/.." && pwd)
+if [ -z "${DISPLAY:-}" ]; then
+    exec xvfb-run -a -s "-screen 0 1600x1000x24" bash "$0" "$@"
+fi
+cd "$root"
+dotnet build EventsManagerStatus.sln -nologo -v q >/dev/null || { echo "build failed"; exit 1; }
+bin="$root/example/bin/Debug/net48"
+data=$(cd "${1:-${STATUS_DATA_FOLDER:-$bin/Data}}" && pwd)
+export MONO_IOMAP=all STATUS_DATA_FOLDER="$data"
+mono "$bin/EventsManagerStatus.Example.exe" "$data"

@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using EventsManagerStatus.Example;
+using EventsManagerStatus.MonitorPanels;
+using LandetroAppFramework.UI;
+
+namespace EventsManagerStatus.Tests
+{
+    /// <summary>
+    /// One test's world: its own copy of the shipped data folder, and the example host window with
+    /// the Status page in it, pumped on the test's thread.
+    /// </summary>
+    public sealed class TestHost : IDisposable
+    {
+        public readonly string DataFolder;
+        public HostWindow Window;
+        private readonly List<string> requests = new List<string>();
+
+        /// <param name="prepare">Changes the data folder copy before the page starts.</param>
+        public TestHost(Action<string> prepare = null, bool show = true)
+        {
+            DataFolder = Path.Combine(Path.GetTempPath(), "status-tests", Guid.NewGuid().ToString("N"));
+            CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), DataFolder);
+            selmcrmi.Config.DataFolder = DataFolder;
+            if (prepare != null)
+            {
+                prepare(DataFolder);
+            }
+            if (show)
+            {
+                Show();
+            }
+        }
+
+        public EventsManagerStatusView Page
+        {
+            get { return Window.Page; }
+        }
+
+        /// <summary>Each request that reached the host for another page, as the host logs it.</summary>
+        public List<string> Requests
+        {
+            get { return requests; }
+        }
+
+        public void Show()
+        {
+            Window = new HostWindow(DataFolder);
+            Window.Framework.RequestSent += line => requests.Add(line);
+            Window.Show();
+            Pump(500);
+        }
+
+        /// <summary>Runs the message loop for a while.</summary>
+        public static void Pump(int milliseconds)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>Runs the message loop until the condition holds; fails after the timeout.</summary>
+        public static void WaitFor(Func<bool> condition, string what, int timeoutMilliseconds = 15000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.ElapsedMilliseconds > timeoutMilliseconds)
+                {
+                    throw new TimeoutException("Timed out waiting for " + what);
+                }
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action, answering the message boxes it opens with their default button; returns
+        /// their texts.
+        /// </summary>
+        public static List<string> AnswerMessageBoxes(Action action)
+        {
+            List<string> texts = new List<string>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form form in new List<Form>(OpenForms()))
+                {
+                    if (form.Name == "MsgBox" && form.Visible)
+                    {
+                        texts.Add(form.Controls["lblMessage"].Text);
+                        form.DialogResult = DialogResult.OK;
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+                Pump(300);
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            return texts;
+        }
+
+        public static IEnumerable<Form> OpenForms()
+        {
+            foreach (Form form in Application.OpenForms)
+            {
+                yield return form;
+            }
+        }
+
+        /// <summary>Clicks the view button of the page's view tool strip that has this text.</summary>
+        public void ClickViewButton(string text)
+        {
+            ToolStrip toolStrip = (ToolStrip)Page.Controls.Find("toolStripViews", true)[0];
+            foreach (ToolStripItem item in toolStrip.Items)
+            {
+                if (item.Text == text)
+                {
+                    item.PerformClick();
+                }
+            }
+            Pump(200);
+        }
+
+        /// <summary>The view that the page shows now.</summary>
+        public Views.StatusView CurrentView
+        {
+            get { return (Views.StatusView)Page.Controls.Find("panelMain", true)[0].Controls[0]; }
+        }
+
+        /// <summary>The panel of that name in the view that shows it.</summary>
+        public T PanelOf<T>(Views.StatusView view) where T : MonitorPanel
+        {
+            foreach (MonitorPanel panel in view.PanelsList)
+            {
+                if (panel is T)
+                {
+                    return (T)panel;
+                }
+            }
+            return null;
+        }
+
+        public void Dispose()
+        {
+            if (Window != null && !Window.IsDisposed)
+            {
+                Window.Close();
+                Window.Dispose();
+                Pump(100);
+            }
+            try
+            {
+                Directory.Delete(DataFolder, true);
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+            {
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            }
+            foreach (string folder in Directory.GetDirectories(from))
+            {
+                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
+            }
+        }
+    }
+}
