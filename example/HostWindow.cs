@@ -21,7 +21,7 @@ namespace EventsManagerStatus.Example
         public HostWindow(string dataFolder)
         {
             Text = "Events Manager - Status";
-            Size = new Size(1280, 900);
+            Size = new Size(1440, 960);
 
             framework.SetSharedObject("loginUserRightsPolicy", new UserRightsPolicy(dataFolder));
             // The host has no licence, so it has no syslog licence either.

@@ -457,9 +457,9 @@ namespace EventsManagerStatus.MonitorPanels
                     chart.Visible = true;
                 }
 
-                // Queues SetChartData on the chart's thread and blocks until it has drawn, so
-                // tableLogons is not replaced during drawing.
-                chart.EndInvoke(chart.BeginInvoke(delegateShowNewData));
+                // Runs SetChartData on the chart's thread before going on, so tableLogons is not
+                // replaced during drawing.
+                chart.Invoke(delegateShowNewData);
 
                 // In manual mode, the computer list is reloaded after each chart load. In auto
                 // mode, CheckAnonym reloads it on each timer tick.

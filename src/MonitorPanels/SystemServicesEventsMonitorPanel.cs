@@ -452,7 +452,7 @@ namespace EventsManagerStatus.MonitorPanels
 					lblLoading.Hide();
 					chart.Visible = true;
 				}
-				chart.EndInvoke(chart.BeginInvoke(delegateShowNewData));
+				chart.Invoke(delegateShowNewData);
 				if (IsAutoRefreshDisabled)
 					LoadFilters();
 			}

@@ -47,6 +47,7 @@ namespace EventsManagerStatus.Views
             lblChartType.Text = Resources.chartType;
             lblChartType.AutoSize = true;
             lblChartType.Location = new Point(8, 8);
+            cbChartViewType.Name = "cbChartViewType";
             cbChartViewType.DropDownStyle = ComboBoxStyle.DropDownList;
             cbChartViewType.Items.AddRange(new object[] {
                 Resources.viewTypeLines, Resources.viewStepLines, Resources.viewBars, Resources.viewStackedBars,
@@ -56,10 +57,12 @@ namespace EventsManagerStatus.Views
                 Resources.viewBars3D, Resources.viewManhattanBars3D, Resources.viewSpline, Resources.viewSplineArea });
             cbChartViewType.SetBounds(90, 4, 160, 21);
             cbChartViewType.SelectedIndexChanged += new EventHandler(cbChartViewType_SelectedIndexChanged);
+            ckLogarithmic.Name = "ckLogarithmic";
             ckLogarithmic.Text = Resources.logarithmicScale;
             ckLogarithmic.AutoSize = true;
             ckLogarithmic.Location = new Point(270, 6);
             ckLogarithmic.CheckedChanged += new EventHandler(ckLogarithmic_CheckedChanged);
+            lnkArrange.Name = "lnkArrange";
             lnkArrange.Text = Resources.arrangeZoomWindows;
             lnkArrange.AutoSize = true;
             lnkArrange.Location = new Point(420, 8);

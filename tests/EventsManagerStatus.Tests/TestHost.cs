@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using EventsManagerStatus.Example;
@@ -154,6 +155,110 @@ namespace EventsManagerStatus.Tests
                 }
             }
             return null;
+        }
+
+        /// <summary>The controls of that type under root, in depth-first order.</summary>
+        public static List<T> FindAll<T>(Control root) where T : Control
+        {
+            List<T> found = new List<T>();
+            foreach (Control child in root.Controls)
+            {
+                if (child is T)
+                {
+                    found.Add((T)child);
+                }
+                found.AddRange(FindAll<T>(child));
+            }
+            return found;
+        }
+
+        /// <summary>Raises one tick of a timer that the owner keeps in the named field.</summary>
+        public static void Tick(object owner, string timerField)
+        {
+            object timer = owner.GetType().GetField(timerField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            typeof(System.Windows.Forms.Timer).GetMethod("OnTick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(timer, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>Calls a method of the target that the test cannot reach, such as OnDateSelected.</summary>
+        public static object Call(object target, string method, params object[] args)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                MethodInfo info = type.GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    return info.Invoke(target, args);
+                }
+            }
+            throw new MissingMethodException(target.GetType().Name, method);
+        }
+
+        /// <summary>Moves the mouse over the control until a hint shows; returns its text, or null.</summary>
+        public static string Hover(Control control)
+        {
+            for (int y = 2; y < control.Height; y += 3)
+            {
+                for (int x = 2; x < control.Width; x += 3)
+                {
+                    Call(control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+                    foreach (Form form in OpenForms())
+                    {
+                        if (form.Name == "ToolTipControllerHint" && form.Visible)
+                        {
+                            return form.Text;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Runs the action, answering the file dialog it opens with this file name.</summary>
+        public static void AnswerFileDialog(string fileName, Action action)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 200;
+            timer.Tick += delegate
+            {
+                foreach (Form form in new List<Form>(OpenForms()))
+                {
+                    if (form.GetType().Name == "DialogForm" && form.Visible)
+                    {
+                        timer.Stop();
+                        foreach (ComboBox combo in FindAll<ComboBox>(form))
+                        {
+                            if (combo.GetType() == typeof(ComboBox) && !combo.Text.Contains("(*."))
+                            {
+                                combo.Text = fileName;
+                            }
+                        }
+                        foreach (Button button in FindAll<Button>(form))
+                        {
+                            if (button.Text == "Save" || button.Text == "Open")
+                            {
+                                button.PerformClick();
+                            }
+                        }
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>Tells the page that the database is up, as the backend panel does.</summary>
+        public void DatabaseUp()
+        {
+            Page.SendRequest("BackendStatusMonitorPanel", "", "dbConnectionStateChanged", true);
+            Pump(200);
         }
 
         public void Dispose()
