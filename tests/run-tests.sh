@@ -20,7 +20,7 @@ for name in $(awk '/^ *public (sealed )?class /{ c=$0; sub(/.*class /,"",c); sub
                    /\[Fact/{ f=1; next }
                    f && /public void /{ m=$0; sub(/.*public void /,"",m); sub(/\(.*/,"",m); print "EventsManagerStatus.Tests." c "." m; f=0 }' \
                   "$root"/tests/EventsManagerStatus.Tests/*.cs | grep -- "${1:-.}"); do
-    out=$(timeout 180 mono --debug "$runner" "$tests" -method "$name" -noshadow -nologo -parallel none 2>&1)
+    out=$(timeout 90 mono --debug "$runner" "$tests" -method "$name" -noshadow -nologo -parallel none 2>&1)
     # The runner's summary line: "Total: T, Errors: E, Failed: F, Skipped: S, Time: ...".
     read -r total errors fails < <(echo "$out" | sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\).*/\1 \2 \3/p' | tail -n 1)
     if [ "${total:-0}" -gt 0 ] && [ "$errors" -eq 0 ] && [ "$fails" -eq 0 ]; then

@@ -799,7 +799,7 @@ namespace EventsManagerStatus.MonitorPanels
 				}
 				// SetChartData runs on the chart's thread, and this waits for it to finish before
 				// the filter lists are reloaded.
-				chart.EndInvoke(chart.BeginInvoke(delegateSetChartData));
+				chart.Invoke(delegateSetChartData);
 
 				// With auto refresh off, timer ticks do not reload the lists, so they are
 				// refreshed after each completed load instead.
