@@ -958,7 +958,8 @@ namespace EventsManagerStatus.MonitorPanels
             dataGridViewCellStyle4.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
             this.dataGridView.RowHeadersDefaultCellStyle = dataGridViewCellStyle4;
             this.dataGridView.RowHeadersVisible = false;
-            this.dataGridView.RowTemplate.Height = 16;
+            // 18 rather than 16: under Mono a row must be 5 pixels taller than its font for its text to be drawn.
+            this.dataGridView.RowTemplate.Height = 18;
             this.dataGridView.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.dataGridView.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dataGridView.StandardTab = true;
