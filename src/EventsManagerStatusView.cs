@@ -815,7 +815,9 @@ namespace EventsManagerStatus
         }
         private void statisticsStatusView_OnComputerChanged(string computerName)
         {
-            statisticsPanels = statisticsStatusView.Controls.Count - 2;
+            // Every panel of the view answers computerChangedFinished but the activity overview
+            // (ScanningDetailedStatusMonitorPanel), which lists all sources whichever is chosen.
+            statisticsPanels = statisticsStatusView.PanelsList.Count - 1;
             SendRequestToPanelsFromView(statisticsStatusView, "machineChanged", computerName);
         }
 

@@ -119,6 +119,31 @@ namespace EventsManagerStatus.Tests
             return chart.Chart.Series.Select(series => series.Points.Sum(p => p.YValues[0])).ToArray();
         }
 
+        /// <summary>Hands each request on to the page, noting whether the computers list was enabled
+        /// right after each computerChangedFinished.</summary>
+        private class AnswerRecorder : IMonitorPanelsCreator
+        {
+            private readonly IMonitorPanelsCreator page;
+            private readonly ComboBox combo;
+            public readonly List<bool> EnabledAfterAnswers = new List<bool>();
+
+            public AnswerRecorder(IMonitorPanelsCreator page, ComboBox combo)
+            {
+                this.page = page;
+                this.combo = combo;
+            }
+
+            public object SendRequest(string senderId, string recipientId, string method, params object[] list)
+            {
+                object result = page.SendRequest(senderId, recipientId, method, list);
+                if (method == "computerChangedFinished")
+                {
+                    EnabledAfterAnswers.Add(combo.Enabled);
+                }
+                return result;
+            }
+        }
+
         [Fact]
         public void CountsByClassificationLogTypeAndEventLogSumAllComputersPlusLiveStats()
         {
@@ -146,6 +171,34 @@ namespace EventsManagerStatus.Tests
                 WaitForBars(classification, "eventsTypeByClassificationChart", new double[] { 5, 6, 9, 24, 33, 5 }, "classification");
                 WaitForBars(logType, "eventsCountByLogTypeChart", new double[] { 4, 9, 0, 8, 0, 61 }, "log types");
                 WaitForBars(eventLog, "winEvtCountByEvtLogChart", new double[] { 40, 3, 10, 0, 6, 0, 2 }, "event logs");
+            }
+        }
+
+        [Fact]
+        public void ChoosingAComputerShowsItsCountsOnceEveryPanelHasAnswered()
+        {
+            using (TestHost host = OpenStatistics())
+            {
+                StatisticsStatusView view = (StatisticsStatusView)host.CurrentView;
+                EventsCountByClassificationMonitorPanel classification = host.PanelOf<EventsCountByClassificationMonitorPanel>(view);
+                WaitForBars(classification, "eventsTypeByClassificationChart", new double[] { 4, 6, 9, 20, 31, 5 }, "classification");
+                AnswerRecorder recorder = new AnswerRecorder(host.Page, view.ComputersCombo);
+                foreach (MonitorPanel panel in view.PanelsList)
+                {
+                    panel.PanelsCreator = recorder;
+                }
+
+                ChooseComputer(view.ComputersCombo, "SRV-FILE02");
+                Assert.False(view.ComputersCombo.Enabled);
+                TestHost.WaitFor(() => view.ComputersCombo.Enabled, "the computers list to come back");
+                // Four panels answer (the activity overview lists every source and does not); the
+                // list comes back with the last answer only.
+                Assert.Equal(new[] { false, false, false, true }, recorder.EnabledAfterAnswers);
+
+                WaitForBars(classification, "eventsTypeByClassificationChart", new double[] { 1, 0, 2, 11, 6, 0 }, "classification");
+                WaitForBars(host.PanelOf<EventsCountByLogType>(view), "eventsCountByLogTypeChart", new double[] { 0, 0, 0, 8, 0, 12 }, "log types");
+                WaitForBars(host.PanelOf<WinEvtCountByEvtLog>(view), "winEvtCountByEvtLogChart", new double[] { 0, 0, 10, 0, 0, 0, 2 }, "event logs");
+                Assert.Equal("Clear statistics of SRV-FILE02", OpenMenu(classification).Text);
             }
         }
 
