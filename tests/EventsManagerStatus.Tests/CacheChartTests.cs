@@ -92,12 +92,12 @@ namespace EventsManagerStatus.Tests
             }))
             {
                 ChartControl chart;
-                StartChart<LogonEventsMonitorPanel>(host, out chart);
+                LogonEventsMonitorPanel panel = StartChart<LogonEventsMonitorPanel>(host, out chart);
                 WaitForTotals(chart, new Dictionary<string, double> { { "alice", 3 }, { "bob", 1 } });
                 Assert.Equal(DateTimeMeasurementUnit.Hour, ((XYDiagram)chart.Diagram).AxisX.DateTimeMeasureUnit);
 
                 // The last 7 days show the top ten users of the cache, by day.
-                Find<ComboBox>(host.Page, "cbDate").SelectedIndex = 1;
+                Find<ComboBox>(panel, "cbDate").SelectedIndex = 1;
                 TestHost.WaitFor(() => chart.Series.Count == 10, "the top ten users");
                 Assert.Equal(DateTimeMeasurementUnit.Day, ((XYDiagram)chart.Diagram).AxisX.DateTimeMeasureUnit);
                 Assert.Equal(3, Totals(chart)["alice"]);
@@ -251,7 +251,7 @@ namespace EventsManagerStatus.Tests
             }))
             {
                 host.DatabaseUp();
-                List<ChartControl> charts = TestHost.FindAll<ChartControl>(host.CurrentView);
+                List<ChartControl> charts = host.CurrentView.PanelsList.Where(p => !(p is CriticalEventsMonitorPanel)).Select(p => TestHost.FindAll<ChartControl>(p)[0]).ToList();
                 Assert.Equal(3, charts.Count);
                 TestHost.WaitFor(() => charts.All(c => c.Series.Count == 1), "the three charts");
 
