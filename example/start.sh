@@ -12,4 +12,9 @@ dotnet build EventsManagerStatus.sln -nologo -v q >/dev/null || { echo "build fa
 bin="$root/example/bin/Debug/net48"
 data=$(cd "${1:-${STATUS_DATA_FOLDER:-$bin/Data}}" && pwd)
 export MONO_IOMAP=all STATUS_DATA_FOLDER="$data"
+# The monitoring service stand-in runs beside the window, sending the sample records, and stops with it.
+mono "$root/stubs/Servers/bin/Debug/net48/Servers.exe" monitor "$data" "$data/monitor_input.xml" &
+monitor=$!
+trap 'kill $monitor 2>/dev/null' EXIT
+for i in $(seq 50); do [ "$(cat "$data/services/EventsManagerMonitor.pid" 2>/dev/null)" = "$monitor" ] && break; sleep 0.1; done
 mono "$bin/EventsManagerStatus.Example.exe" "$data"

@@ -43,10 +43,17 @@ namespace monitorop
         {
             lock (sync)
             {
-                using (FileStream stream = File.Create(PathOf(fileName)))
+                // Written aside and then put in place, so that another process (the page, the
+                // monitoring service stand-in) never reads a half-written file.
+                string path = PathOf(fileName);
+                using (FileStream stream = File.Create(path + ".new"))
                 {
                     new XmlSerializer(typeof(List<T>)).Serialize(stream, items);
                 }
+                if (File.Exists(path))
+                    File.Replace(path + ".new", path, null);
+                else
+                    File.Move(path + ".new", path);
             }
         }
 
