@@ -481,7 +481,15 @@ namespace EventsManagerStatus
                     string path = string.Format("ipc://localhost:{1}/{0}", MonitorDataManager.MONITOR_DATA_PROVIDER_URI,
                         MonitorDataManager.MONITOR_DATA_PROVIDER_PORT);
                     mdProvider = (MonitorDataProvider)Activator.GetObject(typeof(MonitorDataProvider), path);
-                    RemotingConfiguration.RegisterWellKnownServiceType(typeof(StatusObserver), "Observer", WellKnownObjectMode.Singleton);
+                    try
+                    {
+                        RemotingConfiguration.RegisterWellKnownServiceType(typeof(StatusObserver), "Observer", WellKnownObjectMode.Singleton);
+                    }
+                    catch (RemotingException)
+                    {
+                        // .NET replaces an earlier registration of the same URI; Mono refuses it,
+                        // and the registration it keeps serves the same observer.
+                    }
                     if (mdProvider != null)
                     {
                         observerUrl = string.Format("ipc://localhost:{0}/Observer", tcpPort);

@@ -290,7 +290,16 @@ namespace EventsManagerStatus.MonitorPanels
 
     private void backgroundWorkerRefreshData_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
-      dataGridView.Invoke(delegateSetNewData);
+      // A refresh started off the UI thread (the service's stop notice) completes on a pool
+      // thread, where Invoke throws while the view has never been shown.
+      try
+      {
+        dataGridView.Invoke(delegateSetNewData);
+      }
+      catch (Exception exc)
+      {
+        GFILog.LogError("Exception: {0}", exc.Message);
+      }
     }
 
     private void dataGridView_CellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
@@ -495,14 +504,13 @@ namespace EventsManagerStatus.MonitorPanels
       dataGridViewCellStyle8.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
       this.dataGridView.RowHeadersDefaultCellStyle = dataGridViewCellStyle8;
       this.dataGridView.RowHeadersVisible = false;
-      this.dataGridView.RowTemplate.Height = 16;
+      this.dataGridView.RowTemplate.Height = 17;
       this.dataGridView.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
       this.dataGridView.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
       this.dataGridView.Size = new System.Drawing.Size(321, 132);
       this.dataGridView.StandardTab = true;
       this.dataGridView.TabIndex = 50;
       this.dataGridView.VirtualMode = true;
-      this.dataGridView.Visible = false;
       this.dataGridView.Enter += new System.EventHandler(this.dataGridView_Enter);
       this.dataGridView.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridView_ColumnHeaderMouseClick);
       this.dataGridView.RowPrePaint += new System.Windows.Forms.DataGridViewRowPrePaintEventHandler(this.dataGridView_RowPrePaint);

@@ -14,7 +14,6 @@ using LandetroAppFramework.UI.ToolStrips;
 using monitorop;
 using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 using MonitorData=monitorop.MonitorData;
-using LandetroAppFramework.UI.Dialogs;
 
 namespace EventsManagerStatus.MonitorPanels
 {
@@ -516,7 +515,7 @@ namespace EventsManagerStatus.MonitorPanels
                             break;
                         case 6:
                             // Line breaks and tabs become spaces so each message fits on one
-                            // non-wrapping 16-pixel row.
+                            // non-wrapping 17-pixel row.
                             string messageText = message.MessageText.Replace("\n", " ");
                             messageText = messageText.Replace("\t", " ");
 							messageText = messageText.Replace("\r", " ");
@@ -619,6 +618,7 @@ namespace EventsManagerStatus.MonitorPanels
             this.filters.Clear();
             filterMessages.Clear();
             dataGridView.RowCount = 0;
+            PanelsCreator.SendRequest(Name, "", "clearMessages");
         }
 
         private void contextMenuStrip_Opening(object sender, CancelEventArgs e)
@@ -923,7 +923,7 @@ namespace EventsManagerStatus.MonitorPanels
             dataGridViewCellStyle4.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
             this.dataGridView.RowHeadersDefaultCellStyle = dataGridViewCellStyle4;
             this.dataGridView.RowHeadersVisible = false;
-            this.dataGridView.RowTemplate.Height = 16;
+            this.dataGridView.RowTemplate.Height = 17;
             this.dataGridView.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.dataGridView.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dataGridView.StandardTab = true;

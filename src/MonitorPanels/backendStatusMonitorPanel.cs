@@ -11,10 +11,8 @@ using selmcrmi;
 using selmcrmi.DbConnections;
 
 using LandetroAppFramework.UI.ToolStrips;
-using NSDbControls;
 using NSESMSettings;
 using PluginCommon;
-using SMMS.Reporting.Helpers;
 using LANDETROLog=LANDETRO.Logger.LANDETROLog;
 
 namespace EventsManagerStatus.MonitorPanels

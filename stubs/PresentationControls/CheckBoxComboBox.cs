@@ -141,6 +141,11 @@ namespace PresentationControls
             get { return owner.BaseItems[index]; }
         }
 
+        public bool Contains(object item)
+        {
+            return owner.BaseItems.Contains(item);
+        }
+
         public int Add(object item)
         {
             int index = owner.BaseItems.Add(item);

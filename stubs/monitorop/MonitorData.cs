@@ -79,6 +79,7 @@ namespace monitorop.MonitorData
         public MessageSource Source { get; set; }
         public string Machine { get; set; }
         public int MessagesCount { get; set; }
+        public int ArchivedMessagesCount { get; set; }
         public int MessagesRejected { get; set; }
     }
 
