@@ -551,11 +551,6 @@ namespace EventsManagerStatus
 
                 observerRegistered = false;
 
-                mdProvider = null;
-
-
-                observerUrl = "";
-
                 if (mdProvider != null)
                 {
                     try
@@ -567,6 +562,11 @@ namespace EventsManagerStatus
                         GFILog.LogWarning(ex.Message);
                     }
                 }
+
+                mdProvider = null;
+
+
+                observerUrl = "";
                 GFILog.LogInfo("Observer unregistration completed succesfully.");
             }
             catch (Exception ex)

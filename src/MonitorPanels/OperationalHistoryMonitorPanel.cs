@@ -224,7 +224,9 @@ namespace EventsManagerStatus.MonitorPanels
                     if (message[index].Type == monitorop.MonitorData.MessageType.Error)
                     {
                         aux.Insert(0, message[index]);
-                        noErrorMessages++;
+                        // Held errors are counted when AddNewMessages moves them into the list.
+                        if (!paused)
+                            noErrorMessages++;
                     }
                     else
                     {

@@ -801,7 +801,8 @@ namespace EventsManagerStatus.MonitorPanels
                     if (list.Length > 0 && String.Compare(list[0].ToString(), "refreshConnection", true) == 0)
                     {
                         //start service if stopped
-                        lblStartService_Click(lblStartService, null);
+                        if (serviceController != null && serviceController.Status == ServiceControllerStatus.Stopped)
+                            lblStartService_Click(lblStartService, null);
 
                         // This runs synchronously on the calling thread, separately from the
                         // background refresh started above.
