@@ -628,10 +628,11 @@ namespace EventsManagerStatus.MonitorPanels
         private void SetNewData()
         {
             // Each of these shows the panel and hides the loading label. The service status is
-            // drawn last.
+            // drawn first: a database state change starts the next refresh at once, whose worker
+            // would otherwise overwrite the service status this refresh compares against.
+            SetNewServiceStatusData();
             SetNewDatabaseData();
             SetNewServersData();
-            SetNewServiceStatusData();
         }
 
         #region backgroundWorkerRefreshData_DoWork

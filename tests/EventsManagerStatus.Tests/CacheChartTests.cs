@@ -251,7 +251,7 @@ namespace EventsManagerStatus.Tests
             }))
             {
                 host.DatabaseUp();
-                List<ChartControl> charts = host.CurrentView.PanelsList.Where(p => !(p is CriticalEventsMonitorPanel)).Select(p => TestHost.FindAll<ChartControl>(p)[0]).ToList();
+                List<ChartControl> charts = host.CurrentView.PanelsList.Where(p => p is LogonEventsMonitorPanel || p is NetworkEventsMonitorPanel || p is SystemServicesEventsMonitorPanel).Select(p => TestHost.FindAll<ChartControl>(p)[0]).ToList();
                 Assert.Equal(3, charts.Count);
                 TestHost.WaitFor(() => charts.All(c => c.Series.Count == 1), "the three charts");
 
@@ -314,7 +314,7 @@ namespace EventsManagerStatus.Tests
             }))
             {
                 host.DatabaseUp();
-                foreach (MonitorPanel panel in host.CurrentView.PanelsList)
+                foreach (MonitorPanel panel in host.CurrentView.PanelsList.Where(p => TestHost.FindAll<ChartControl>(p).Count > 0))
                 {
                     Assert.False(TestHost.FindAll<ChartControl>(panel)[0].Visible);
                     Assert.True(Find<Label>(panel, "lbAnon").Visible);

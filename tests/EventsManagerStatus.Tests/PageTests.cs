@@ -49,10 +49,12 @@ namespace EventsManagerStatus.Tests
         }
 
         [Fact]
-        public void RequestToAMissingPanelReturnsNull()
+        public void RequestReachesThePanelOfThatNameInAnyViewAndReturnsItsAnswer()
         {
             using (TestHost host = new TestHost())
             {
+                host.ClickViewButton("Statistics");
+                Assert.Equal(false, host.Page.SendRequest("test", "BackendStatusMonitorPanel", "isServiceRunning"));
                 Assert.Null(host.Page.SendRequest("test", "NoSuchMonitorPanel", "refreshData", ""));
             }
         }

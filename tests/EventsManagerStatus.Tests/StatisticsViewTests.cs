@@ -68,6 +68,7 @@ namespace EventsManagerStatus.Tests
             });
             host.ClickViewButton("Statistics");
             host.Page.SendRequest("test", "", "dbConnectionStateChanged", true);
+            host.Settle();
             return host;
         }
 

@@ -254,6 +254,57 @@ namespace EventsManagerStatus.Tests
             }
         }
 
+        /// <summary>
+        /// Waits until the page and every panel have had no background work running for a second
+        /// (but the page's queues, which run every second), so that the refreshes that the page's
+        /// start set off are over.
+        /// </summary>
+        public void Settle()
+        {
+            List<System.ComponentModel.BackgroundWorker> workers = Workers(Page);
+            foreach (FieldInfo field in Page.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+            {
+                Views.StatusView view = field.GetValue(Page) as Views.StatusView;
+                if (view != null)
+                {
+                    foreach (MonitorPanel panel in view.PanelsList)
+                    {
+                        workers.AddRange(Workers(panel));
+                        foreach (Control child in FindAll<UserControl>(panel))
+                        {
+                            workers.AddRange(Workers(child));
+                        }
+                    }
+                }
+            }
+            Stopwatch idle = Stopwatch.StartNew();
+            WaitFor(() =>
+            {
+                if (workers.Exists(w => w.IsBusy))
+                {
+                    idle.Restart();
+                }
+                return idle.ElapsedMilliseconds > 1000;
+            }, "the page's background work to end", 30000);
+        }
+
+        private static List<System.ComponentModel.BackgroundWorker> Workers(object owner)
+        {
+            List<System.ComponentModel.BackgroundWorker> workers = new List<System.ComponentModel.BackgroundWorker>();
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                {
+                    System.ComponentModel.BackgroundWorker worker = field.GetValue(owner) as System.ComponentModel.BackgroundWorker;
+                    if (worker != null && !field.Name.EndsWith("Queue"))
+                    {
+                        workers.Add(worker);
+                    }
+                }
+            }
+            return workers;
+        }
+
         /// <summary>Tells the page that the database is up, as the backend panel does.</summary>
         public void DatabaseUp()
         {
@@ -271,7 +322,7 @@ namespace EventsManagerStatus.Tests
             }
             try
             {
-                Directory.Delete(DataFolder, true);
+                if (Environment.GetEnvironmentVariable("KEEP_TEST_DATA") == null) Directory.Delete(DataFolder, true);
             }
             catch (IOException)
             {
