@@ -8,8 +8,6 @@ using className = EventsManagerStatus.MonitorPanels.SyslogServerStatusMonitorPan
 using Microsoft.Win32;
 using System.ServiceProcess;
 
-using Logger;
-using FileConstants =  DLib.FileConstants;
 
 namespace EventsManagerStatus.MonitorPanels
 {
