@@ -15,6 +15,11 @@ export MONO_IOMAP=all STATUS_DATA_FOLDER="$data"
 # The monitoring service stand-in runs beside the window, sending the sample records, and stops with it.
 mono "$root/stubs/Servers/bin/Debug/net48/Servers.exe" monitor "$data" "$data/monitor_input.xml" &
 monitor=$!
-trap 'kill $monitor 2>/dev/null' EXIT
+# So does the SQL Server stand-in, on database.sqlite of the data folder (made from database_schema.sql at its first start).
+sqlout=$(mktemp)
+mono "$root/stubs/Servers/bin/Debug/net48/Servers.exe" sql "$data" >"$sqlout" &
+sql=$!
+trap 'kill $monitor $sql 2>/dev/null; rm -f "$sqlout"' EXIT
 for i in $(seq 50); do [ "$(cat "$data/services/EventsManagerMonitor.pid" 2>/dev/null)" = "$monitor" ] && break; sleep 0.1; done
+for i in $(seq 50); do grep -q ready "$sqlout" && break; sleep 0.1; done
 mono "$bin/EventsManagerStatus.Example.exe" "$data"

@@ -402,9 +402,11 @@ namespace EventsManagerStatus.MonitorPanels
             try
             {
                 // oldValue must be copied before isConnected is overwritten, because
-                // SetNewDatabaseData notifies other panels only when the two differ.
+                // SetNewDatabaseData notifies other panels only when the two differ. TryConnect
+                // runs a query on a connection of its own; a server that does not answer takes
+                // the connect timeout.
                 oldValue = isConnected;
-                isConnected = true;
+                isConnected = new DatabaseModel.DatabaseGateway().TryConnect();
             }
             catch (Exception e)
             {

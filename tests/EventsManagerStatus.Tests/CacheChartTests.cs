@@ -251,7 +251,9 @@ namespace EventsManagerStatus.Tests
             }))
             {
                 host.DatabaseUp();
-                List<ChartControl> charts = host.CurrentView.PanelsList.Where(p => p is LogonEventsMonitorPanel || p is NetworkEventsMonitorPanel || p is SystemServicesEventsMonitorPanel).Select(p => TestHost.FindAll<ChartControl>(p)[0]).ToList();
+                List<MonitorPanel> panels = host.CurrentView.PanelsList.Where(p => p is LogonEventsMonitorPanel || p is NetworkEventsMonitorPanel || p is SystemServicesEventsMonitorPanel).ToList();
+                panels.ForEach(p => TestHost.Tick(p, "timerCache"));
+                List<ChartControl> charts = panels.Select(p => TestHost.FindAll<ChartControl>(p)[0]).ToList();
                 Assert.Equal(3, charts.Count);
                 TestHost.WaitFor(() => charts.All(c => c.Series.Count == 1), "the three charts");
 

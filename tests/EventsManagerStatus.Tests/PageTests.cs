@@ -129,7 +129,7 @@ namespace EventsManagerStatus.Tests
         [Fact]
         public void ClearStatisticsAndMessagesWithTheDatabaseDownShowTheirMessage()
         {
-            using (TestHost host = new TestHost())
+            using (TestHost host = new TestHost(database: false))
             {
                 host.Page.SendRequest("test", "", "dbConnectionStateChanged", false);
                 List<string> texts = TestHost.AnswerMessageBoxes(() =>

@@ -19,14 +19,22 @@ namespace EventsManagerStatus.Tests
     {
         public readonly string DataFolder;
         public HostWindow Window;
+        /// <summary>The SQL Server stand-in that the test's connection settings point at, or null.</summary>
+        public Database Database;
         private readonly List<string> requests = new List<string>();
 
         /// <param name="prepare">Changes the data folder copy before the page starts.</param>
-        public TestHost(Action<string> prepare = null, bool show = true)
+        /// <param name="database">Runs the SQL Server stand-in on the data folder, as the start command does.</param>
+        public TestHost(Action<string> prepare = null, bool show = true, bool database = true)
         {
             DataFolder = Path.Combine(Path.GetTempPath(), "status-tests", Guid.NewGuid().ToString("N"));
             CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data"), DataFolder);
             selmcrmi.Config.DataFolder = DataFolder;
+            Database.UseFreePort(DataFolder);
+            if (database)
+            {
+                Database = new Database(DataFolder);
+            }
             if (prepare != null)
             {
                 prepare(DataFolder);
@@ -305,10 +313,12 @@ namespace EventsManagerStatus.Tests
             return workers;
         }
 
-        /// <summary>Tells the page that the database is up, as the backend panel does.</summary>
+        /// <summary>Waits until the backend panel has found the database and told the page so.</summary>
         public void DatabaseUp()
         {
-            Page.SendRequest("BackendStatusMonitorPanel", "", "dbConnectionStateChanged", true);
+            Views.StatusView general = (Views.StatusView)typeof(EventsManagerStatusView).GetField("generalStatusView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Page);
+            Control status = PanelOf<BackendStatusMonitorPanel>(general).Controls.Find("lblDatabaseStatus", true)[0];
+            WaitFor(() => status.Text == "Database running", "the backend panel to report the database");
             Pump(200);
         }
 
@@ -319,6 +329,10 @@ namespace EventsManagerStatus.Tests
                 Window.Close();
                 Window.Dispose();
                 Pump(100);
+            }
+            if (Database != null)
+            {
+                Database.Dispose();
             }
             try
             {
