@@ -73,7 +73,7 @@ namespace EventsManagerStatus.Tests
         }
 
         /// <summary>The Y values of a chart series once the panel has created its chart.</summary>
-        private static double[] Bars(MonitorPanel panel, string chartField)
+        internal static double[] Bars(MonitorPanel panel, string chartField)
         {
             object chart = Field(panel, chartField);
             if (chart == null)
@@ -84,7 +84,7 @@ namespace EventsManagerStatus.Tests
             return dundas.Series[0].Points.Select(p => p.YValues[0]).ToArray();
         }
 
-        private static void WaitForBars(MonitorPanel panel, string chartField, double[] expected, string what)
+        internal static void WaitForBars(MonitorPanel panel, string chartField, double[] expected, string what)
         {
             TestHost.WaitFor(() => { double[] bars = Bars(panel, chartField); return bars != null && bars.SequenceEqual(expected); },
                 what + " to show " + string.Join(", ", expected));
@@ -99,7 +99,7 @@ namespace EventsManagerStatus.Tests
         }
 
         /// <summary>Opens a panel's context menu over its chart area, as a right click does.</summary>
-        private static ToolStripMenuItem OpenMenu(MonitorPanel panel)
+        internal static ToolStripMenuItem OpenMenu(MonitorPanel panel)
         {
             ContextMenuStrip menu = (ContextMenuStrip)Field(panel, "contextMenuStrip");
             menu.Show((Control)Field(panel, "panel"), new System.Drawing.Point(20, 20));
