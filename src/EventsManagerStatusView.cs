@@ -342,6 +342,10 @@ namespace EventsManagerStatus
                     {
                         Framework.SendRequest(Name, "idBrowser", "select", true, "AllLogonsEvnts");
                     }
+                    else if (string.Compare(method, "showNSMEvents", true) == 0)
+                    {
+                        Framework.SendRequest(Name, "idBrowser", "select", true, "showNSMEvents", list[0]);
+                    }
                     else if (string.Compare(method, "computerProperties", true) == 0)
                     {
                         Framework.SendRequest(Name, "idComputers", "select", true, "computerProperties", list[0]);

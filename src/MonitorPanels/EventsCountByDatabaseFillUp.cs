@@ -14,7 +14,7 @@ using CommonUtils;
 using EventsManagerStatus.Charts;
 using EventsManagerStatus.Properties;
 using selmcrmi;
-using selmcrmi.FilteringConfig;
+using Filtering;
 using DLib.v2.Filter;
 
 using DevExpress.Utils;

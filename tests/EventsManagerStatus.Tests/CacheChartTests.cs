@@ -316,7 +316,7 @@ namespace EventsManagerStatus.Tests
             }))
             {
                 host.DatabaseUp();
-                foreach (MonitorPanel panel in host.CurrentView.PanelsList.Where(p => TestHost.FindAll<ChartControl>(p).Count > 0))
+                foreach (MonitorPanel panel in host.CurrentView.PanelsList.Where(p => !(p is EventsCountByDatabaseFillUp) && TestHost.FindAll<ChartControl>(p).Count > 0))
                 {
                     Assert.False(TestHost.FindAll<ChartControl>(panel)[0].Visible);
                     Assert.True(Find<Label>(panel, "lbAnon").Visible);

@@ -55,7 +55,7 @@ namespace EventsManagerStatus.Tests
         }
 
         /// <summary>Clicks a link label as a user would, through its LinkClicked event.</summary>
-        private static void ClickLink(LinkLabel link)
+        internal static void ClickLink(LinkLabel link)
         {
             typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
@@ -63,7 +63,7 @@ namespace EventsManagerStatus.Tests
         }
 
         /// <summary>A script that appends its arguments to record.txt in the folder; returns the script's path.</summary>
-        private static string Recorder(string folder)
+        internal static string Recorder(string folder)
         {
             string script = Path.Combine(folder, "record.sh");
             File.WriteAllText(script, "#!/bin/sh\necho \"$@\" >> '" + Path.Combine(folder, "record.txt") + "'\n");

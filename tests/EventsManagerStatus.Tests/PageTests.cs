@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using EventsManagerStatus.MonitorPanels;
 using EventsManagerStatus.Views;
 using monitorop;
 using monitorop.MonitorData;
@@ -182,6 +184,18 @@ namespace EventsManagerStatus.Tests
                 host.Page.SendRequest("test", "", "dbConnectionStateChanged", false);
                 Assert.False(DatabaseConnected());
                 Assert.Equal(10000, timer.Interval);
+            }
+        }
+
+        [Fact]
+        public void MonitoringChecksViewEventsSendsTheCheckFilterToTheEventBrowser()
+        {
+            using (TestHost host = new TestHost())
+            {
+                MonitoringCheckPanel panel = host.PanelOf<MonitoringCheckPanel>(host.CurrentView);
+                Control dashboard = TestHost.FindAll<UserControl>(panel).Single(c => c.GetType().FullName == "landetro.NSM.WinForms.UIs.NSMDashboard");
+                ((Button)dashboard.Controls.Find("btnViewEvents", true)[0]).PerformClick();
+                Assert.Equal(new[] { "EventsManagerStatusView -> idBrowser.select(True, \"showNSMEvents\", [log format = windows])" }, host.Requests);
             }
         }
     }
