@@ -22,4 +22,10 @@ sql=$!
 trap 'kill $monitor $sql 2>/dev/null; rm -f "$sqlout"' EXIT
 for i in $(seq 50); do [ "$(cat "$data/services/EventsManagerMonitor.pid" 2>/dev/null)" = "$monitor" ] && break; sleep 0.1; done
 for i in $(seq 50); do grep -q ready "$sqlout" && break; sleep 0.1; done
+# The WHOIS stand-in answers the Network chart's IP lookup on port 43 (root only) and stops with the
+# window; /etc/hosts gets the lines of whois.hosts that it lacks (registry names to this machine).
+grep -v '^#' "$data/whois.hosts" | while read -r line; do grep -qxF "$line" /etc/hosts || echo "$line" >> /etc/hosts; done
+mono "$root/stubs/Servers/bin/Debug/net48/Servers.exe" whois "$data" &
+whois=$!
+trap 'kill $monitor $sql $whois 2>/dev/null; rm -f "$sqlout"' EXIT
 mono "$bin/EventsManagerStatus.Example.exe" "$data"

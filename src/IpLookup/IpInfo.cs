@@ -59,7 +59,8 @@ namespace IpLookup
 
             // Each field is taken as the text after its label up to the next newline; a missing
             // label makes IndexOf return -1, so the search restarts near the start of the reply,
-            // and a missing newline makes Substring throw, which this method does not catch.
+            // and a missing newline makes Substring throw, which this method does not catch. An
+            // empty reply (no registry holds the address, or none answered) gives N/A.
             if (strRIR.Contains("ReferralServer:"))
             {
 
@@ -151,7 +152,7 @@ namespace IpLookup
 
                 }
             }                
-            else if (! strRIR.Contains("Query terms are ambiguous."))
+            else if (strRIR.Length > 0 && ! strRIR.Contains("Query terms are ambiguous."))
             {
                 //Find the country token and read its value
                

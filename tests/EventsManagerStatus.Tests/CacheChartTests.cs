@@ -371,5 +371,53 @@ namespace EventsManagerStatus.Tests
                 WaitForTotals(chart, new Dictionary<string, double> { { "198.51.100.20", 1 } });
             }
         }
+
+        /// <summary>Hot-tracks the first bar of that series, as the mouse over it does; returns the hint.</summary>
+        private static string HoverBar(ChartControl chart, string series)
+        {
+            SeriesPoint point = chart.Series[series].Points[0];
+            TestHost.Call(chart, "SetHotTracked", point, point);
+            return TestHost.OpenForms().First(f => f.Name == "ToolTipControllerHint" && f.Visible).Text;
+        }
+
+        [Fact]
+        public void NetworkAddressHoverShowsWhatTheRegistriesKnowAndKeepsIt()
+        {
+            DateTime time = now.AddMinutes(-1);
+            using (TestHost host = new TestHost(data =>
+            {
+                Connection(data, "chrome", 1, "443", "192.0.2.10", time);
+                Connection(data, "chrome", 1, "443", "192.0.2.10", time);
+                Connection(data, "backup", 1, "443", "10.20.30.40", time);
+            }))
+            using (Whois whois = new Whois(host.DataFolder))
+            {
+                ChartControl chart;
+                NetworkEventsMonitorPanel panel = StartChart<NetworkEventsMonitorPanel>(host, out chart);
+                WaitForTotals(chart, new Dictionary<string, double> { { "chrome", 2 }, { "backup", 1 } });
+                Assert.Equal("2, chrome", HoverBar(chart, "chrome"));
+
+                ComboBox mode = Find<ComboBox>(panel, "cbViewMode");
+                mode.SelectedIndex = 1;
+                WaitForTotals(chart, new Dictionary<string, double> { { "192.0.2.10", 2 }, { "10.20.30.40", 1 } });
+                TestHost.WaitFor(() => panel.GetWhoIsInfo() != null && panel.GetWhoIsInfo().Count == 2, "the lookup of both addresses");
+                Assert.Equal("2, 192.0.2.10\nWHOIS: 192.0.2.10 - US,EXDOC(Example Documentation Networks)\n" +
+                    "mail.example.com(example.com) - Example Registrar LLC,Example Documentation Networks", HoverBar(chart, "192.0.2.10"));
+                Assert.Equal("1, 10.20.30.40\nWHOIS: 10.20.30.40 - N/A", HoverBar(chart, "10.20.30.40"));
+
+                mode.SelectedIndex = 2;
+                WaitForTotals(chart, new Dictionary<string, double> { { "203.0.113.30", 3 } });
+                TestHost.WaitFor(() => panel.GetWhoIsInfo().Count == 3, "the lookup of the destination");
+                Assert.Equal("3, 203.0.113.30\nWHOIS: 203.0.113.30 - AU,EXAMPLE-NET-AP(Example Pacific Pty Ltd)\n" +
+                    "host.example.org(example.org) - Example Registrar LLC,Example Pacific Pty Ltd", HoverBar(chart, "203.0.113.30"));
+
+                // The answers stay when the WHOIS servers are gone.
+                whois.Dispose();
+                mode.SelectedIndex = 1;
+                WaitForTotals(chart, new Dictionary<string, double> { { "192.0.2.10", 2 }, { "10.20.30.40", 1 } });
+                TestHost.WaitFor(() => panel.GetWhoIsInfo().Count == 3, "the lookup to end");
+                Assert.StartsWith("2, 192.0.2.10\nWHOIS: 192.0.2.10 - US,EXDOC(Example Documentation Networks)\nmail.example.com", HoverBar(chart, "192.0.2.10"));
+            }
+        }
     }
 }
