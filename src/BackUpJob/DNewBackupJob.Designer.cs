@@ -60,6 +60,7 @@ namespace EventsManagerStatus.BackUpJob
             this.Controls.Add(this.btBackup);
             this.Controls.Add(this.dataFilter);
             this.Controls.Add(this.header1);
+            this.KeyPreview = true;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "DNewBackupJob";

@@ -8,7 +8,6 @@ using CommonUtils;
 
 using EnterpriseMaintenance;
 using EnterpriseMaintenance.Controls;
-using selmcrmi.RemotingConfiguration;
 using selmcrmi.DbStructure;
 using selmcrmi.ImportExportSettings;
 
@@ -74,7 +73,7 @@ namespace EventsManagerStatus.BackUpJob
                         if ( int.Parse ( row[1].ToString()) > 0  )
                             lg.Add( LogType.SYSLOG );
                         break;
-                    case "W3C Events":
+                    case "Text Logs Events":
                         if ( int.Parse ( row[1].ToString()) > 0  )
                             lg.Add( LogType.W3C );
                         break;

@@ -1,17 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraCharts;
+using EventsManagerStatus.BackUpJob;
 using EventsManagerStatus.MonitorPanels;
 using Mono.Data.Sqlite;
+using selmcrmi.ImportExportSettings;
 using Xunit;
 
 namespace EventsManagerStatus.Tests
 {
-    /// <summary>The database fill-up panel over the event store (the DLib stand-in's SQLite file).</summary>
+    /// <summary>The database fill-up panel over the event store (the DLib stand-in's SQLite file) and the backup dialog that takes its counts.</summary>
     public class EventStoreTests
     {
         private const string Counts = "Oracle Server Messages 0, SQL Server Messages 3, SNMP Traps Messages 0, Syslog Messages 0, Text Logs Events 2, Windows Events 7";
@@ -104,6 +108,55 @@ namespace EventsManagerStatus.Tests
                 File.Move(store + ".away", store);
                 TestHost.Tick(panel, "timer");
                 TestHost.WaitFor(() => chart.Visible && Bars(chart) == Counts, "the counts once the store is there");
+            }
+        }
+
+        [Fact]
+        public void BackupDialogPreselectsTheLogTypesWithEventsHandsTheJobToTheRunnerAndClosesOnAnyKey()
+        {
+            using (TestHost host = new TestHost(data => Events(data, ("sql", 3), ("text", 2), ("windows", 7))))
+            {
+                ChartControl chart;
+                EventsCountByDatabaseFillUp panel = FillUp(host, out chart);
+                TestHost.WaitFor(() => Bars(chart) == Counts, "the store's counts");
+                DataTable fillUp = (DataTable)typeof(EventsCountByDatabaseFillUp).GetField("tableFillUp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+
+                DNewBackupJob dialog = new DNewBackupJob();
+                TestHost.Call(dialog, "SetLogs", fillUp);
+                dialog.Show(host.Window);
+                TestHost.Pump(200);
+                Assert.Equal(new[] { "chkMSSQL", "chkW3C", "chkWINEVENT" }, TestHost.FindAll<CheckBox>(dialog).Where(c => c.Checked).Select(c => c.Name).OrderBy(n => n));
+
+                ImpExpJob job = null;
+                Timer timer = new Timer();
+                timer.Interval = 100;
+                timer.Tick += delegate
+                {
+                    foreach (EnterpriseMaintenance.DRunJob runner in TestHost.OpenForms().OfType<EnterpriseMaintenance.DRunJob>().Where(f => f.Visible).ToList())
+                    {
+                        job = runner.Job;
+                        runner.Close();
+                    }
+                };
+                timer.Start();
+                ((Button)dialog.Controls.Find("btBackup", true)[0]).PerformClick();
+                timer.Stop();
+                Assert.Equal(JobType.CheckTrueBackup, job.JobType);
+                Assert.Equal(LocationType.SQLDatabase, job.DestinationLocType);
+                Assert.Equal(new[] { "MSSQL", "W3C", "WINEVENT" }, job.LogTypes.Select(t => t.ToString()).OrderBy(t => t));
+                Assert.Null(job.Filters);
+                Assert.True(dialog.IsDisposed);
+
+                // A key pressed where the focus is (a check box or the button) closes the dialog.
+                dialog = new DNewBackupJob();
+                dialog.Show(host.Window);
+                TestHost.Pump(200);
+                Control focused = dialog.Controls.Find("btBackup", true)[0];
+                focused.Focus();
+                Message key = Message.Create(focused.Handle, 0x0102 /* WM_CHAR */, (IntPtr)'x', IntPtr.Zero);
+                TestHost.Call(focused, "ProcessKeyMessage", key);
+                TestHost.Pump(200);
+                Assert.True(dialog.IsDisposed);
             }
         }
     }
