@@ -277,9 +277,11 @@ namespace EventsManagerStatus.Tests
         {
             const string job = "<MaintenanceJobInfo CrmiJobId=\"3f0c6b1e-2a4d-4c1b-9e57-0d8a1c2b3e0";
             using (TestHost host = new TestHost(show: false))
-            using (new Service(host, job + "1\" At=\"0\" State=\"Running\" StartTime=\"now\" PercentCompleted=\"10\" />" +
-                job + "1\" At=\"3\" State=\"Finished\" PercentCompleted=\"100\" />" + job + "3\" At=\"3\" State=\"Running\" StartTime=\"now\" PercentCompleted=\"40\" />" +
-                "<Stop At=\"6\" />"))
+            // The records start a second after the registration: the page hooks its handlers only once
+            // RegisterObserver has returned, and a record sent at once can come before them.
+            using (new Service(host, job + "1\" At=\"1\" State=\"Running\" StartTime=\"now\" PercentCompleted=\"10\" />" +
+                job + "1\" At=\"4\" State=\"Finished\" PercentCompleted=\"100\" />" + job + "3\" At=\"4\" State=\"Running\" StartTime=\"now\" PercentCompleted=\"40\" />" +
+                "<Stop At=\"7\" />"))
             {
                 host.Show();
                 host.ClickViewButton("Job Activity");
