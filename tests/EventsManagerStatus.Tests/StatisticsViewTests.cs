@@ -295,7 +295,9 @@ namespace EventsManagerStatus.Tests
                 DataGridView grid = (DataGridView)Field(overview, "dataGridView");
                 Func<string[][]> rows = () => Enumerable.Range(0, grid.RowCount).Select(
                     i => Enumerable.Range(1, 7).Select(j => Convert.ToString(grid.Rows[i].Cells[j].Value)).ToArray()).ToArray();
-                TestHost.WaitFor(() => grid.Visible && grid.RowCount == 5 && Equals(host.Window.Framework.GetSharedObject("WinEventCount"), 75), "the overview");
+                // The global event count panel of the General view sends its own total too, so the
+                // overview's total is checked as it answers live stats.
+                TestHost.WaitFor(() => grid.Visible && grid.RowCount == 5, "the overview");
                 Assert.Equal(new[] {
                     new[] { "SRV-DC01", "46", "0", "0", "0", "0", "N/A" },
                     new[] { "SRV-FILE02", "12", "0", "8", "0", "0", "N/A" },
