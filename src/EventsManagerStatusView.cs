@@ -743,6 +743,10 @@ namespace EventsManagerStatus
             generalStatusView.Framework = Framework;
             jobActivityStatusView.Framework = Framework;
             statisticsStatusView.Framework = Framework;
+            // The views not shown yet get their windows now: their panels take the service's live
+            // data through Invoke, which needs a window, from the start.
+            jobActivityStatusView.CreateControl();
+            statisticsStatusView.CreateControl();
 
             statisticsStatusView.OnComputerChanged += statisticsStatusView_OnComputerChanged;
             generalStatusView.OnViewTypeChanged += generalStatusView_OnViewTypeChanged;

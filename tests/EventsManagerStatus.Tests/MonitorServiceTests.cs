@@ -165,6 +165,28 @@ namespace EventsManagerStatus.Tests
             }
         }
 
+        [Fact]
+        public void LiveDataFromTheServiceReachesTheViewsNotShownYet()
+        {
+            using (TestHost host = new TestHost(show: false))
+            using (new Service(host, "<MachineStats At=\"1\" Machine=\"SRV-DC01\" LogName=\"Security\" ScannedMessages=\"75\" CriticalSecMessages=\"5\" />" +
+                Error + "At=\"1\" MessageText=\"access denied\" />"))
+            {
+                host.Show();
+                TestHost.WaitFor(() => (bool)Field(host.Page, "observerRegistered"), "the observer to register");
+                TestHost.WaitFor(() => host.Page.SendRequest("test", "", "getAllMachineStats") is List<monitorop.MonitorData.MachineStats>
+                    && ((List<monitorop.MonitorData.MachineStats>)host.Page.SendRequest("test", "", "getAllMachineStats")).Count == 1, "the machine stats");
+                TestHost.Pump(2500);
+
+                host.ClickViewButton("Statistics");
+                StatisticsViewTests.WaitForBars(host.PanelOf<EventsCountByClassificationMonitorPanel>(host.CurrentView),
+                    "eventsTypeByClassificationChart", new double[] { 5, 0, 0, 0, 0, 0 }, "the classification");
+                host.ClickViewButton("Job Activity");
+                DataGridView grid = Control<DataGridView>(host.PanelOf<OperationalHistoryMonitorPanel>(host.CurrentView), "dataGridView");
+                TestHost.WaitFor(() => grid.RowCount == 1, "the message");
+            }
+        }
+
         private const string Info = "<Message Type=\"Information\" Machine=\"srv-dc01\" Source=\"EvtCollector\" JobId=\"1\" LogName=\"Security\" ";
         private const string Error = "<Message Type=\"Error\" Machine=\"WKS-ACCT17\" Source=\"EvtCollector\" JobId=\"2\" LogName=\"System\" ";
 
