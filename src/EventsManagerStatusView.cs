@@ -494,6 +494,24 @@ namespace EventsManagerStatus
                         // .NET replaces an earlier registration of the same URI; Mono refuses it,
                         // and the registration it keeps serves the same observer.
                     }
+                    // The handlers are attached before the service is told, so that nothing it sends
+                    // right away is lost.
+                    StatusObserver.OnJobInfoReceived -= new StatusObserver.JobInfoReceived(StatusObserver_OnJobInfoReceived);
+                    StatusObserver.OnMachineStatsReceive -= new StatusObserver.MachineStatsReceived(StatusObserver_OnMachineStatsReceive);
+                    StatusObserver.OnMessageReceived -= new StatusObserver.MessageReceived(StatusObserver_OnMessageReceived);
+                    StatusObserver.OnSyslogMessagesInfoReceived -= new StatusObserver.SyslogMessagesInfoReceived(StatusObserver_OnSyslogMessagesInfoReceived);
+                    StatusObserver.OnMaintenanceJobInfoReceived -= new StatusObserver.MaintenanceJobInfoReceived(StatusObserver_OnMaintenanceJobInfoReceived);
+                    StatusObserver.OnResetMonitorDataReceived -= new StatusObserver.ResetMonitorDataReceived(StatusObserver_OnResetMonitorDataReceived);
+                    StatusObserver.OnStopMonitorReceived -= new StatusObserver.StopMonitorReceived(StatusObserver_OnStopMonitorReceived);
+
+                    StatusObserver.OnJobInfoReceived += new StatusObserver.JobInfoReceived(StatusObserver_OnJobInfoReceived);
+                    StatusObserver.OnMachineStatsReceive += new StatusObserver.MachineStatsReceived(StatusObserver_OnMachineStatsReceive);
+                    StatusObserver.OnMessageReceived += new StatusObserver.MessageReceived(StatusObserver_OnMessageReceived);
+                    StatusObserver.OnSyslogMessagesInfoReceived += new StatusObserver.SyslogMessagesInfoReceived(StatusObserver_OnSyslogMessagesInfoReceived);
+                    StatusObserver.OnMaintenanceJobInfoReceived += new StatusObserver.MaintenanceJobInfoReceived(StatusObserver_OnMaintenanceJobInfoReceived);
+                    StatusObserver.OnResetMonitorDataReceived += new StatusObserver.ResetMonitorDataReceived(StatusObserver_OnResetMonitorDataReceived);
+                    StatusObserver.OnStopMonitorReceived += new StatusObserver.StopMonitorReceived(StatusObserver_OnStopMonitorReceived);
+
                     if (mdProvider != null)
                     {
                         observerUrl = string.Format("ipc://localhost:{0}/Observer", tcpPort);
@@ -513,22 +531,6 @@ namespace EventsManagerStatus
                         }
                         return;
                     }
-
-                    StatusObserver.OnJobInfoReceived -= new StatusObserver.JobInfoReceived(StatusObserver_OnJobInfoReceived);
-                    StatusObserver.OnMachineStatsReceive -= new StatusObserver.MachineStatsReceived(StatusObserver_OnMachineStatsReceive);
-                    StatusObserver.OnMessageReceived -= new StatusObserver.MessageReceived(StatusObserver_OnMessageReceived);
-                    StatusObserver.OnSyslogMessagesInfoReceived -= new StatusObserver.SyslogMessagesInfoReceived(StatusObserver_OnSyslogMessagesInfoReceived);
-                    StatusObserver.OnMaintenanceJobInfoReceived -= new StatusObserver.MaintenanceJobInfoReceived(StatusObserver_OnMaintenanceJobInfoReceived);
-                    StatusObserver.OnResetMonitorDataReceived -= new StatusObserver.ResetMonitorDataReceived(StatusObserver_OnResetMonitorDataReceived);
-                    StatusObserver.OnStopMonitorReceived -= new StatusObserver.StopMonitorReceived(StatusObserver_OnStopMonitorReceived);
-
-                    StatusObserver.OnJobInfoReceived += new StatusObserver.JobInfoReceived(StatusObserver_OnJobInfoReceived);
-                    StatusObserver.OnMachineStatsReceive += new StatusObserver.MachineStatsReceived(StatusObserver_OnMachineStatsReceive);
-                    StatusObserver.OnMessageReceived += new StatusObserver.MessageReceived(StatusObserver_OnMessageReceived);
-                    StatusObserver.OnSyslogMessagesInfoReceived += new StatusObserver.SyslogMessagesInfoReceived(StatusObserver_OnSyslogMessagesInfoReceived);
-                    StatusObserver.OnMaintenanceJobInfoReceived += new StatusObserver.MaintenanceJobInfoReceived(StatusObserver_OnMaintenanceJobInfoReceived);
-                    StatusObserver.OnResetMonitorDataReceived += new StatusObserver.ResetMonitorDataReceived(StatusObserver_OnResetMonitorDataReceived);
-                    StatusObserver.OnStopMonitorReceived += new StatusObserver.StopMonitorReceived(StatusObserver_OnStopMonitorReceived);
 
                     GFILog.LogInfo("Observer registration completed successfully.");
 
