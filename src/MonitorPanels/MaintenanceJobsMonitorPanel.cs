@@ -290,16 +290,7 @@ namespace EventsManagerStatus.MonitorPanels
 
     private void backgroundWorkerRefreshData_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
-      // A refresh started off the UI thread (the service's stop notice) completes on a pool
-      // thread, where Invoke throws while the view has never been shown.
-      try
-      {
-        dataGridView.Invoke(delegateSetNewData);
-      }
-      catch (Exception exc)
-      {
-        GFILog.LogError("Exception: {0}", exc.Message);
-      }
+      dataGridView.Invoke(delegateSetNewData);
     }
 
     private void dataGridView_CellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
@@ -511,6 +502,7 @@ namespace EventsManagerStatus.MonitorPanels
       this.dataGridView.StandardTab = true;
       this.dataGridView.TabIndex = 50;
       this.dataGridView.VirtualMode = true;
+      this.dataGridView.Visible = false;
       this.dataGridView.Enter += new System.EventHandler(this.dataGridView_Enter);
       this.dataGridView.ColumnHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridView_ColumnHeaderMouseClick);
       this.dataGridView.RowPrePaint += new System.Windows.Forms.DataGridViewRowPrePaintEventHandler(this.dataGridView_RowPrePaint);
