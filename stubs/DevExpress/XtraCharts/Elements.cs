@@ -2,8 +2,8 @@
 // elements (enums, borders, shadows, fill styles, legend, titles, palettes). They keep what is set;
 // ChartRenderer reads them when it draws.
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Drawing;
 
 namespace DevExpress.XtraCharts
@@ -163,9 +163,8 @@ namespace DevExpress.XtraCharts
         public int Indent { get; set; }
     }
 
-    public class ChartTitleCollection : IEnumerable<ChartTitle>
+    public class ChartTitleCollection : Collection<ChartTitle>
     {
-        private readonly List<ChartTitle> items = new List<ChartTitle>();
         private readonly ChartControl owner;
 
         internal ChartTitleCollection(ChartControl owner)
@@ -173,37 +172,16 @@ namespace DevExpress.XtraCharts
             this.owner = owner;
         }
 
-        public int Count
+        protected override void InsertItem(int index, ChartTitle title)
         {
-            get { return items.Count; }
-        }
-
-        public ChartTitle this[int index]
-        {
-            get { return items[index]; }
-        }
-
-        public int Add(ChartTitle title)
-        {
-            items.Add(title);
-            owner.Invalidate();
-            return items.Count - 1;
-        }
-
-        public void Remove(ChartTitle title)
-        {
-            items.Remove(title);
+            base.InsertItem(index, title);
             owner.Invalidate();
         }
 
-        public IEnumerator<ChartTitle> GetEnumerator()
+        protected override void RemoveItem(int index)
         {
-            return items.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return items.GetEnumerator();
+            base.RemoveItem(index);
+            owner.Invalidate();
         }
     }
 

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Data;
 using System.Globalization;
@@ -46,9 +47,8 @@ namespace DevExpress.XtraCharts
         }
     }
 
-    public class ValueDataMemberCollection : IEnumerable<string>
+    public class ValueDataMemberCollection : Collection<string>
     {
-        private readonly List<string> items = new List<string>();
         private readonly SeriesBase owner;
 
         internal ValueDataMemberCollection(SeriesBase owner)
@@ -56,36 +56,19 @@ namespace DevExpress.XtraCharts
             this.owner = owner;
         }
 
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
-        public string this[int index]
-        {
-            get { return items[index]; }
-        }
-
         public void AddRange(string[] members)
         {
-            items.AddRange(members);
+            foreach (string member in members)
+            {
+                Items.Add(member);
+            }
             owner.DataMembersChanged();
         }
 
-        public void Clear()
+        protected override void ClearItems()
         {
-            items.Clear();
+            base.ClearItems();
             owner.DataMembersChanged();
-        }
-
-        public IEnumerator<string> GetEnumerator()
-        {
-            return items.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
@@ -471,9 +454,8 @@ namespace DevExpress.XtraCharts
         }
     }
 
-    public class SeriesPointCollection : IEnumerable<SeriesPoint>
+    public class SeriesPointCollection : Collection<SeriesPoint>
     {
-        private readonly List<SeriesPoint> items = new List<SeriesPoint>();
         private readonly Series owner;
 
         internal SeriesPointCollection(Series owner)
@@ -481,66 +463,35 @@ namespace DevExpress.XtraCharts
             this.owner = owner;
         }
 
-        public int Count
+        protected override void InsertItem(int index, SeriesPoint point)
         {
-            get { return items.Count; }
-        }
-
-        public SeriesPoint this[int index]
-        {
-            get { return items[index]; }
-        }
-
-        public int Add(SeriesPoint point)
-        {
-            items.Add(point);
+            base.InsertItem(index, point);
             if (owner.Owner != null)
             {
                 owner.Owner.Invalidate();
             }
-            return items.Count - 1;
-        }
-
-        public void Clear()
-        {
-            items.Clear();
-        }
-
-        public IEnumerator<SeriesPoint> GetEnumerator()
-        {
-            return items.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return items.GetEnumerator();
         }
     }
 
-    public class SeriesCollection : IEnumerable<Series>
+    public class SeriesCollection : Collection<Series>
     {
-        private readonly List<Series> items = new List<Series>();
         private readonly ChartControl owner;
 
         internal SeriesCollection(ChartControl owner)
+            : base(new List<Series>())
         {
             this.owner = owner;
         }
 
-        public int Count
+        private List<Series> List
         {
-            get { return items.Count; }
+            get { return (List<Series>)Items; }
         }
 
         public int Capacity
         {
-            get { return items.Capacity; }
-            set { items.Capacity = Math.Max(value, items.Count); }
-        }
-
-        public Series this[int index]
-        {
-            get { return items[index]; }
+            get { return List.Capacity; }
+            set { List.Capacity = Math.Max(value, Count); }
         }
 
         /// <summary>
@@ -548,22 +499,21 @@ namespace DevExpress.XtraCharts
         /// </summary>
         public Series this[string name]
         {
-            get { return items.Find(s => s.Name == name); }
+            get { return List.Find(s => s.Name == name); }
         }
 
         /// <summary>
         /// A series with data members but no source of its own is bound to the chart's source.
         /// </summary>
-        public int Add(Series series)
+        protected override void InsertItem(int index, Series series)
         {
-            items.Add(series);
+            base.InsertItem(index, series);
             series.Owner = owner;
             if (!series.FromTemplate && series.DataSource == null && series.HasDataMembers && owner.DataSource != null)
             {
                 series.Bind(owner.DataSource);
             }
             owner.Invalidate();
-            return items.Count - 1;
         }
 
         public void AddRange(Series[] series)
@@ -574,38 +524,26 @@ namespace DevExpress.XtraCharts
             }
         }
 
-        public void Remove(Series series)
+        protected override void RemoveItem(int index)
         {
-            if (items.Remove(series))
-            {
-                series.Owner = null;
-                owner.Invalidate();
-            }
+            this[index].Owner = null;
+            base.RemoveItem(index);
+            owner.Invalidate();
         }
 
-        public void Clear()
+        protected override void ClearItems()
         {
-            foreach (Series s in items)
+            foreach (Series s in Items)
             {
                 s.Owner = null;
             }
-            items.Clear();
+            base.ClearItems();
             owner.Invalidate();
         }
 
         internal void RemoveTemplateSeries()
         {
-            items.RemoveAll(s => s.FromTemplate);
-        }
-
-        public IEnumerator<Series> GetEnumerator()
-        {
-            return items.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return items.GetEnumerator();
+            List.RemoveAll(s => s.FromTemplate);
         }
     }
 }
