@@ -44,11 +44,6 @@ namespace EventsManagerStatus.Tests
                 "chart totals " + string.Join(", ", expected.Select(t => t.Key + "=" + t.Value)));
         }
 
-        private static T Find<T>(Control root, string name) where T : Control
-        {
-            return (T)root.Controls.Find(name, true)[0];
-        }
-
         /// <summary>Checks one item of a check-box combo and closes its drop-down, as a user does.</summary>
         private static void Choose(CheckBoxComboBox combo, string item)
         {
@@ -97,7 +92,7 @@ namespace EventsManagerStatus.Tests
                 Assert.Equal(DateTimeMeasurementUnit.Hour, ((XYDiagram)chart.Diagram).AxisX.DateTimeMeasureUnit);
 
                 // The last 7 days show the top ten users of the cache, by day.
-                Find<ComboBox>(panel, "cbDate").SelectedIndex = 1;
+                TestHost.Find<ComboBox>(panel, "cbDate").SelectedIndex = 1;
                 TestHost.WaitFor(() => chart.Series.Count == 10, "the top ten users");
                 Assert.Equal(DateTimeMeasurementUnit.Day, ((XYDiagram)chart.Diagram).AxisX.DateTimeMeasureUnit);
                 Assert.Equal(3, Totals(chart)["alice"]);
@@ -118,13 +113,13 @@ namespace EventsManagerStatus.Tests
                 ChartControl chart;
                 LogonEventsMonitorPanel panel = StartChart<LogonEventsMonitorPanel>(host, out chart);
                 WaitForTotals(chart, new Dictionary<string, double> { { "bob", 1 } });
-                Find<ComboBox>(panel, "cbDate").SelectedIndex = 2;
-                MonthCalendar calendar = Find<MonthCalendar>(panel, "dtPicker");
+                TestHost.Find<ComboBox>(panel, "cbDate").SelectedIndex = 2;
+                MonthCalendar calendar = TestHost.Find<MonthCalendar>(panel, "dtPicker");
                 Assert.True(calendar.Visible);
                 DateTime day = now.AddDays(-2).Date;
                 TestHost.Call(calendar, "OnDateSelected", new DateRangeEventArgs(day, day));
                 WaitForTotals(chart, new Dictionary<string, double> { { "alice", 2 } });
-                Assert.Equal(day.ToString("d"), Find<Label>(panel, "lbDate").Text);
+                Assert.Equal(day.ToString("d"), TestHost.Find<Label>(panel, "lbDate").Text);
             }
         }
 
@@ -142,7 +137,7 @@ namespace EventsManagerStatus.Tests
                 ChartControl chart;
                 LogonEventsMonitorPanel panel = StartChart<LogonEventsMonitorPanel>(host, out chart);
                 WaitForTotals(chart, new Dictionary<string, double> { { "alice", 1 }, { "bob", 1 }, { "carol", 1 }, { "dave", 1 } });
-                ComboBox kind = Find<ComboBox>(panel, "cbSource");
+                ComboBox kind = TestHost.Find<ComboBox>(panel, "cbSource");
                 kind.SelectedIndex = 3;
                 WaitForTotals(chart, new Dictionary<string, double> { { "carol", 1 } });
                 kind.SelectedIndex = 2;
@@ -150,7 +145,7 @@ namespace EventsManagerStatus.Tests
                 kind.SelectedIndex = 1;
                 WaitForTotals(chart, new Dictionary<string, double> { { "alice", 1 }, { "dave", 1 } });
 
-                CheckBoxComboBox computers = Find<CheckBoxComboBox>(panel, "cbComputer");
+                CheckBoxComboBox computers = TestHost.Find<CheckBoxComboBox>(panel, "cbComputer");
                 TestHost.WaitFor(() => computers.Items.Count == 3, "the computers of the cache");
                 Assert.Equal(new[] { "All computers", "SRV-DC01", "SRV-FILE02" }, Enumerable.Range(0, computers.Items.Count).Select(i => computers.Items[i].ToString()));
                 Choose(computers, "SRV-FILE02");
@@ -182,7 +177,7 @@ namespace EventsManagerStatus.Tests
                 ChartControl chart;
                 LogonEventsMonitorPanel panel = StartChart<LogonEventsMonitorPanel>(host, out chart);
                 WaitForTotals(chart, new Dictionary<string, double> { { "carol", 1 } });
-                Button refresh = Find<Button>(panel, "btnRefresh");
+                Button refresh = TestHost.Find<Button>(panel, "btnRefresh");
                 refresh.PerformClick();
                 Logon(host.DataFolder, "carol", 0, 1, now.AddMinutes(-4));
                 TestHost.Tick(panel, "timerCache");
@@ -192,9 +187,9 @@ namespace EventsManagerStatus.Tests
                 TestHost.Tick(panel, "timerCache");
                 WaitForTotals(chart, new Dictionary<string, double> { { "carol", 2 } });
 
-                Find<ComboBox>(panel, "cbSource").SelectedIndex = 3;
+                TestHost.Find<ComboBox>(panel, "cbSource").SelectedIndex = 3;
                 TestHost.WaitFor(() => panel.Controls.Find("panelHeader", true)[0].Enabled, "the filters");
-                Find<Button>(panel, "btnViewEvents").PerformClick();
+                TestHost.Find<Button>(panel, "btnViewEvents").PerformClick();
                 Assert.Contains("EventsManagerStatusView -> idBrowser.select(True, \"FailedLogonEvents\")", host.Requests);
             }
         }
@@ -222,19 +217,19 @@ namespace EventsManagerStatus.Tests
                 ChartControl zoomChart = TestHost.FindAll<ChartControl>(zoom)[0];
                 WaitForTotals(zoomChart, new Dictionary<string, double> { { "alice", 2 } });
 
-                ComboBox chartType = Find<ComboBox>(zoom, "cbChartViewType");
+                ComboBox chartType = TestHost.Find<ComboBox>(zoom, "cbChartViewType");
                 chartType.SelectedItem = "Lines";
                 Assert.IsType<LineSeriesView>(zoomChart.Series[0].View);
-                TestHost.Call(Find<CheckBox>(zoom, "ckLogarithmic"), "OnClick", EventArgs.Empty);
+                TestHost.Call(TestHost.Find<CheckBox>(zoom, "ckLogarithmic"), "OnClick", EventArgs.Empty);
                 Assert.True(((XYDiagram)zoomChart.Diagram).AxisY.Logarithmic);
 
-                System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)typeof(PopupChartWindow).GetField("timerRefresh", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(zoom);
+                System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)TestHost.Field(zoom, "timerRefresh");
                 Assert.True(timer.Enabled);
-                Find<Button>(zoom, "btnRefresh").PerformClick();
+                TestHost.Find<Button>(zoom, "btnRefresh").PerformClick();
                 Assert.False(timer.Enabled);
 
                 string image = Path.Combine(host.DataFolder, "zoom.jpg");
-                TestHost.AnswerFileDialog(image, () => Find<Button>(zoom, "btnExportToImage").PerformClick());
+                TestHost.AnswerFileDialog(image, () => TestHost.Find<Button>(zoom, "btnExportToImage").PerformClick());
                 Assert.True(new FileInfo(image).Length > 0);
                 zoom.Close();
             }
@@ -257,15 +252,15 @@ namespace EventsManagerStatus.Tests
                 Assert.Equal(3, charts.Count);
                 TestHost.WaitFor(() => charts.All(c => c.Series.Count == 1), "the three charts");
 
-                Find<ComboBox>(host.CurrentView, "cbChartViewType").SelectedIndex = 0;
+                TestHost.Find<ComboBox>(host.CurrentView, "cbChartViewType").SelectedIndex = 0;
                 Assert.All(charts, c => Assert.IsType<LineSeriesView>(c.Series[0].View));
-                Find<CheckBox>(host.CurrentView, "ckLogarithmic").Checked = true;
+                TestHost.Find<CheckBox>(host.CurrentView, "ckLogarithmic").Checked = true;
                 Assert.All(charts, c => Assert.True(((XYDiagram)c.Diagram).AxisY.Logarithmic));
 
                 TestHost.Call(charts[0], "OnDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 10, 10, 0));
                 TestHost.Call(charts[2], "OnDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 10, 10, 0));
                 TestHost.WaitFor(() => TestHost.OpenForms().OfType<PopupChartWindow>().Count(f => f.Visible) == 2, "two zoom windows");
-                LinkLabel arrange = Find<LinkLabel>(host.CurrentView, "lnkArrange");
+                LinkLabel arrange = TestHost.Find<LinkLabel>(host.CurrentView, "lnkArrange");
                 TestHost.Call(arrange, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(arrange.Links[0]));
                 TestHost.Pump(300);
                 List<PopupChartWindow> zooms = TestHost.OpenForms().OfType<PopupChartWindow>().OrderBy(f => f.Left).ToList();
@@ -283,10 +278,10 @@ namespace EventsManagerStatus.Tests
                 ChartControl chart;
                 LogonEventsMonitorPanel panel = StartChart<LogonEventsMonitorPanel>(host, out chart);
                 WaitForTotals(chart, new Dictionary<string, double> { { "carol", 1 } });
-                Find<ComboBox>(panel, "cbSource").SelectedIndex = 3;
-                Find<ComboBox>(panel, "cbDate").SelectedIndex = 1;
-                Find<Button>(panel, "btnRefresh").PerformClick();
-                Find<ComboBox>(host.CurrentView, "cbChartViewType").SelectedIndex = 0;
+                TestHost.Find<ComboBox>(panel, "cbSource").SelectedIndex = 3;
+                TestHost.Find<ComboBox>(panel, "cbDate").SelectedIndex = 1;
+                TestHost.Find<Button>(panel, "btnRefresh").PerformClick();
+                TestHost.Find<ComboBox>(host.CurrentView, "cbChartViewType").SelectedIndex = 0;
                 host.Window.Close();
                 TestHost.Pump(200);
 
@@ -299,9 +294,9 @@ namespace EventsManagerStatus.Tests
 
                 host.Show();
                 panel = host.PanelOf<LogonEventsMonitorPanel>(host.CurrentView);
-                Assert.Equal("Failed logons", Find<ComboBox>(panel, "cbSource").Text);
-                Assert.Equal("Last 7 days", Find<ComboBox>(panel, "cbDate").Text);
-                Assert.Equal("Lines", Find<ComboBox>(host.CurrentView, "cbChartViewType").Text);
+                Assert.Equal("Failed logons", TestHost.Find<ComboBox>(panel, "cbSource").Text);
+                Assert.Equal("Last 7 days", TestHost.Find<ComboBox>(panel, "cbDate").Text);
+                Assert.Equal("Lines", TestHost.Find<ComboBox>(host.CurrentView, "cbChartViewType").Text);
             }
         }
 
@@ -319,7 +314,7 @@ namespace EventsManagerStatus.Tests
                 foreach (MonitorPanel panel in host.CurrentView.PanelsList.Where(p => !(p is EventsCountByDatabaseFillUp) && TestHost.FindAll<ChartControl>(p).Count > 0))
                 {
                     Assert.False(TestHost.FindAll<ChartControl>(panel)[0].Visible);
-                    Assert.True(Find<Label>(panel, "lbAnon").Visible);
+                    Assert.True(TestHost.Find<Label>(panel, "lbAnon").Visible);
                 }
             }
         }
@@ -338,10 +333,10 @@ namespace EventsManagerStatus.Tests
                 ChartControl chart;
                 SystemServicesEventsMonitorPanel panel = StartChart<SystemServicesEventsMonitorPanel>(host, out chart);
                 WaitForTotals(chart, new Dictionary<string, double> { { "Spooler", 2 }, { "BITS", 1 } });
-                Find<ComboBox>(panel, "cbServiceStates").SelectedIndex = 4;
+                TestHost.Find<ComboBox>(panel, "cbServiceStates").SelectedIndex = 4;
                 WaitForTotals(chart, new Dictionary<string, double> { { "Spooler", 1 } });
-                Find<ComboBox>(panel, "cbServiceStates").SelectedIndex = 0;
-                CheckBoxComboBox services = Find<CheckBoxComboBox>(panel, "cbServices");
+                TestHost.Find<ComboBox>(panel, "cbServiceStates").SelectedIndex = 0;
+                CheckBoxComboBox services = TestHost.Find<CheckBoxComboBox>(panel, "cbServices");
                 TestHost.Tick(panel, "timerCache");
                 Choose(services, "Spooler");
                 WaitForTotals(chart, new Dictionary<string, double> { { "SRV-DC01", 1 }, { "SRV-FILE02", 1 } });
@@ -362,10 +357,10 @@ namespace EventsManagerStatus.Tests
                 ChartControl chart;
                 NetworkEventsMonitorPanel panel = StartChart<NetworkEventsMonitorPanel>(host, out chart);
                 WaitForTotals(chart, new Dictionary<string, double> { { "chrome", 2 }, { "outlook", 1 } });
-                ComboBox mode = Find<ComboBox>(panel, "cbViewMode");
+                ComboBox mode = TestHost.Find<ComboBox>(panel, "cbViewMode");
                 mode.SelectedIndex = 6;
                 WaitForTotals(chart, new Dictionary<string, double> { { "443", 2 }, { "80", 1 } });
-                Find<ComboBox>(panel, "cbDirection").SelectedIndex = 0;
+                TestHost.Find<ComboBox>(panel, "cbDirection").SelectedIndex = 0;
                 WaitForTotals(chart, new Dictionary<string, double> { { "53", 1 } });
                 mode.SelectedIndex = 1;
                 WaitForTotals(chart, new Dictionary<string, double> { { "198.51.100.20", 1 } });
@@ -397,7 +392,7 @@ namespace EventsManagerStatus.Tests
                 WaitForTotals(chart, new Dictionary<string, double> { { "chrome", 2 }, { "backup", 1 } });
                 Assert.Equal("2, chrome", HoverBar(chart, "chrome"));
 
-                ComboBox mode = Find<ComboBox>(panel, "cbViewMode");
+                ComboBox mode = TestHost.Find<ComboBox>(panel, "cbViewMode");
                 mode.SelectedIndex = 1;
                 WaitForTotals(chart, new Dictionary<string, double> { { "192.0.2.10", 2 }, { "10.20.30.40", 1 } });
                 TestHost.WaitFor(() => panel.GetWhoIsInfo() != null && panel.GetWhoIsInfo().Count == 2, "the lookup of both addresses");

@@ -61,11 +61,6 @@ namespace EventsManagerStatus.Tests
                 "critical events " + string.Join(", ", expected.Select(t => t.Key + "=" + t.Value)));
         }
 
-        private static T Find<T>(Control root, string name) where T : Control
-        {
-            return (T)root.Controls.Find(name, true)[0];
-        }
-
         [Fact]
         public void ChartPlotsCriticalEventsByCheckComputerAndGroup()
         {
@@ -76,7 +71,7 @@ namespace EventsManagerStatus.Tests
                 WaitForTotals(chart, new Dictionary<string, int> { { "Account lockout", 2 }, { "Audit log cleared", 1 } });
                 CriticalEventsMonitorPanel panel = host.PanelOf<CriticalEventsMonitorPanel>(host.CurrentView);
                 TestHost.WaitFor(() => panel.Title == "CRITICAL EVENTS", "the tab's title on its panel");
-                ComboBox view = Find<ComboBox>(tab, "cbViewMode");
+                ComboBox view = TestHost.Find<ComboBox>(tab, "cbViewMode");
                 view.SelectedIndex = 1;
                 WaitForTotals(chart, new Dictionary<string, int> { { "SRV-DC01", 2 }, { "WKS-ACCT17", 1 } });
                 view.SelectedIndex = 2;
@@ -92,21 +87,21 @@ namespace EventsManagerStatus.Tests
                 ChartControl chart;
                 ChecksMonitorTab tab = Start(host, out chart);
                 WaitForTotals(chart, new Dictionary<string, int> { { "Account lockout", 2 }, { "Audit log cleared", 1 } });
-                ComboBox period = Find<ComboBox>(tab, "cbDate");
+                ComboBox period = TestHost.Find<ComboBox>(tab, "cbDate");
                 period.SelectedIndex = 0;
                 WaitForTotals(chart, new Dictionary<string, int> { { "Account lockout", 2 } });
                 period.SelectedIndex = 2;
                 WaitForTotals(chart, new Dictionary<string, int> { { "Account lockout", 2 }, { "Audit log cleared", 1 }, { "Service crash", 1 } });
                 period.SelectedIndex = 3;
                 DateTime day = now.AddDays(-3).Date;
-                TestHost.Call(Find<MonthCalendar>(tab, "dtPicker"), "OnDateSelected", new DateRangeEventArgs(day, day));
+                TestHost.Call(TestHost.Find<MonthCalendar>(tab, "dtPicker"), "OnDateSelected", new DateRangeEventArgs(day, day));
                 WaitForTotals(chart, new Dictionary<string, int> { { "Service crash", 1 } });
 
                 period.SelectedIndex = 2;
-                Find<ComboBox>(tab, "cbPcAlertLevel").SelectedIndex = 2;
+                TestHost.Find<ComboBox>(tab, "cbPcAlertLevel").SelectedIndex = 2;
                 WaitForTotals(chart, new Dictionary<string, int> { { "Audit log cleared", 1 } });
-                Find<ComboBox>(tab, "cbPcAlertLevel").SelectedIndex = 0;
-                Find<ComboBox>(tab, "cbLogType").SelectedIndex = 2;
+                TestHost.Find<ComboBox>(tab, "cbPcAlertLevel").SelectedIndex = 0;
+                TestHost.Find<ComboBox>(tab, "cbLogType").SelectedIndex = 2;
                 WaitForTotals(chart, new Dictionary<string, int> { { "Daemon failed", 1 } });
             }
         }
@@ -118,16 +113,16 @@ namespace EventsManagerStatus.Tests
             {
                 ChartControl chart;
                 ChecksMonitorTab tab = Start(host, out chart);
-                CheckBoxComboBox checks = Find<CheckBoxComboBox>(tab, "cbChecks");
-                CheckBoxComboBox computers = Find<CheckBoxComboBox>(tab, "cbComputer");
-                CheckBoxComboBox groups = Find<CheckBoxComboBox>(tab, "cbComputerGroup");
+                CheckBoxComboBox checks = TestHost.Find<CheckBoxComboBox>(tab, "cbChecks");
+                CheckBoxComboBox computers = TestHost.Find<CheckBoxComboBox>(tab, "cbComputer");
+                CheckBoxComboBox groups = TestHost.Find<CheckBoxComboBox>(tab, "cbComputerGroup");
                 TestHost.WaitFor(() => checks.Items.Count == 5 && computers.Items.Count == 4 && groups.Items.Count == 3, "the filter lists");
                 Assert.Equal(new[] { "All checks", "Account lockout", "Audit log cleared", "Daemon failed", "Service crash" }, Enumerable.Range(0, checks.Items.Count).Select(i => checks.Items[i].ToString()));
                 Assert.Equal(new[] { "All computer groups", "Servers", "Workstations" }, Enumerable.Range(0, groups.Items.Count).Select(i => groups.Items[i].ToString()));
 
-                Find<ComboBox>(tab, "cbLogType").SelectedIndex = 2;
-                TestHost.WaitFor(() => Find<Panel>(tab, "panelHeader").Enabled, "the filters");
-                Find<Button>(tab, "btnViewEvents").PerformClick();
+                TestHost.Find<ComboBox>(tab, "cbLogType").SelectedIndex = 2;
+                TestHost.WaitFor(() => TestHost.Find<Panel>(tab, "panelHeader").Enabled, "the filters");
+                TestHost.Find<Button>(tab, "btnViewEvents").PerformClick();
                 Assert.Contains("EventsManagerStatusView -> idBrowser.select(True, \"showSyslogCriticalEvents\")", host.Requests);
             }
         }
@@ -148,7 +143,7 @@ namespace EventsManagerStatus.Tests
                 PopupChartWindow zoom = null;
                 TestHost.WaitFor(() => (zoom = TestHost.OpenForms().OfType<PopupChartWindow>().FirstOrDefault()) != null && zoom.Visible, "the zoom window");
                 Assert.StartsWith("Critical events", zoom.Title);
-                Assert.False(Find<ComboBox>(zoom, "cbChartViewType").Visible);
+                Assert.False(TestHost.Find<ComboBox>(zoom, "cbChartViewType").Visible);
                 ChartControl zoomChart = TestHost.FindAll<ChartControl>(zoom)[0];
                 WaitForTotals(zoomChart, new Dictionary<string, int> { { "Account lockout", 2 }, { "Audit log cleared", 1 } });
                 Assert.True(zoom.Width >= 1000);
@@ -163,10 +158,10 @@ namespace EventsManagerStatus.Tests
                 ChartControl chart;
                 ChecksMonitorTab tab = Start(host, out chart);
                 WaitForTotals(chart, new Dictionary<string, int> { { "Account lockout", 2 }, { "Audit log cleared", 1 } });
-                Find<ComboBox>(tab, "cbViewMode").SelectedIndex = 1;
-                Find<ComboBox>(tab, "cbLogType").SelectedIndex = 2;
-                Find<ComboBox>(tab, "cbDate").SelectedIndex = 2;
-                Find<Button>(tab, "btnRefresh").PerformClick();
+                TestHost.Find<ComboBox>(tab, "cbViewMode").SelectedIndex = 1;
+                TestHost.Find<ComboBox>(tab, "cbLogType").SelectedIndex = 2;
+                TestHost.Find<ComboBox>(tab, "cbDate").SelectedIndex = 2;
+                TestHost.Find<Button>(tab, "btnRefresh").PerformClick();
                 host.Window.Close();
                 TestHost.Pump(200);
 
@@ -180,9 +175,9 @@ namespace EventsManagerStatus.Tests
                 host.Show();
                 host.DatabaseUp();
                 tab = TestHost.FindAll<ChecksMonitorTab>(host.CurrentView)[0];
-                Assert.Equal("Computers", Find<ComboBox>(tab, "cbViewMode").Text);
-                Assert.Equal("Syslog", Find<ComboBox>(tab, "cbLogType").Text);
-                Assert.Equal("Last 7 days", Find<ComboBox>(tab, "cbDate").Text);
+                Assert.Equal("Computers", TestHost.Find<ComboBox>(tab, "cbViewMode").Text);
+                Assert.Equal("Syslog", TestHost.Find<ComboBox>(tab, "cbLogType").Text);
+                Assert.Equal("Last 7 days", TestHost.Find<ComboBox>(tab, "cbDate").Text);
             }
         }
 
@@ -193,16 +188,16 @@ namespace EventsManagerStatus.Tests
             {
                 ChartControl chart;
                 ChecksMonitorTab tab = Start(host, out chart);
-                System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)typeof(ChecksMonitorTab).GetField("timerCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tab);
+                System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)TestHost.Field(tab, "timerCache");
                 host.Page.OnRequest("idBrowser", "stopChartsTimer");
                 Assert.False(timer.Enabled);
                 host.Page.OnRequest("idBrowser", "startChartsTimer");
                 Assert.True(timer.Enabled);
 
-                Find<CheckBox>(host.CurrentView, "ckLogarithmic").Checked = true;
-                Find<ComboBox>(host.CurrentView, "cbChartViewType").SelectedIndex = 0;
-                Assert.True((bool)typeof(ChecksMonitorTab).GetField("logarithmicScale", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tab));
-                Assert.Equal(ViewType.Line, (ViewType)typeof(ChecksMonitorTab).GetField("viewType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tab));
+                TestHost.Find<CheckBox>(host.CurrentView, "ckLogarithmic").Checked = true;
+                TestHost.Find<ComboBox>(host.CurrentView, "cbChartViewType").SelectedIndex = 0;
+                Assert.True((bool)TestHost.Field(tab, "logarithmicScale"));
+                Assert.Equal(ViewType.Line, (ViewType)TestHost.Field(tab, "viewType"));
             }
         }
     }

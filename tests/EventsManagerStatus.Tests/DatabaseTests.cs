@@ -19,9 +19,7 @@ namespace EventsManagerStatus.Tests
     {
         private static MachineStats Live(string machine, string log, int scanned, params int[] severities)
         {
-            return new MachineStats { Machine = machine, LogName = log, ScannedMessages = scanned, TimeStamp = DateTime.Now,
-                CriticalSecMessages = severities[0], HighSecMessages = severities[1], MediumSecMessages = severities[2],
-                LowSecMessages = severities[3], UnclassifiedMessages = severities[4], NoiseMessages = severities[5] };
+            return StatisticsViewTests.Stats(machine, log, scanned, DateTime.Now, severities);
         }
 
         private static void WaitForCount(MonitorPanel panel, params double[] bars)
@@ -150,7 +148,7 @@ namespace EventsManagerStatus.Tests
                 host.DatabaseUp();
                 host.ClickViewButton("Job Activity");
                 OperationalHistoryMonitorPanel panel = host.PanelOf<OperationalHistoryMonitorPanel>(host.CurrentView);
-                DataGridView grid = (DataGridView)panel.Controls.Find("dataGridView", true)[0];
+                DataGridView grid = TestHost.Find<DataGridView>(panel, "dataGridView");
                 TestHost.WaitFor(() => grid.RowCount == 1, "the stored message");
 
                 ContextMenuStrip menu = grid.ContextMenuStrip;
@@ -162,7 +160,7 @@ namespace EventsManagerStatus.Tests
                 Assert.Contains("Operational history messages cleared.", File.ReadAllText(audit));
                 Assert.Equal(0, Convert.ToInt32(host.Database.Execute("SELECT COUNT(*) FROM MESSAGES")));
                 TestHost.WaitFor(() => panel.Controls.Find("lblEmptyList", true)[0].Visible, "the history to reload empty");
-                Assert.True(((Panel)host.Page.Controls.Find("panelMain", true)[0]).Enabled);
+                Assert.True(TestHost.Find<Panel>(host.Page, "panelMain").Enabled);
             }
         }
 

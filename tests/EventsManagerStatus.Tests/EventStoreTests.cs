@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraCharts;
 using EventsManagerStatus.BackUpJob;
@@ -81,7 +80,7 @@ namespace EventsManagerStatus.Tests
                 TestHost.WaitFor(() => Bars(chart) == "Oracle Server Messages 0, SQL Server Messages 0, SNMP Traps Messages 4, Syslog Messages 0, Text Logs Events 0, Windows Events 0", "the new counts");
 
                 Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", MonitorServiceTests.Recorder(host.DataFolder));
-                MonitorServiceTests.ClickLink((LinkLabel)panel.Controls.Find("lnkHelp", true)[0]);
+                MonitorServiceTests.ClickLink(TestHost.Find<LinkLabel>(panel, "lnkHelp"));
                 string record = Path.Combine(host.DataFolder, "record.txt");
                 TestHost.WaitFor(() => File.Exists(record), "the help topic to open");
                 Assert.EndsWith("EventsManagerStatus.chm::/database_fill_up.htm", File.ReadAllText(record).Trim());
@@ -101,7 +100,7 @@ namespace EventsManagerStatus.Tests
             {
                 ChartControl chart;
                 EventsCountByDatabaseFillUp panel = FillUp(host, out chart);
-                Label loading = (Label)panel.Controls.Find("lblLoading", true)[0];
+                Label loading = TestHost.Find<Label>(panel, "lblLoading");
                 TestHost.WaitFor(() => !loading.Visible, "the first load to end");
                 Assert.False(chart.Visible);
 
@@ -119,7 +118,7 @@ namespace EventsManagerStatus.Tests
                 ChartControl chart;
                 EventsCountByDatabaseFillUp panel = FillUp(host, out chart);
                 TestHost.WaitFor(() => Bars(chart) == Counts, "the store's counts");
-                DataTable fillUp = (DataTable)typeof(EventsCountByDatabaseFillUp).GetField("tableFillUp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                DataTable fillUp = (DataTable)TestHost.Field(panel, "tableFillUp");
 
                 DNewBackupJob dialog = new DNewBackupJob();
                 TestHost.Call(dialog, "SetLogs", fillUp);
@@ -139,7 +138,7 @@ namespace EventsManagerStatus.Tests
                     }
                 };
                 timer.Start();
-                ((Button)dialog.Controls.Find("btBackup", true)[0]).PerformClick();
+                TestHost.Find<Button>(dialog, "btBackup").PerformClick();
                 timer.Stop();
                 Assert.Equal(JobType.CheckTrueBackup, job.JobType);
                 Assert.Equal(LocationType.SQLDatabase, job.DestinationLocType);

@@ -44,16 +44,6 @@ namespace EventsManagerStatus.Tests
             }
         }
 
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-        }
-
-        private static T Control<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
-        }
-
         /// <summary>Clicks a link label as a user would, through its LinkClicked event.</summary>
         internal static void ClickLink(LinkLabel link)
         {
@@ -88,33 +78,33 @@ namespace EventsManagerStatus.Tests
             {
                 string record = Path.Combine(host.DataFolder, "record.txt");
                 BackendStatusMonitorPanel panel = host.PanelOf<BackendStatusMonitorPanel>(host.CurrentView);
-                Label service = Control<Label>(panel, "lblServiceStatus");
+                Label service = TestHost.Find<Label>(panel, "lblServiceStatus");
                 TestHost.WaitFor(() => service.Text == "Stopped", "the service to show stopped");
-                Assert.Equal(System.Drawing.Color.Red, Control<LinkLabel>(panel, "lblSyslogStatus").LinkColor);
+                Assert.Equal(System.Drawing.Color.Red, TestHost.Find<LinkLabel>(panel, "lblSyslogStatus").LinkColor);
 
                 using (new Service(host, ""))
                 {
                     host.Page.SendRequest("test", "BackendStatusMonitorPanel", "refreshData");
                     TestHost.WaitFor(() => service.Text == "Running", "the service to show running");
-                    Assert.Equal(System.Drawing.Color.Green, Control<LinkLabel>(panel, "lblSyslogStatus").LinkColor);
-                    Assert.Equal(System.Drawing.Color.Green, Control<LinkLabel>(panel, "lblSNMPStatus").LinkColor);
-                    Assert.Equal("Database running", Control<LinkLabel>(panel, "lblDatabaseStatus").Text);
+                    Assert.Equal(System.Drawing.Color.Green, TestHost.Find<LinkLabel>(panel, "lblSyslogStatus").LinkColor);
+                    Assert.Equal(System.Drawing.Color.Green, TestHost.Find<LinkLabel>(panel, "lblSNMPStatus").LinkColor);
+                    Assert.Equal("Database running", TestHost.Find<LinkLabel>(panel, "lblDatabaseStatus").Text);
                     Assert.Empty(TestHost.AnswerMessageBoxes(() => host.Page.OnRequest("test", "refreshConnection")));
                     Assert.Equal("Running", service.Text);
                 }
                 host.Page.SendRequest("test", "BackendStatusMonitorPanel", "refreshData");
                 TestHost.WaitFor(() => service.Text == "Stopped", "the service to show stopped again");
 
-                ClickLink(Control<LinkLabel>(panel, "lblSyslogStatus"));
-                ClickLink(Control<LinkLabel>(panel, "lblSNMPStatus"));
-                ClickLink(Control<LinkLabel>(panel, "lblDatabaseStatus"));
+                ClickLink(TestHost.Find<LinkLabel>(panel, "lblSyslogStatus"));
+                ClickLink(TestHost.Find<LinkLabel>(panel, "lblSNMPStatus"));
+                ClickLink(TestHost.Find<LinkLabel>(panel, "lblDatabaseStatus"));
                 Assert.Equal(new[] {
                     "EventsManagerStatusView -> idConfigSyslog.select(False, \"properties\")",
                     "EventsManagerStatusView -> idConfigSNMPTraps.select(False, \"properties\")",
                     "initializer -> idConfigDatabase.select(False, \"config_file_storage\")" }, host.Requests);
 
                 Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Recorder(host.DataFolder));
-                ClickLink(Control<LinkLabel>(panel, "lnkHelp"));
+                ClickLink(TestHost.Find<LinkLabel>(panel, "lnkHelp"));
                 TestHost.WaitFor(() => File.Exists(record), "the help topic to open");
                 Assert.EndsWith("EventsManagerStatus.chm::/backend_status.htm", File.ReadAllText(record).Trim());
             }
@@ -126,11 +116,11 @@ namespace EventsManagerStatus.Tests
             using (TestHost host = new TestHost())
             {
                 BackendStatusMonitorPanel panel = host.PanelOf<BackendStatusMonitorPanel>(host.CurrentView);
-                LinkLabel start = Control<LinkLabel>(panel, "lblStartService");
+                LinkLabel start = TestHost.Find<LinkLabel>(panel, "lblStartService");
                 TestHost.WaitFor(() => start.Visible, "the start link");
                 List<string> texts = TestHost.AnswerMessageBoxes(() => ClickLink(start));
                 Assert.Equal(new[] { "The licence is not valid or has expired, so the monitoring service cannot be started." }, texts);
-                Assert.Equal("Stopped", Control<Label>(panel, "lblServiceStatus").Text);
+                Assert.Equal("Stopped", TestHost.Find<Label>(panel, "lblServiceStatus").Text);
                 Assert.False(File.Exists(Path.Combine(host.DataFolder, "audit.log")));
             }
         }
@@ -144,18 +134,18 @@ namespace EventsManagerStatus.Tests
                     "<MachineStats At=\"0\" Machine=\"SRV-DC01\" LogName=\"Security\" ScannedMessages=\"25\" /><Stop At=\"2\" />"))
                 {
                     host.Show();
-                    TestHost.WaitFor(() => (bool)Field(host.Page, "observerRegistered"), "the observer to register");
+                    TestHost.WaitFor(() => (bool)TestHost.Field(host.Page, "observerRegistered"), "the observer to register");
                     List<monitorop.MonitorData.MachineStats> stats = (List<monitorop.MonitorData.MachineStats>)host.Page.SendRequest("test", "", "getAllMachineStats");
                     TestHost.WaitFor(() => stats.Count == 1 && stats[0].ScannedMessages == 100, "the machine stats");
                     Assert.Equal(100, new monitorop.XMLStatisticsWriter(false).DeseralizeLogStats()[0].ScannedMessages);
                     TestHost.WaitFor(() => first.HasExited, "the service to stop");
-                    TestHost.WaitFor(() => !(bool)Field(host.Page, "observerRegistered"), "the observer to be dropped");
+                    TestHost.WaitFor(() => !(bool)TestHost.Field(host.Page, "observerRegistered"), "the observer to be dropped");
                 }
 
                 using (new Service(host, ""))
                 {
                     host.Page.SendRequest("test", "BackendStatusMonitorPanel", "refreshData");
-                    TestHost.WaitFor(() => (bool)Field(host.Page, "observerRegistered"), "the observer to register again");
+                    TestHost.WaitFor(() => (bool)TestHost.Field(host.Page, "observerRegistered"), "the observer to register again");
                     monitorop.MonitorDataProvider provider = (monitorop.MonitorDataProvider)Activator.GetObject(typeof(monitorop.MonitorDataProvider),
                         string.Format("ipc://localhost:{0}/{1}", monitorop.MonitorDataManager.MONITOR_DATA_PROVIDER_PORT, monitorop.MonitorDataManager.MONITOR_DATA_PROVIDER_URI));
                     TestHost.WaitFor(() => provider.ObserversCount == 1, "the service to hold the observer");
@@ -173,7 +163,7 @@ namespace EventsManagerStatus.Tests
                 Error + "At=\"1\" MessageText=\"access denied\" />"))
             {
                 host.Show();
-                TestHost.WaitFor(() => (bool)Field(host.Page, "observerRegistered"), "the observer to register");
+                TestHost.WaitFor(() => (bool)TestHost.Field(host.Page, "observerRegistered"), "the observer to register");
                 TestHost.WaitFor(() => host.Page.SendRequest("test", "", "getAllMachineStats") is List<monitorop.MonitorData.MachineStats>
                     && ((List<monitorop.MonitorData.MachineStats>)host.Page.SendRequest("test", "", "getAllMachineStats")).Count == 1, "the machine stats");
                 TestHost.Pump(2500);
@@ -182,7 +172,7 @@ namespace EventsManagerStatus.Tests
                 StatisticsViewTests.WaitForBars(host.PanelOf<EventsCountByClassificationMonitorPanel>(host.CurrentView),
                     "eventsTypeByClassificationChart", new double[] { 5, 0, 0, 0, 0, 0 }, "the classification");
                 host.ClickViewButton("Job Activity");
-                DataGridView grid = Control<DataGridView>(host.PanelOf<OperationalHistoryMonitorPanel>(host.CurrentView), "dataGridView");
+                DataGridView grid = TestHost.Find<DataGridView>(host.PanelOf<OperationalHistoryMonitorPanel>(host.CurrentView), "dataGridView");
                 TestHost.WaitFor(() => grid.RowCount == 1, "the message");
             }
         }
@@ -200,18 +190,18 @@ namespace EventsManagerStatus.Tests
                 host.Show();
                 host.ClickViewButton("Job Activity");
                 OperationalHistoryMonitorPanel panel = host.PanelOf<OperationalHistoryMonitorPanel>(host.CurrentView);
-                DataGridView grid = Control<DataGridView>(panel, "dataGridView");
+                DataGridView grid = TestHost.Find<DataGridView>(panel, "dataGridView");
                 TestHost.WaitFor(() => grid.RowCount == 2, "the first messages");
                 Assert.Equal(new[] { "first error", "first" }, Column(grid, 6));
 
-                ToolStripButton pause = (ToolStripButton)Field(panel, "btnControlMessages");
+                ToolStripButton pause = (ToolStripButton)TestHost.Field(panel, "btnControlMessages");
                 pause.PerformClick();
-                TestHost.WaitFor(() => ((System.Collections.IList)Field(panel, "newMessages")).Count == 2, "the messages held while paused");
+                TestHost.WaitFor(() => ((System.Collections.IList)TestHost.Field(panel, "newMessages")).Count == 2, "the messages held while paused");
                 Assert.Equal(2, grid.RowCount);
                 pause.PerformClick();
                 Assert.Equal(new[] { "second error", "first error", "second", "first" }, Column(grid, 6));
 
-                PresentationControls.CheckBoxComboBox computers = Control<PresentationControls.CheckBoxComboBox>(panel, "cbComputer");
+                PresentationControls.CheckBoxComboBox computers = TestHost.Find<PresentationControls.CheckBoxComboBox>(panel, "cbComputer");
                 Assert.Equal(2, computers.CheckBoxItems.Count);
                 computers.CheckBoxItems[0].Checked = computers.CheckBoxItems[0].Text == "SRV-DC01";
                 computers.CheckBoxItems[1].Checked = computers.CheckBoxItems[1].Text == "SRV-DC01";
@@ -236,7 +226,7 @@ namespace EventsManagerStatus.Tests
                 host.Show();
                 host.ClickViewButton("Job Activity");
                 OperationalHistoryMonitorPanel panel = host.PanelOf<OperationalHistoryMonitorPanel>(host.CurrentView);
-                DataGridView grid = Control<DataGridView>(panel, "dataGridView");
+                DataGridView grid = TestHost.Find<DataGridView>(panel, "dataGridView");
                 TestHost.WaitFor(() => grid.RowCount == 2, "the messages");
 
                 string file = Path.Combine(host.DataFolder, "history.csv");
@@ -254,7 +244,7 @@ namespace EventsManagerStatus.Tests
                     }
                 };
                 timer.Start();
-                Control<Button>(panel, "btnExport").PerformClick();
+                TestHost.Find<Button>(panel, "btnExport").PerformClick();
                 timer.Stop();
                 string[] lines = File.ReadAllLines(file);
                 Assert.Equal(3, lines.Length);
@@ -271,7 +261,7 @@ namespace EventsManagerStatus.Tests
                 TestHost.Pump(500);
                 Assert.Equal(0, grid.RowCount);
 
-                ClickLink(Control<LinkLabel>(panel, "lnkHelp"));
+                ClickLink(TestHost.Find<LinkLabel>(panel, "lnkHelp"));
                 TestHost.WaitFor(() => File.Exists(Path.Combine(host.DataFolder, "record.txt")), "the tell-me-more topic to open");
             }
         }
@@ -285,12 +275,12 @@ namespace EventsManagerStatus.Tests
                 host.Show();
                 host.ClickViewButton("Job Activity");
                 SyslogMessageHistoryMonitorPanel panel = host.PanelOf<SyslogMessageHistoryMonitorPanel>(host.CurrentView);
-                TestHost.WaitFor(() => Control<Label>(panel, "lblNotAvailable").Visible, "the not-available text");
-                Assert.False(Control<DataGridView>(panel, "dataGridView").Visible);
-                DataGridView history = Control<DataGridView>(host.PanelOf<OperationalHistoryMonitorPanel>(host.CurrentView), "dataGridView");
+                TestHost.WaitFor(() => TestHost.Find<Label>(panel, "lblNotAvailable").Visible, "the not-available text");
+                Assert.False(TestHost.Find<DataGridView>(panel, "dataGridView").Visible);
+                DataGridView history = TestHost.Find<DataGridView>(host.PanelOf<OperationalHistoryMonitorPanel>(host.CurrentView), "dataGridView");
                 TestHost.WaitFor(() => history.RowCount == 1, "the message sent with the syslog messages");
                 TestHost.Pump(300);
-                Assert.Empty((System.Collections.IList)Field(panel, "syslogMessages"));
+                Assert.Empty((System.Collections.IList)TestHost.Field(panel, "syslogMessages"));
             }
         }
 
@@ -307,7 +297,7 @@ namespace EventsManagerStatus.Tests
             {
                 host.Show();
                 host.ClickViewButton("Job Activity");
-                DataGridView grid = Control<DataGridView>(host.PanelOf<MaintenanceJobsMonitorPanel>(host.CurrentView), "dataGridView");
+                DataGridView grid = TestHost.Find<DataGridView>(host.PanelOf<MaintenanceJobsMonitorPanel>(host.CurrentView), "dataGridView");
                 TestHost.WaitFor(() => grid.RowCount == 3, "the enabled jobs");
                 Assert.Equal(new[] { "Export events to E:\\Exports\\Events", "Move events to EventsManagerBackup", "Delete events from EventsManagerBackup" }, Column(grid, 2));
                 Assert.Equal(new[] { "10%", "N/A", "N/A" }, Column(grid, 4));

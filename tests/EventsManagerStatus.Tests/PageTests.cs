@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using EventsManagerStatus.MonitorPanels;
 using EventsManagerStatus.Views;
@@ -15,11 +14,6 @@ namespace EventsManagerStatus.Tests
     /// <summary>The page as the host joins it: its views, its requests and the host's part.</summary>
     public class PageTests
     {
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-        }
-
         private static bool DatabaseConnected()
         {
             Type gateway = typeof(EventsManagerStatusView).Assembly.GetType("EventsManagerStatus.DatabaseModel.DatabaseGateway");
@@ -31,7 +25,7 @@ namespace EventsManagerStatus.Tests
         {
             using (TestHost host = new TestHost())
             {
-                ToolStrip views = (ToolStrip)host.Page.Controls.Find("toolStripViews", true)[0];
+                ToolStrip views = TestHost.Find<ToolStrip>(host.Page, "toolStripViews");
                 Assert.IsType<GeneralStatusView>(host.CurrentView);
                 Assert.Equal("General", host.CurrentView.Title);
 
@@ -113,7 +107,7 @@ namespace EventsManagerStatus.Tests
                 host.Page.SendRequest("BackendStatusMonitorPanel", "", "configDatabase");
                 host.Page.SendRequest("ScanningDetailedStatusMonitorPanel", "", "computerProperties", "SRV-DC01");
                 host.Page.SendRequest("ScanningDetailedStatusMonitorPanel", "", "setobjectcount", 1234);
-                ((Button)host.CurrentView.Controls.Find("btnConsole", true)[0]).PerformClick();
+                TestHost.Find<Button>(host.CurrentView, "btnConsole").PerformClick();
                 TestHost.Pump(200);
 
                 Assert.Equal(new[] {
@@ -165,7 +159,7 @@ namespace EventsManagerStatus.Tests
                 List<MachineStats> left = new XMLStatisticsWriter(false).DeseralizeLogStats();
                 Assert.Equal("SRV-FILE02", Assert.Single(left).Machine);
 
-                TestHost.WaitFor(() => host.Page.Enabled && ((Panel)host.Page.Controls.Find("panelMain", true)[0]).Enabled, "the page to come back");
+                TestHost.WaitFor(() => host.Page.Enabled && TestHost.Find<Panel>(host.Page, "panelMain").Enabled, "the page to come back");
                 host.Page.SendRequest("test", "", "clearStatistics", "");
                 TestHost.WaitFor(() => File.ReadAllText(audit).Contains("Statistics cleared for all computers."), "the second audit line");
                 Assert.Empty(new XMLStatisticsWriter(false).DeseralizeLogStats());
@@ -177,7 +171,7 @@ namespace EventsManagerStatus.Tests
         {
             using (TestHost host = new TestHost())
             {
-                Timer timer = (Timer)Field(host.Page, "timerDatabase");
+                Timer timer = (Timer)TestHost.Field(host.Page, "timerDatabase");
                 host.Page.SendRequest("test", "", "dbConnectionStateChanged", true);
                 Assert.True(DatabaseConnected());
                 Assert.Equal(20000, timer.Interval);
@@ -194,7 +188,7 @@ namespace EventsManagerStatus.Tests
             {
                 MonitoringCheckPanel panel = host.PanelOf<MonitoringCheckPanel>(host.CurrentView);
                 Control dashboard = TestHost.FindAll<UserControl>(panel).Single(c => c.GetType().FullName == "landetro.NSM.WinForms.UIs.NSMDashboard");
-                ((Button)dashboard.Controls.Find("btnViewEvents", true)[0]).PerformClick();
+                TestHost.Find<Button>(dashboard, "btnViewEvents").PerformClick();
                 Assert.Equal(new[] { "EventsManagerStatusView -> idBrowser.select(True, \"showNSMEvents\", [log format = windows])" }, host.Requests);
             }
         }

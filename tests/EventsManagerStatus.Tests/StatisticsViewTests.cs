@@ -19,12 +19,7 @@ namespace EventsManagerStatus.Tests
     /// </summary>
     public class StatisticsViewTests
     {
-        private static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-        }
-
-        private static MachineStats Stats(string machine, string log, int scanned, DateTime time, params int[] severities)
+        internal static MachineStats Stats(string machine, string log, int scanned, DateTime time, params int[] severities)
         {
             MachineStats stats = new MachineStats { Machine = machine, LogName = log, ScannedMessages = scanned, TimeStamp = time };
             if (severities.Length == 6)
@@ -75,7 +70,7 @@ namespace EventsManagerStatus.Tests
         /// <summary>The Y values of a chart series once the panel has created its chart.</summary>
         internal static double[] Bars(MonitorPanel panel, string chartField)
         {
-            object chart = Field(panel, chartField);
+            object chart = TestHost.Field(panel, chartField);
             if (chart == null)
             {
                 return null;
@@ -101,8 +96,8 @@ namespace EventsManagerStatus.Tests
         /// <summary>Opens a panel's context menu over its chart area, as a right click does.</summary>
         internal static ToolStripMenuItem OpenMenu(MonitorPanel panel)
         {
-            ContextMenuStrip menu = (ContextMenuStrip)Field(panel, "contextMenuStrip");
-            menu.Show((Control)Field(panel, "panel"), new System.Drawing.Point(20, 20));
+            ContextMenuStrip menu = (ContextMenuStrip)TestHost.Field(panel, "contextMenuStrip");
+            menu.Show((Control)TestHost.Field(panel, "panel"), new System.Drawing.Point(20, 20));
             TestHost.Pump(100);
             ToolStripMenuItem item = (ToolStripMenuItem)menu.Items[0];
             menu.Close();
@@ -112,7 +107,7 @@ namespace EventsManagerStatus.Tests
         /// <summary>The sums of today's six series (Windows, text, syslog, SNMP, SQL, Oracle).</summary>
         private static double[] TodaySums(TodayEventsCountMonitorPanel panel)
         {
-            Charts.TodayEventsCountChart chart = (Charts.TodayEventsCountChart)Field(panel, "todayEventsCountChart");
+            Charts.TodayEventsCountChart chart = (Charts.TodayEventsCountChart)TestHost.Field(panel, "todayEventsCountChart");
             if (chart == null)
             {
                 return null;
@@ -271,7 +266,7 @@ namespace EventsManagerStatus.Tests
                 // Windows 58 + 12 of today (yesterday's 100 stays out), syslog 8, SQL 9.
                 TestHost.WaitFor(() => { double[] sums = TodaySums(today); return sums != null && sums.SequenceEqual(new double[] { 70, 0, 8, 0, 9, 0 }); },
                     "today's events from the store");
-                Charts.TodayEventsCountChart chart = (Charts.TodayEventsCountChart)Field(today, "todayEventsCountChart");
+                Charts.TodayEventsCountChart chart = (Charts.TodayEventsCountChart)TestHost.Field(today, "todayEventsCountChart");
                 int slot = (int)Math.Ceiling(time.TimeOfDay.TotalMinutes / 15);
                 Assert.Equal(DateTime.Today.AddMinutes(15).ToOADate(), chart.Chart.Series[0].Points[1].XValue, 6);
                 Assert.True(chart.Chart.Series[0].Points[slot].YValues[0] >= 12);
@@ -292,7 +287,7 @@ namespace EventsManagerStatus.Tests
             using (TestHost host = OpenStatistics())
             {
                 ScanningDetailedStatusMonitorPanel overview = host.PanelOf<ScanningDetailedStatusMonitorPanel>(host.CurrentView);
-                DataGridView grid = (DataGridView)Field(overview, "dataGridView");
+                DataGridView grid = (DataGridView)TestHost.Field(overview, "dataGridView");
                 Func<string[][]> rows = () => Enumerable.Range(0, grid.RowCount).Select(
                     i => Enumerable.Range(1, 7).Select(j => Convert.ToString(grid.Rows[i].Cells[j].Value)).ToArray()).ToArray();
                 // The global event count panel of the General view sends its own total too, so the
@@ -322,10 +317,10 @@ namespace EventsManagerStatus.Tests
             using (TestHost host = OpenStatistics())
             {
                 ScanningDetailedStatusMonitorPanel overview = host.PanelOf<ScanningDetailedStatusMonitorPanel>(host.CurrentView);
-                DataGridView grid = (DataGridView)Field(overview, "dataGridView");
+                DataGridView grid = (DataGridView)TestHost.Field(overview, "dataGridView");
                 TestHost.WaitFor(() => grid.Visible && grid.RowCount == 5, "the overview");
                 grid.Rows[1].Selected = true;
-                ((ToolStripMenuItem)Field(overview, "propertiesToolStripMenuItem")).PerformClick();
+                ((ToolStripMenuItem)TestHost.Field(overview, "propertiesToolStripMenuItem")).PerformClick();
                 Assert.Equal("EventsManagerStatusView -> idComputers.select(True, \"computerProperties\", \"SRV-FILE02\")", host.Requests.Last());
 
                 string file = Path.Combine(host.DataFolder, "overview.csv");
@@ -343,7 +338,7 @@ namespace EventsManagerStatus.Tests
                     }
                 };
                 timer.Start();
-                ((Button)Field(overview, "btnExport")).PerformClick();
+                ((Button)TestHost.Field(overview, "btnExport")).PerformClick();
                 timer.Dispose();
 
                 Assert.Equal("Export Activity Overview Data", title);

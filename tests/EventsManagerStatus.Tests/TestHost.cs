@@ -135,7 +135,7 @@ namespace EventsManagerStatus.Tests
         /// <summary>Clicks the view button of the page's view tool strip that has this text.</summary>
         public void ClickViewButton(string text)
         {
-            ToolStrip toolStrip = (ToolStrip)Page.Controls.Find("toolStripViews", true)[0];
+            ToolStrip toolStrip = Find<ToolStrip>(Page, "toolStripViews");
             foreach (ToolStripItem item in toolStrip.Items)
             {
                 if (item.Text == text)
@@ -149,7 +149,7 @@ namespace EventsManagerStatus.Tests
         /// <summary>The view that the page shows now.</summary>
         public Views.StatusView CurrentView
         {
-            get { return (Views.StatusView)Page.Controls.Find("panelMain", true)[0].Controls[0]; }
+            get { return (Views.StatusView)Find<Panel>(Page, "panelMain").Controls[0]; }
         }
 
         /// <summary>The panel of that name in the view that shows it.</summary>
@@ -163,6 +163,12 @@ namespace EventsManagerStatus.Tests
                 }
             }
             return null;
+        }
+
+        /// <summary>The control of that name under root.</summary>
+        public static T Find<T>(Control root, string name) where T : Control
+        {
+            return (T)root.Controls.Find(name, true)[0];
         }
 
         /// <summary>The controls of that type under root, in depth-first order.</summary>
@@ -180,10 +186,16 @@ namespace EventsManagerStatus.Tests
             return found;
         }
 
+        /// <summary>The value of a private field of the target.</summary>
+        public static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+        }
+
         /// <summary>Raises one tick of a timer that the owner keeps in the named field.</summary>
         public static void Tick(object owner, string timerField)
         {
-            object timer = owner.GetType().GetField(timerField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            object timer = Field(owner, timerField);
             typeof(System.Windows.Forms.Timer).GetMethod("OnTick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(timer, new object[] { EventArgs.Empty });
         }
 
@@ -316,7 +328,7 @@ namespace EventsManagerStatus.Tests
         /// <summary>Waits until the backend panel has found the database and told the page so.</summary>
         public void DatabaseUp()
         {
-            Views.StatusView general = (Views.StatusView)typeof(EventsManagerStatusView).GetField("generalStatusView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Page);
+            Views.StatusView general = (Views.StatusView)Field(Page, "generalStatusView");
             Control status = PanelOf<BackendStatusMonitorPanel>(general).Controls.Find("lblDatabaseStatus", true)[0];
             WaitFor(() => status.Text == "Database running", "the backend panel to report the database");
             Pump(200);
