@@ -33,6 +33,7 @@ namespace PresentationControls
             dropDownHost.AutoSize = false;
             dropDownHost.Margin = Padding.Empty;
             dropDownHost.Padding = Padding.Empty;
+            dropDownHost.ControlAlign = ContentAlignment.TopLeft;
 
             dropDown = new ToolStripDropDown();
             dropDown.AutoSize = false;
@@ -86,6 +87,15 @@ namespace PresentationControls
                 return;
             }
             base.WndProc(ref m);
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            // Mono keeps the text scrolled as it was when the box was narrower: a box anchored to
+            // grow that got its text while one pixel wide shows none. Back to the start.
+            base.OnResize(e);
+            if (!Focused)
+                Select(0, 0);
         }
 
         protected override void OnDropDown(EventArgs e)
