@@ -152,11 +152,12 @@ namespace EventsManagerStatus.MonitorPanels
         #region Manage data
 
         /// <summary>
-        /// Replays buffered messages into the live list using the same rule as ReceivedNewMessage:
-        /// errors at index 0, others right after the error block.
+        /// Replays buffered messages, oldest first, into the live list using the same rule as
+        /// ReceivedNewMessage: errors at index 0, others right after the error block.
         /// </summary>
         private void AddNewMessages()
         {
+            newMessages.Reverse();
             foreach (monitorop.MonitorData.Message message in newMessages)
             {
                 if (message.Type == monitorop.MonitorData.MessageType.Error)
@@ -231,8 +232,9 @@ namespace EventsManagerStatus.MonitorPanels
                     else
                     {
                         // If the counter is not below the list size, the message goes to index 0
-                        // instead, so Insert is never given an index past the end.
-                        if (noErrorMessages < aux.Count)
+                        // instead, so Insert is never given an index past the end. While paused it
+                        // goes to index 0 too: newMessages holds the newest first.
+                        if (!paused && noErrorMessages < aux.Count)
                         {
                             aux.Insert(noErrorMessages, message[index]);
                         }

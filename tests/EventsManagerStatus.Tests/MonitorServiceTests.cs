@@ -185,7 +185,8 @@ namespace EventsManagerStatus.Tests
         {
             using (TestHost host = new TestHost(show: false))
             using (new Service(host, Info + "At=\"0\" MessageText=\"first\" />" + Error + "At=\"0\" MessageText=\"first error\" />" +
-                Error + "At=\"4\" MessageText=\"second error\" />" + Info + "At=\"4\" MessageText=\"second\" />"))
+                Error + "At=\"4\" MessageText=\"second error\" />" + Info + "At=\"4\" MessageText=\"second\" />" +
+                Info + "At=\"4\" MessageText=\"third\" />"))
             {
                 host.Show();
                 host.ClickViewButton("Job Activity");
@@ -196,20 +197,22 @@ namespace EventsManagerStatus.Tests
 
                 ToolStripButton pause = (ToolStripButton)TestHost.Field(panel, "btnControlMessages");
                 pause.PerformClick();
-                TestHost.WaitFor(() => ((System.Collections.IList)TestHost.Field(panel, "newMessages")).Count == 2, "the messages held while paused");
+                TestHost.WaitFor(() => ((System.Collections.IList)TestHost.Field(panel, "newMessages")).Count == 3, "the messages held while paused");
                 Assert.Equal(2, grid.RowCount);
                 pause.PerformClick();
-                Assert.Equal(new[] { "second error", "first error", "second", "first" }, Column(grid, 6));
+                Assert.Equal(new[] { "second error", "first error", "third", "second", "first" }, Column(grid, 6));
 
                 PresentationControls.CheckBoxComboBox computers = TestHost.Find<PresentationControls.CheckBoxComboBox>(panel, "cbComputer");
                 Assert.Equal(2, computers.CheckBoxItems.Count);
                 computers.CheckBoxItems[0].Checked = computers.CheckBoxItems[0].Text == "SRV-DC01";
                 computers.CheckBoxItems[1].Checked = computers.CheckBoxItems[1].Text == "SRV-DC01";
                 typeof(PresentationControls.PopupComboBox).GetMethod("ShowDropDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(computers, null);
+                foreach (PresentationControls.CheckBoxComboBoxItem item in computers.CheckBoxItems)
+                    Assert.True(computers.DropDownControl.Bounds.Contains(item.RectangleToScreen(item.ClientRectangle)), item.Text + " in the drop-down");
                 computers.DropDownControl.Close();
                 TestHost.Pump(200);
-                Assert.Equal(new[] { "second", "first" }, Column(grid, 6));
-                Assert.Equal(new[] { "srv-dc01", "srv-dc01" }, Column(grid, 2));
+                Assert.Equal(new[] { "third", "second", "first" }, Column(grid, 6));
+                Assert.Equal(new[] { "srv-dc01", "srv-dc01", "srv-dc01" }, Column(grid, 2));
             }
         }
 
