@@ -1,21 +1,21 @@
 using System;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
-using selmcrmi.DbConnections;
+using Mono.Data.Sqlite;
 
 namespace EventsManagerStatus.Tests
 {
     /// <summary>
     /// A run of the SQL Server stand-in (mono Servers.exe sql) on a data folder, from its ready line
-    /// until it is disposed; its SQL runs through SqlClient with the data folder's Main connection.
+    /// until it is disposed; rows are written straight into its file, database.sqlite of the data folder.
     /// </summary>
     public sealed class Database : IDisposable
     {
         private readonly Process process;
+        private readonly string file;
 
         public Database(string dataFolder)
         {
@@ -24,6 +24,7 @@ namespace EventsManagerStatus.Tests
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             process = Process.Start(start);
+            file = Path.Combine(dataFolder, "database.sqlite");
             string ready = process.StandardOutput.ReadLine();
             if (ready == null || !ready.Contains("ready"))
             {
@@ -42,20 +43,19 @@ namespace EventsManagerStatus.Tests
             File.WriteAllText(settings, Regex.Replace(File.ReadAllText(settings), "Server=\"localhost,[0-9]+\"", "Server=\"localhost," + port + "\""));
         }
 
-        /// <summary>Runs the statements; returns the first column of the last one's first row.</summary>
-        public object Execute(params string[] statements)
+        /// <summary>Adds a row to a table of the stand-in's database, its columns taken from an anonymous object.</summary>
+        public void Add(string table, object row)
         {
-            DbConnInfo main = DbConnsMgr.MainDatabaseConnection;
-            using (SqlConnection connection = new SqlConnection(string.Format("Data Source={0};Initial Catalog={1};User ID={2};Password={3}",
-                main.Server, main.DbName, main.UserName, main.Password)))
+            CacheRows.Insert(file, table, CacheRows.Values(row));
+        }
+
+        /// <summary>The number of rows of a table of the stand-in's database.</summary>
+        public long Count(string table)
+        {
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + file))
             {
                 connection.Open();
-                object result = null;
-                foreach (string statement in statements)
-                {
-                    result = new SqlCommand(statement, connection).ExecuteScalar();
-                }
-                return result;
+                return (long)new SqliteCommand("SELECT COUNT(*) FROM " + table, connection).ExecuteScalar();
             }
         }
 
@@ -64,9 +64,8 @@ namespace EventsManagerStatus.Tests
         {
             int[] s = new int[6];
             severities.CopyTo(s, 0);
-            Execute(string.Format("INSERT INTO LOG_STATS (MACHINE, LOG_NAME, SCANNED_MESSAGES, CRITICAL_SEC_MSGS, HIGH_SEC_MSGS, MEDIUM_SEC_MSGS, " +
-                "LOW_SEC_MSGS, UNCLASSIFIED_MSGS, NOISE_MSGS, TIME_STAMP) VALUES (N'{0}', N'{1}', {2}, {3}, {4}, {5}, {6}, {7}, {8}, '2026-01-05 10:00:00')",
-                machine, logName, scanned, s[0], s[1], s[2], s[3], s[4], s[5]));
+            Add("LOG_STATS", new { MACHINE = machine, LOG_NAME = logName, SCANNED_MESSAGES = scanned, CRITICAL_SEC_MSGS = s[0], HIGH_SEC_MSGS = s[1],
+                MEDIUM_SEC_MSGS = s[2], LOW_SEC_MSGS = s[3], UNCLASSIFIED_MSGS = s[4], NOISE_MSGS = s[5], TIME_STAMP = "2026-01-05 10:00:00" });
         }
 
         public void Dispose()

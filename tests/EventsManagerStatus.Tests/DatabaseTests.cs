@@ -141,9 +141,8 @@ namespace EventsManagerStatus.Tests
             using (TestHost host = new TestHost(data => new XMLStatisticsWriter(true).SerializeMessages(new List<Message> {
                 new Message { Type = MessageType.Error, TimeStamp = DateTime.Now, Machine = "SRV-DC01", JobId = "1", LogName = "Security", MessageText = "access denied" } }), false))
             {
-                host.Database.Execute(
-                    "INSERT INTO MESSAGES ([TIMESTAMP], TYPE, MACHINE, LOG_NAME, MESSAGE_TEXT) VALUES ('2026-01-05 10:00:00', 1, N'SRV-DC01', N'Security', N'access denied')",
-                    "INSERT INTO MESSAGES ([TIMESTAMP], TYPE, MACHINE, LOG_NAME, MESSAGE_TEXT) VALUES ('2026-01-05 10:01:00', 0, N'SRV-DC01', N'Security', N'scan done')");
+                host.Database.Add("MESSAGES", new { TIMESTAMP = "2026-01-05 10:00:00", TYPE = 1, MACHINE = "SRV-DC01", LOG_NAME = "Security", MESSAGE_TEXT = "access denied" });
+                host.Database.Add("MESSAGES", new { TIMESTAMP = "2026-01-05 10:01:00", TYPE = 0, MACHINE = "SRV-DC01", LOG_NAME = "Security", MESSAGE_TEXT = "scan done" });
                 host.Show();
                 host.DatabaseUp();
                 host.ClickViewButton("Job Activity");
@@ -158,7 +157,7 @@ namespace EventsManagerStatus.Tests
                 string audit = Path.Combine(host.DataFolder, "audit.log");
                 TestHost.WaitFor(() => File.Exists(audit), "the audit line");
                 Assert.Contains("Operational history messages cleared.", File.ReadAllText(audit));
-                Assert.Equal(0, Convert.ToInt32(host.Database.Execute("SELECT COUNT(*) FROM MESSAGES")));
+                Assert.Equal(0, host.Database.Count("MESSAGES"));
                 TestHost.WaitFor(() => panel.Controls.Find("lblEmptyList", true)[0].Visible, "the history to reload empty");
                 Assert.True(TestHost.Find<Panel>(host.Page, "panelMain").Enabled);
             }
