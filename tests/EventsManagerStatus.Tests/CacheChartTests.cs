@@ -353,6 +353,7 @@ namespace EventsManagerStatus.Tests
                 Connection(data, "outlook", 1, "443", "198.51.100.20", now.AddMinutes(-3));
                 Connection(data, "svchost", 0, "53", "198.51.100.20", now.AddMinutes(-4));
             }))
+            using (new Whois(host.DataFolder))
             {
                 ChartControl chart;
                 NetworkEventsMonitorPanel panel = StartChart<NetworkEventsMonitorPanel>(host, out chart);
