@@ -12,8 +12,7 @@ namespace Dundas.Charting.WinControl
     {
         Bar,
         Column,
-        Line,
-        Area
+        Line
     }
 
     /// <summary>
@@ -46,7 +45,7 @@ namespace Dundas.Charting.WinControl
         public Color Color { get; set; }
 
         /// <summary>
-        /// Line width of Line and Area series.
+        /// Line width of Line series.
         /// </summary>
         public int BorderWidth { get; set; }
 

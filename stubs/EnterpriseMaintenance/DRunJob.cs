@@ -11,7 +11,6 @@ namespace EnterpriseMaintenance
     {
         public DRunJob(ImpExpJob job)
         {
-            Job = job;
             Text = "Run job";
             ClientSize = new System.Drawing.Size(380, 150);
             FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -36,8 +35,5 @@ namespace EnterpriseMaintenance
             Controls.Add(lblJob);
             Controls.Add(btnClose);
         }
-
-        /// <summary>The job this window was given.</summary>
-        public ImpExpJob Job { get; private set; }
     }
 }

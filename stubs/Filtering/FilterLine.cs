@@ -6,8 +6,7 @@ namespace Filtering
 {
     public enum LineLinkOperator
     {
-        AND,
-        OR
+        AND
     }
 
     public enum FieldOperator
@@ -19,9 +18,7 @@ namespace Filtering
 
     public enum FieldType
     {
-        String,
-        Number,
-        Date
+        String
     }
 
     [Serializable]

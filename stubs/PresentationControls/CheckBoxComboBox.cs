@@ -136,11 +136,6 @@ namespace PresentationControls
             get { return owner.BaseItems.Count; }
         }
 
-        public object this[int index]
-        {
-            get { return owner.BaseItems[index]; }
-        }
-
         public bool Contains(object item)
         {
             return owner.BaseItems.Contains(item);

@@ -13,18 +13,9 @@ namespace PresentationControls
     /// </summary>
     public class CheckBoxComboBoxItem : CheckBox
     {
-        private readonly object comboItem;
-
         public CheckBoxComboBoxItem(object comboItem)
         {
-            this.comboItem = comboItem;
             Text = Convert.ToString(comboItem);
-        }
-
-        /// <summary>The entry of CheckBoxComboBox.Items this check box stands for.</summary>
-        public object ComboBoxItem
-        {
-            get { return comboItem; }
         }
     }
 

@@ -14,9 +14,7 @@ namespace System.ServiceProcess
         StartPending = 2,
         StopPending = 3,
         Running = 4,
-        ContinuePending = 5,
-        PausePending = 6,
-        Paused = 7
+        ContinuePending = 5
     }
 
     public class ServiceController
@@ -28,11 +26,6 @@ namespace System.ServiceProcess
         {
             serviceName = name;
             Refresh();
-        }
-
-        public string ServiceName
-        {
-            get { return serviceName; }
         }
 
         /// <summary>The state read at construction or at the last Refresh.</summary>

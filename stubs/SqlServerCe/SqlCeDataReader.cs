@@ -81,11 +81,6 @@ namespace System.Data.SqlServerCe
             }
         }
 
-        public object this[string name]
-        {
-            get { return this[GetOrdinal(name)]; }
-        }
-
         public bool Read()
         {
             if (closed)
@@ -130,18 +125,6 @@ namespace System.Data.SqlServerCe
         public void Dispose()
         {
             Close();
-        }
-
-        private int GetOrdinal(string name)
-        {
-            for (int i = 0; i < names.Length; i++)
-            {
-                if (string.Equals(names[i], name, StringComparison.OrdinalIgnoreCase))
-                {
-                    return i;
-                }
-            }
-            throw new IndexOutOfRangeException(name);
         }
 
         private static Type DeclaredType(string declared)

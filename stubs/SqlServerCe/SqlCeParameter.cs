@@ -7,12 +7,6 @@ namespace System.Data.SqlServerCe
 {
     public class SqlCeParameter
     {
-        public SqlCeParameter(string parameterName, object value)
-        {
-            ParameterName = parameterName;
-            Value = value;
-        }
-
         public string ParameterName { get; set; }
 
         public object Value { get; set; }

@@ -147,7 +147,7 @@ namespace EventsManagerStatus.Tests
 
                 CheckBoxComboBox computers = TestHost.Find<CheckBoxComboBox>(panel, "cbComputer");
                 TestHost.WaitFor(() => computers.Items.Count == 3, "the computers of the cache");
-                Assert.Equal(new[] { "All computers", "SRV-DC01", "SRV-FILE02" }, Enumerable.Range(0, computers.Items.Count).Select(i => computers.Items[i].ToString()));
+                Assert.Equal(new[] { "All computers", "SRV-DC01", "SRV-FILE02" }, computers.CheckBoxItems.Select(i => i.Text));
                 Choose(computers, "SRV-FILE02");
                 Assert.False(computers.CheckBoxItems["All computers"].Checked);
                 WaitForTotals(chart, new Dictionary<string, double> { { "dave", 1 } });

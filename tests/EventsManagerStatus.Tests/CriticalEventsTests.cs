@@ -117,8 +117,8 @@ namespace EventsManagerStatus.Tests
                 CheckBoxComboBox computers = TestHost.Find<CheckBoxComboBox>(tab, "cbComputer");
                 CheckBoxComboBox groups = TestHost.Find<CheckBoxComboBox>(tab, "cbComputerGroup");
                 TestHost.WaitFor(() => checks.Items.Count == 5 && computers.Items.Count == 4 && groups.Items.Count == 3, "the filter lists");
-                Assert.Equal(new[] { "All checks", "Account lockout", "Audit log cleared", "Daemon failed", "Service crash" }, Enumerable.Range(0, checks.Items.Count).Select(i => checks.Items[i].ToString()));
-                Assert.Equal(new[] { "All computer groups", "Servers", "Workstations" }, Enumerable.Range(0, groups.Items.Count).Select(i => groups.Items[i].ToString()));
+                Assert.Equal(new[] { "All checks", "Account lockout", "Audit log cleared", "Daemon failed", "Service crash" }, checks.CheckBoxItems.Select(i => i.Text));
+                Assert.Equal(new[] { "All computer groups", "Servers", "Workstations" }, groups.CheckBoxItems.Select(i => i.Text));
 
                 TestHost.Find<ComboBox>(tab, "cbLogType").SelectedIndex = 2;
                 TestHost.WaitFor(() => TestHost.Find<Panel>(tab, "panelHeader").Enabled, "the filters");

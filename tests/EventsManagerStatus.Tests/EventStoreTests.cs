@@ -9,7 +9,6 @@ using DevExpress.XtraCharts;
 using EventsManagerStatus.BackUpJob;
 using EventsManagerStatus.MonitorPanels;
 using Mono.Data.Sqlite;
-using selmcrmi.ImportExportSettings;
 using Xunit;
 
 namespace EventsManagerStatus.Tests
@@ -126,24 +125,21 @@ namespace EventsManagerStatus.Tests
                 TestHost.Pump(200);
                 Assert.Equal(new[] { "chkMSSQL", "chkW3C", "chkWINEVENT" }, TestHost.FindAll<CheckBox>(dialog).Where(c => c.Checked).Select(c => c.Name).OrderBy(n => n));
 
-                ImpExpJob job = null;
+                string job = null;
                 Timer timer = new Timer();
                 timer.Interval = 100;
                 timer.Tick += delegate
                 {
                     foreach (EnterpriseMaintenance.DRunJob runner in TestHost.OpenForms().OfType<EnterpriseMaintenance.DRunJob>().Where(f => f.Visible).ToList())
                     {
-                        job = runner.Job;
+                        job = TestHost.Find<Label>(runner, "lblJob").Text;
                         runner.Close();
                     }
                 };
                 timer.Start();
                 TestHost.Find<Button>(dialog, "btBackup").PerformClick();
                 timer.Stop();
-                Assert.Equal(JobType.CheckTrueBackup, job.JobType);
-                Assert.Equal(LocationType.SQLDatabase, job.DestinationLocType);
-                Assert.Equal(new[] { "MSSQL", "W3C", "WINEVENT" }, job.LogTypes.Select(t => t.ToString()).OrderBy(t => t));
-                Assert.Null(job.Filters);
+                Assert.Equal("Job: CheckTrueBackup to SQLDatabase \"\"\r\nLog types: WINEVENT, W3C, MSSQL\r\nFilters: none", job);
                 Assert.True(dialog.IsDisposed);
 
                 // A key pressed where the focus is (a check box or the button) closes the dialog.

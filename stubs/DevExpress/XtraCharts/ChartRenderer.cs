@@ -311,11 +311,9 @@ namespace DevExpress.XtraCharts
             for (int i = 0; i < plot.Count; i++)
             {
                 PlotSeries series = plot[i];
-                DrawOptions options = series.IsBar ? new BarDrawOptions() : new DrawOptions();
-                options.Color = SeriesColor(i, series.Series.View);
-                CustomDrawSeriesEventArgs e = new CustomDrawSeriesEventArgs(series.Series, series.Series.Name, options);
+                series.Color = SeriesColor(i, series.Series.View);
+                CustomDrawSeriesEventArgs e = new CustomDrawSeriesEventArgs(series.Series.Name);
                 chart.RaiseCustomDrawSeries(e);
-                series.Color = options.Color;
                 series.LegendText = e.LegendText ?? "";
             }
 
@@ -492,7 +490,7 @@ namespace DevExpress.XtraCharts
                     Tick tick = new Tick { Value = value, Text = "" };
                     if (labels)
                     {
-                        AxisLabelItem item = new AxisLabelItem(axis, axis.FromInternal(value), value, axis.FormatLabel(value));
+                        AxisLabelItem item = new AxisLabelItem(axis, value, axis.FormatLabel(value));
                         chart.RaiseCustomDrawAxisLabel(new CustomDrawAxisLabelEventArgs(item));
                         tick.Text = item.Text ?? "";
                         SizeF size = g.MeasureString(tick.Text, axis.Label.Font);
@@ -710,7 +708,7 @@ namespace DevExpress.XtraCharts
                 {
                     options.FillStyle = view.FillStyle.Clone();
                 }
-                chart.RaiseCustomDrawSeriesPoint(new CustomDrawSeriesPointEventArgs(series.Series, item.Point, options));
+                chart.RaiseCustomDrawSeriesPoint(new CustomDrawSeriesPointEventArgs(item.Point, options));
                 if (view != null && view.Shadow.Visible)
                 {
                     using (SolidBrush shadow = new SolidBrush(view.Shadow.Color))
@@ -727,7 +725,7 @@ namespace DevExpress.XtraCharts
                         g.FillRectangle(brush, rect);
                     }
                 }
-                else if (options.FillStyle.FillMode != FillMode.Empty)
+                else
                 {
                     using (SolidBrush brush = new SolidBrush(options.Color))
                     {
@@ -759,7 +757,7 @@ namespace DevExpress.XtraCharts
         {
             foreach (PlotItem item in series.Items)
             {
-                chart.RaiseCustomDrawSeriesPoint(new CustomDrawSeriesPointEventArgs(series.Series, item.Point, new DrawOptions { Color = series.Color }));
+                chart.RaiseCustomDrawSeriesPoint(new CustomDrawSeriesPointEventArgs(item.Point, new DrawOptions { Color = series.Color }));
             }
         }
 
@@ -781,7 +779,7 @@ namespace DevExpress.XtraCharts
             foreach (PlotItem item in series.Items)
             {
                 DrawOptions options = new DrawOptions { Color = series.Color };
-                chart.RaiseCustomDrawSeriesPoint(new CustomDrawSeriesPointEventArgs(series.Series, item.Point, options));
+                chart.RaiseCustomDrawSeriesPoint(new CustomDrawSeriesPointEventArgs(item.Point, options));
                 PointF center = At(item.X, item.Y1);
                 using (SolidBrush brush = new SolidBrush(options.Color))
                 {

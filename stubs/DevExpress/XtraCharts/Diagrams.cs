@@ -127,7 +127,7 @@ namespace DevExpress.XtraCharts
 
     public class DateTimeOptions
     {
-        public DateTimeFormat Format { get; set; } = DateTimeFormat.ShortDate;
+        public DateTimeFormat Format { get; set; }
         public string FormatString { get; set; } = "";
     }
 
@@ -232,19 +232,7 @@ namespace DevExpress.XtraCharts
         {
             if (value is DateTime)
             {
-                DateTime date = (DateTime)value;
-                DateTime origin = DateTime.Today;
-                switch (measureUnit)
-                {
-                    case DateTimeMeasurementUnit.Month:
-                        return (date.Year - origin.Year) * 12 + date.Month - origin.Month + (date.Day - 1) / 30.0;
-                    case DateTimeMeasurementUnit.Quarter:
-                        return ((date.Year - origin.Year) * 12 + date.Month - origin.Month) / 3.0;
-                    case DateTimeMeasurementUnit.Year:
-                        return date.Year - origin.Year + (date.DayOfYear - 1) / 365.25;
-                    default:
-                        return (date - origin).Ticks / (double)UnitTicks;
-                }
+                return ((DateTime)value - DateTime.Today).Ticks / (double)UnitTicks;
             }
             if (value is string)
             {
@@ -256,19 +244,9 @@ namespace DevExpress.XtraCharts
         internal DateTime ToDateTime(double internalValue)
         {
             DateTime origin = DateTime.Today;
-            switch (measureUnit)
-            {
-                case DateTimeMeasurementUnit.Month:
-                    return origin.AddMonths((int)Math.Floor(internalValue));
-                case DateTimeMeasurementUnit.Quarter:
-                    return origin.AddMonths((int)Math.Floor(internalValue * 3));
-                case DateTimeMeasurementUnit.Year:
-                    return origin.AddYears((int)Math.Floor(internalValue));
-                default:
-                    double ticks = internalValue * UnitTicks;
-                    ticks = Math.Max(DateTime.MinValue.Ticks - origin.Ticks, Math.Min(DateTime.MaxValue.Ticks - origin.Ticks, ticks));
-                    return origin.AddTicks((long)ticks);
-            }
+            double ticks = internalValue * UnitTicks;
+            ticks = Math.Max(DateTime.MinValue.Ticks - origin.Ticks, Math.Min(DateTime.MaxValue.Ticks - origin.Ticks, ticks));
+            return origin.AddTicks((long)ticks);
         }
 
         private long UnitTicks
@@ -277,11 +255,8 @@ namespace DevExpress.XtraCharts
             {
                 switch (measureUnit)
                 {
-                    case DateTimeMeasurementUnit.Millisecond: return TimeSpan.TicksPerMillisecond;
-                    case DateTimeMeasurementUnit.Second: return TimeSpan.TicksPerSecond;
                     case DateTimeMeasurementUnit.Minute: return TimeSpan.TicksPerMinute;
                     case DateTimeMeasurementUnit.Hour: return TimeSpan.TicksPerHour;
-                    case DateTimeMeasurementUnit.Week: return TimeSpan.TicksPerDay * 7;
                     default: return TimeSpan.TicksPerDay;
                 }
             }
@@ -324,16 +299,9 @@ namespace DevExpress.XtraCharts
 
         private string FormatDate(DateTime date)
         {
-            switch (DateTimeOptions.Format)
+            if (DateTimeOptions.Format == DateTimeFormat.Custom)
             {
-                case DateTimeFormat.Custom: return date.ToString(DateTimeOptions.FormatString, CultureInfo.CurrentCulture);
-                case DateTimeFormat.LongDate: return date.ToLongDateString();
-                case DateTimeFormat.ShortTime: return date.ToShortTimeString();
-                case DateTimeFormat.LongTime: return date.ToLongTimeString();
-                case DateTimeFormat.General: return date.ToString(CultureInfo.CurrentCulture);
-                case DateTimeFormat.MonthAndDay: return date.ToString("M", CultureInfo.CurrentCulture);
-                case DateTimeFormat.MonthAndYear: return date.ToString("Y", CultureInfo.CurrentCulture);
-                case DateTimeFormat.QuarterAndYear: return "Q" + ((date.Month - 1) / 3 + 1) + " " + date.Year;
+                return date.ToString(DateTimeOptions.FormatString, CultureInfo.CurrentCulture);
             }
             // Short date: with a unit below a day the time of day is what tells labels apart.
             if (measureUnit <= DateTimeMeasurementUnit.Hour)
@@ -441,12 +409,6 @@ namespace DevExpress.XtraCharts
         /// <summary>
         /// A DateTime on DateTime axes, else a double.
         /// </summary>
-        public object MinValue
-        {
-            get { return Axis == null ? (object)MinValueInternal : Axis.FromInternal(MinValueInternal); }
-            set { MinValueInternal = ToInternal(value); }
-        }
-
         public object MaxValue
         {
             get { return Axis == null ? (object)MaxValueInternal : Axis.FromInternal(MaxValueInternal); }

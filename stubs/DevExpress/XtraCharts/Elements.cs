@@ -19,51 +19,35 @@ namespace DevExpress.XtraCharts
     public enum NumericFormat
     {
         General,
-        Scientific,
         Percent,
-        Currency,
         FixedPoint,
         Number
     }
 
+    /// <summary>
+    /// The default (0) shows short dates; Custom uses the FormatString.
+    /// </summary>
     public enum DateTimeFormat
     {
-        ShortDate,
-        LongDate,
-        ShortTime,
-        LongTime,
-        General,
-        MonthAndDay,
-        MonthAndYear,
-        QuarterAndYear,
-        Custom
+        Custom = 1
     }
 
     public enum DateTimeMeasurementUnit
     {
-        Millisecond,
-        Second,
         Minute,
         Hour,
-        Day,
-        Week,
-        Month,
-        Quarter,
-        Year
+        Day
     }
 
     public enum FillMode
     {
-        Empty,
         Solid,
-        Gradient,
-        Hatch
+        Gradient
     }
 
     public enum PaletteScaleMode
     {
-        Repeat,
-        Extrapolate
+        Repeat
     }
 
     public class Shadow
@@ -86,12 +70,6 @@ namespace DevExpress.XtraCharts
     {
         public bool Visible { get; set; } = true;
         public Color Color { get; set; } = Color.Empty;
-        public int Thickness { get; set; } = 1;
-
-        internal RectangularBorder Clone()
-        {
-            return (RectangularBorder)MemberwiseClone();
-        }
     }
 
     public class FillOptionsBase
@@ -203,13 +181,8 @@ namespace DevExpress.XtraCharts
 
         public Palette(string name, PaletteScaleMode scaleMode, PaletteEntry[] entries)
         {
-            Name = name;
-            ScaleMode = scaleMode;
             this.entries = new List<PaletteEntry>(entries);
         }
-
-        public string Name { get; }
-        public PaletteScaleMode ScaleMode { get; }
 
         public int Count
         {

@@ -11,19 +11,16 @@ namespace DevExpress.XtraCharts
     public delegate void ChartZoomEventHandler(object sender, ChartZoomEventArgs e);
 
     /// <summary>
-    /// Over a point: Object is its Series and AdditionalObject the SeriesPoint. Elsewhere in the
-    /// chart: Object is the diagram, the legend or the chart, and AdditionalObject is null. On
-    /// leaving the chart both are null.
+    /// Over a point: AdditionalObject is the SeriesPoint. Elsewhere in the chart, and on leaving
+    /// it, it is null.
     /// </summary>
     public class HotTrackEventArgs : EventArgs
     {
-        internal HotTrackEventArgs(object obj, object additionalObject)
+        internal HotTrackEventArgs(object additionalObject)
         {
-            Object = obj;
             AdditionalObject = additionalObject;
         }
 
-        public object Object { get; }
         public object AdditionalObject { get; }
     }
 
@@ -32,16 +29,12 @@ namespace DevExpress.XtraCharts
     /// </summary>
     public class CustomDrawSeriesEventArgs : EventArgs
     {
-        internal CustomDrawSeriesEventArgs(Series series, string legendText, DrawOptions drawOptions)
+        internal CustomDrawSeriesEventArgs(string legendText)
         {
-            Series = series;
             LegendText = legendText;
-            SeriesDrawOptions = drawOptions;
         }
 
-        public Series Series { get; }
         public string LegendText { get; set; }
-        public DrawOptions SeriesDrawOptions { get; }
     }
 
     /// <summary>
@@ -49,30 +42,26 @@ namespace DevExpress.XtraCharts
     /// </summary>
     public class CustomDrawSeriesPointEventArgs : EventArgs
     {
-        internal CustomDrawSeriesPointEventArgs(Series series, SeriesPoint point, DrawOptions drawOptions)
+        internal CustomDrawSeriesPointEventArgs(SeriesPoint point, DrawOptions drawOptions)
         {
-            Series = series;
             SeriesPoint = point;
             SeriesDrawOptions = drawOptions;
         }
 
-        public Series Series { get; }
         public SeriesPoint SeriesPoint { get; }
         public DrawOptions SeriesDrawOptions { get; }
     }
 
     public class AxisLabelItem
     {
-        internal AxisLabelItem(AxisBase axis, object axisValue, double axisValueInternal, string text)
+        internal AxisLabelItem(AxisBase axis, double axisValueInternal, string text)
         {
             Axis = axis;
-            AxisValue = axisValue;
             AxisValueInternal = axisValueInternal;
             Text = text;
         }
 
         public AxisBase Axis { get; }
-        public object AxisValue { get; }
         public double AxisValueInternal { get; }
 
         /// <summary>

@@ -20,9 +20,7 @@ namespace DevExpress.XtraCharts
         {
             switch (Format)
             {
-                case NumericFormat.Scientific: return value.ToString("E" + Precision, CultureInfo.CurrentCulture);
                 case NumericFormat.Percent: return value.ToString("P" + Precision, CultureInfo.CurrentCulture);
-                case NumericFormat.Currency: return value.ToString("C" + Precision, CultureInfo.CurrentCulture);
                 case NumericFormat.FixedPoint: return value.ToString("F" + Precision, CultureInfo.CurrentCulture);
                 case NumericFormat.Number: return value.ToString("N" + Precision, CultureInfo.CurrentCulture);
                 default: return value.ToString("G", CultureInfo.CurrentCulture);
@@ -410,16 +408,6 @@ namespace DevExpress.XtraCharts
         public string Argument
         {
             get { return Convert.ToString(argument, CultureInfo.CurrentCulture); }
-        }
-
-        public double NumericalArgument
-        {
-            get { return IsNumber(argument) ? Convert.ToDouble(argument, CultureInfo.CurrentCulture) : 0; }
-        }
-
-        public DateTime DateTimeArgument
-        {
-            get { return argument is DateTime ? (DateTime)argument : DateTime.MinValue; }
         }
 
         /// <summary>

@@ -73,11 +73,6 @@ namespace DevExpress.XtraCharts
             get { return false; }
         }
 
-        internal bool IsSpline
-        {
-            get { return GetType().Name.Contains("Spline"); }
-        }
-
         internal virtual SeriesViewBase Clone()
         {
             return (SeriesViewBase)MemberwiseClone();
