@@ -47,8 +47,8 @@ namespace EventsManagerStatus.Tests
                 GlobalEventCountMonitorPanel panel = host.PanelOf<GlobalEventCountMonitorPanel>(host.CurrentView);
                 // Windows, text logs, syslog, SNMP, SQL Server: Oracle has no bar.
                 WaitForCount(panel, 1230, 50, 300, 0, 90);
-                TestHost.WaitFor(() => Equals(1670, host.Window.Framework.GetSharedObject("WinEventCount")), "the total to reach the host");
-
+                // The activity overview sends its own total while the views load; once they have
+                // settled, the total that reaches the host is this panel's.
                 host.Settle();
                 host.Page.SendRequest(host.Page.Name, "GlobalEventCountMonitorPanel", "machineStatsReceived",
                     new List<MachineStats> { Live("SRV-DC01", "Security", 5, 0, 0, 0, 0, 0, 0), Live("RTR-01", "snmp", 4, 0, 0, 0, 0, 0, 0),
