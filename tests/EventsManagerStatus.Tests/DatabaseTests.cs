@@ -32,6 +32,21 @@ namespace EventsManagerStatus.Tests
             StatisticsViewTests.WaitForBars(panel, "eventsTypeByClassificationChart", bars, "the global events by classification");
         }
 
+        /// <summary>
+        /// Shows the page on one LOG_STATS row, 40 Security events of SRV-DC01 with these six
+        /// severity counts, once both global panels show it; returns the count panel.
+        /// </summary>
+        private static GlobalEventCountMonitorPanel ShowOneRow(TestHost host, out GlobalEventsCountClasiffMonitorPanel classification, params int[] severities)
+        {
+            host.Database.LogStats("SRV-DC01", "Security", 40, severities);
+            host.Show();
+            GlobalEventCountMonitorPanel count = host.PanelOf<GlobalEventCountMonitorPanel>(host.CurrentView);
+            classification = host.PanelOf<GlobalEventsCountClasiffMonitorPanel>(host.CurrentView);
+            WaitForCount(count, 40, 0, 0, 0, 0);
+            WaitForClassification(classification, Array.ConvertAll(severities, c => (double)c));
+            return count;
+        }
+
         [Fact]
         public void GlobalEventCountSumsEachSourceTypeAddsLiveStatsAndSendsTheTotal()
         {
@@ -88,12 +103,8 @@ namespace EventsManagerStatus.Tests
                 store.AddMachineStats(Live("SRV-FILE02", "System", 7, 0, 1, 0, 0, 0, 0));
             }, false))
             {
-                host.Database.LogStats("SRV-DC01", "Security", 40, 1, 0, 0, 0, 0, 0);
-                host.Show();
-                GlobalEventCountMonitorPanel count = host.PanelOf<GlobalEventCountMonitorPanel>(host.CurrentView);
-                GlobalEventsCountClasiffMonitorPanel classification = host.PanelOf<GlobalEventsCountClasiffMonitorPanel>(host.CurrentView);
-                WaitForCount(count, 40, 0, 0, 0, 0);
-                WaitForClassification(classification, 1, 0, 0, 0, 0, 0);
+                GlobalEventsCountClasiffMonitorPanel classification;
+                GlobalEventCountMonitorPanel count = ShowOneRow(host, out classification, 1, 0, 0, 0, 0, 0);
                 string audit = Path.Combine(host.DataFolder, "audit.log");
 
                 ToolStripMenuItem clear = StatisticsViewTests.OpenMenu(count);
@@ -124,12 +135,8 @@ namespace EventsManagerStatus.Tests
                     "<Right Name=\"Monitor.ClearStatistics\" Value=\"15\" />", "<Right Name=\"Monitor.ClearStatistics\" Value=\"3\" />"));
             }, false))
             {
-                host.Database.LogStats("SRV-DC01", "Security", 40, 1, 0, 0, 0, 0, 0);
-                host.Show();
-                GlobalEventCountMonitorPanel count = host.PanelOf<GlobalEventCountMonitorPanel>(host.CurrentView);
-                GlobalEventsCountClasiffMonitorPanel classification = host.PanelOf<GlobalEventsCountClasiffMonitorPanel>(host.CurrentView);
-                WaitForCount(count, 40, 0, 0, 0, 0);
-                WaitForClassification(classification, 1, 0, 0, 0, 0, 0);
+                GlobalEventsCountClasiffMonitorPanel classification;
+                GlobalEventCountMonitorPanel count = ShowOneRow(host, out classification, 1, 0, 0, 0, 0, 0);
                 Assert.False(StatisticsViewTests.OpenMenu(count).Enabled);
                 Assert.False(StatisticsViewTests.OpenMenu(classification).Enabled);
             }
@@ -168,12 +175,8 @@ namespace EventsManagerStatus.Tests
         {
             using (TestHost host = new TestHost(show: false))
             {
-                host.Database.LogStats("SRV-DC01", "Security", 40, 1, 2, 3, 4, 5, 6);
-                host.Show();
-                GlobalEventCountMonitorPanel count = host.PanelOf<GlobalEventCountMonitorPanel>(host.CurrentView);
-                GlobalEventsCountClasiffMonitorPanel classification = host.PanelOf<GlobalEventsCountClasiffMonitorPanel>(host.CurrentView);
-                WaitForCount(count, 40, 0, 0, 0, 0);
-                WaitForClassification(classification, 1, 2, 3, 4, 5, 6);
+                GlobalEventsCountClasiffMonitorPanel classification;
+                GlobalEventCountMonitorPanel count = ShowOneRow(host, out classification, 1, 2, 3, 4, 5, 6);
                 Control status = host.PanelOf<BackendStatusMonitorPanel>(host.CurrentView).Controls.Find("lblDatabaseStatus", true)[0];
                 Assert.Equal("Database running", status.Text);
 
@@ -197,11 +200,8 @@ namespace EventsManagerStatus.Tests
         {
             using (TestHost host = new TestHost(show: false))
             {
-                host.Database.LogStats("SRV-DC01", "Security", 40, 1, 0, 0, 0, 0, 0);
-                host.Show();
-                GlobalEventCountMonitorPanel count = host.PanelOf<GlobalEventCountMonitorPanel>(host.CurrentView);
-                GlobalEventsCountClasiffMonitorPanel classification = host.PanelOf<GlobalEventsCountClasiffMonitorPanel>(host.CurrentView);
-                WaitForCount(count, 40, 0, 0, 0, 0);
+                GlobalEventsCountClasiffMonitorPanel classification;
+                GlobalEventCountMonitorPanel count = ShowOneRow(host, out classification, 1, 0, 0, 0, 0, 0);
                 host.Settle();
 
                 // The database moves to another port of this machine, with one more row.
