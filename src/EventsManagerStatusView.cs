@@ -51,6 +51,9 @@ namespace EventsManagerStatus
         private List<ServerMessageInfo> syslogMessagesQueue = new List<ServerMessageInfo>();
         private List<JobInfo> jobInfosQueue = new List<JobInfo>();
         private List<MaintenanceJobInfo> maintenanceJobsQueue = new List<MaintenanceJobInfo>();
+        // Guards the queues and machineStatsList: the observer adds on remoting threads while the
+        // queue workers swap the queues and GetMachineStatsList reloads the list.
+        private readonly object queueLock = new object();
         private XMLStatisticsWriter xmlStatistics;
 
         private GeneralStatusView generalStatusView;
@@ -94,13 +97,16 @@ namespace EventsManagerStatus
         {
             try
             {
-                machineStatsList.Clear();
-                if (xmlStatistics == null)
+                lock (queueLock)
                 {
-                    xmlStatistics = new XMLStatisticsWriter(false);
-                }
+                    machineStatsList.Clear();
+                    if (xmlStatistics == null)
+                    {
+                        xmlStatistics = new XMLStatisticsWriter(false);
+                    }
 
-                machineStatsList = xmlStatistics.DeseralizeLogStats();
+                    machineStatsList = xmlStatistics.DeseralizeLogStats();
+                }
             }
             catch (Exception ex)
             {
@@ -465,6 +471,7 @@ namespace EventsManagerStatus
                     if (tcpChannel != null)
                     {
                         tcpChannel.StopListening(null);
+                        ChannelServices.UnregisterChannel(tcpChannel);
                         tcpChannel = null;
                     }
 
@@ -694,33 +701,48 @@ namespace EventsManagerStatus
         }
         void StatusObserver_OnMachineStatsReceive(MachineStats stats)
         {
-            machineStatsQueue.Add(stats);
+            lock (queueLock)
+            {
+                machineStatsQueue.Add(stats);
 
-            int index = MachineStatsIndex(stats);
-            if (index == -1)
-            {
-                machineStatsList.Add(CloneMachineStats(stats));
-            }
-            else
-            {
-                machineStatsList[index] = UpdateMachineStats(machineStatsList[index], stats);
+                int index = MachineStatsIndex(stats);
+                if (index == -1)
+                {
+                    machineStatsList.Add(CloneMachineStats(stats));
+                }
+                else
+                {
+                    machineStatsList[index] = UpdateMachineStats(machineStatsList[index], stats);
+                }
             }
         }
         void StatusObserver_OnMessageReceived(Message message)
         {
-            messagesQueue.Add(message);
+            lock (queueLock)
+            {
+                messagesQueue.Add(message);
+            }
         }
         void StatusObserver_OnSyslogMessagesInfoReceived(ServerMessageInfo syslogMessagesInfo)
         {
-            syslogMessagesQueue.Add(syslogMessagesInfo);
+            lock (queueLock)
+            {
+                syslogMessagesQueue.Add(syslogMessagesInfo);
+            }
         }
         void StatusObserver_OnJobInfoReceived(JobInfo jobInfo)
         {
-            jobInfosQueue.Add(jobInfo);
+            lock (queueLock)
+            {
+                jobInfosQueue.Add(jobInfo);
+            }
         }
         void StatusObserver_OnMaintenanceJobInfoReceived(MaintenanceJobInfo jobInfo)
         {
-            maintenanceJobsQueue.Add(jobInfo);
+            lock (queueLock)
+            {
+                maintenanceJobsQueue.Add(jobInfo);
+            }
         }
         void StatusObserver_OnResetMonitorDataReceived(string machine)
         {
@@ -871,7 +893,7 @@ namespace EventsManagerStatus
         {
             try
             {
-                databaseGateway.ClearMessages();
+                e.Result = databaseGateway.ClearMessages();
             }
             catch (Exception ex)
             {
@@ -883,7 +905,10 @@ namespace EventsManagerStatus
         {
             try
             {
-                EventsManagerAudit.Audit.LogInfoDB(4, Properties.Resources.AuditOpMessCleared);
+                if ((e.Result != null) && (bool)e.Result)
+                {
+                    EventsManagerAudit.Audit.LogInfoDB(4, Properties.Resources.AuditOpMessCleared);
+                }
                 UseWaitCursor = false;
                 this.panelMain.Enabled = true;
                 Framework.SetStatusBar("", -1, false);
@@ -915,13 +940,18 @@ namespace EventsManagerStatus
             catch (Exception ex)
             {
                 GFILog.LogError("Exception: {0}", ex.Message);
+                // The completion handler audits the reset only when no error reaches it.
+                throw;
             }
         }
         private void backgroundWorkerClearStatistics_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             try
             {
-                EventsManagerAudit.Audit.LogInfoDB(4, (e.Result == null) || (string.IsNullOrEmpty(e.Result as string)) ? Properties.Resources.AuditStatisticsCleared : string.Format(Properties.Resources.AuditStatisticsClearedMachine, e.Result as string));
+                if (e.Error == null)
+                {
+                    EventsManagerAudit.Audit.LogInfoDB(4, (e.Result == null) || (string.IsNullOrEmpty(e.Result as string)) ? Properties.Resources.AuditStatisticsCleared : string.Format(Properties.Resources.AuditStatisticsClearedMachine, e.Result as string));
+                }
                 UseWaitCursor = false;
                 this.panelMain.Enabled = true;
                 Framework.SetStatusBar("", -1, false);
@@ -965,8 +995,12 @@ namespace EventsManagerStatus
             {
                 if (machineStatsQueue.Count > 0)
                 {
-                    List<MachineStats> machineStatsToSend = machineStatsQueue;
-                    machineStatsQueue = new List<MachineStats>();
+                    List<MachineStats> machineStatsToSend;
+                    lock (queueLock)
+                    {
+                        machineStatsToSend = machineStatsQueue;
+                        machineStatsQueue = new List<MachineStats>();
+                    }
                     SendRequest(Name, "ScanningDetailedStatusMonitorPanel", "machineStatsReceived", machineStatsToSend);
                     SendRequest(Name, "EventsCountByClassificationMonitorPanel", "machineStatsReceived", machineStatsToSend);
                     SendRequest(Name, "EventsCountByLogType", "machineStatsReceived", machineStatsToSend);
@@ -987,8 +1021,12 @@ namespace EventsManagerStatus
             {
                 if (messagesQueue.Count > 0)
                 {
-                    List<Message> messagesToSend = messagesQueue;
-                    messagesQueue = new List<Message>();
+                    List<Message> messagesToSend;
+                    lock (queueLock)
+                    {
+                        messagesToSend = messagesQueue;
+                        messagesQueue = new List<Message>();
+                    }
                     SendRequest(Name, "OperationalHistoryMonitorPanel", "messageReceived", messagesToSend);
                 }
             }
@@ -1003,8 +1041,12 @@ namespace EventsManagerStatus
             {
                 if (syslogMessagesQueue.Count > 0)
                 {
-                    List<ServerMessageInfo> syslogMessagesToSend = syslogMessagesQueue;
-                    syslogMessagesQueue = new List<ServerMessageInfo>();
+                    List<ServerMessageInfo> syslogMessagesToSend;
+                    lock (queueLock)
+                    {
+                        syslogMessagesToSend = syslogMessagesQueue;
+                        syslogMessagesQueue = new List<ServerMessageInfo>();
+                    }
                     SendRequest(Name, "SyslogMessageHistoryMonitorPanel", "syslogMessageReceived", syslogMessagesToSend);
                 }
             }
@@ -1019,8 +1061,12 @@ namespace EventsManagerStatus
             {
                 if (jobInfosQueue.Count > 0)
                 {
-                    List<JobInfo> jobInfosToSend = jobInfosQueue;
-                    jobInfosQueue = new List<JobInfo>();
+                    List<JobInfo> jobInfosToSend;
+                    lock (queueLock)
+                    {
+                        jobInfosToSend = jobInfosQueue;
+                        jobInfosQueue = new List<JobInfo>();
+                    }
                     SendRequest(Name, "ActiveJobsMonitorPanel", "jobInfoReceived", jobInfosToSend);
                     SendRequest(Name, "QueuedJobsMonitorPanel", "jobInfoReceived", jobInfosToSend);
                 }
@@ -1036,8 +1082,12 @@ namespace EventsManagerStatus
             {
                 if (maintenanceJobsQueue.Count > 0)
                 {
-                    List<MaintenanceJobInfo> jobInfosToSend = maintenanceJobsQueue;
-                    maintenanceJobsQueue = new List<MaintenanceJobInfo>();
+                    List<MaintenanceJobInfo> jobInfosToSend;
+                    lock (queueLock)
+                    {
+                        jobInfosToSend = maintenanceJobsQueue;
+                        maintenanceJobsQueue = new List<MaintenanceJobInfo>();
+                    }
                     SendRequest(Name, "MaintenanceJobsMonitorPanel", "maintenanceJobInfoReceived", jobInfosToSend);
                 }
             }

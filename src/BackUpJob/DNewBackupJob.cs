@@ -40,6 +40,7 @@ namespace EventsManagerStatus.BackUpJob
             // ShowDialog blocks until the progress window closes, so this dialog closes only after
             // that.
             d.ShowDialog();
+            d.Dispose();
             Close();
         }
         

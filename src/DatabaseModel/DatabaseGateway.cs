@@ -167,15 +167,15 @@ namespace EventsManagerStatus.DatabaseModel
         /// <summary>
         /// Fills the static server, database and backup database names as a side effect. Returns an
         /// empty string if reading the connection settings throws, and in that case
-        /// isDatabaseConfigured stays true.
+        /// isDatabaseConfigured is false.
         /// </summary>
         public static string GetDatabaseConnectionString()
         {
             serverName = "";
             databaseName = "";
             string uname = "";
-            // Set before the try so that only blank server or database names, not an exception,
-            // mark the database as unconfigured.
+            // Blank server or database names, or settings that can't be read, mark the database as
+            // unconfigured.
             isDatabaseConfigured = true;
             try
             {
@@ -205,7 +205,7 @@ namespace EventsManagerStatus.DatabaseModel
             }
             catch
             {
-                //everything is taken care of
+                isDatabaseConfigured = false;
             }
 
             return "";
@@ -263,7 +263,7 @@ namespace EventsManagerStatus.DatabaseModel
             }
             catch (Exception ex)
             {
-                GFILog.LogWarning("Exception ", ex.Message);
+                GFILog.LogWarning("Exception {0}", ex.Message);
                 return null;
             }
         }
@@ -317,7 +317,7 @@ namespace EventsManagerStatus.DatabaseModel
         /// <summary>
         /// Opens its own connection from a freshly read connection string, so it does not disturb
         /// the shared connection. Returns the affected row count, or -1 after rolling back on
-        /// SqlException. Other exception types propagate and leave the connection open.
+        /// SqlException. Other exception types propagate; the connection is closed either way.
         /// </summary>
         public int ExecuteInsertUpdate(string cmdText)
         {
@@ -349,12 +349,17 @@ namespace EventsManagerStatus.DatabaseModel
                 transaction.Rollback();
                 newConn.Close();
                 return -1;
-            }             
+            }
+            finally
+            {
+                newConn.Close();
+            }
         }
         
         /// <summary>
         /// tableName is placed directly into the SQL text, so it must be a valid table name. An
-        /// empty table gives a NULL max, the cast throws, and the method returns 0.
+        /// empty table gives a NULL max, the cast throws, and the method closes the connection
+        /// and returns 0.
         /// </summary>
         public int GetLastRecordFromCache(string tableName)
         {
@@ -373,6 +378,7 @@ namespace EventsManagerStatus.DatabaseModel
             }
             catch (Exception ex)
             {
+                this.sqlConnection.Close();
                 GFILog.LogInfo("Get last record from Cache " + ex.Message);
             }
             return lastRecord;

@@ -189,6 +189,7 @@ namespace EventsManagerStatus.DatabaseModel
                 {
                     GFILog.LogInfo("Exception in GetData - SQL ({0})", cmdText);
                     GFILog.LogInfo("Exception in GetData - Exc ({0})", ex.ToString());
+                    conn.Close();
                     sqlDataReader = null;
                 }
             }

@@ -72,9 +72,9 @@ namespace IpLookup
 
                 //do a whois query from the specifed rirwhois server
                 strRIR = WhoisQuery(ip, strHost);
-                // Referral hosts other than the four known servers add nothing, leaving the result
-                // as just "ip -".
-                if (RIPE_WHOIS_SERVER == strHost)
+                // Referral hosts other than the four known servers, and a referral host that gives
+                // no reply, add nothing, leaving the result as just "ip -".
+                if (strRIR.Length > 0 && RIPE_WHOIS_SERVER == strHost)
                 {
                     //Find the country token and read its value
                     strToken = strRIR.Substring(strRIR.IndexOf("country:") + "country:".Length).Trim();
@@ -93,7 +93,7 @@ namespace IpLookup
 
                 }
 
-                if (AFRINIC_WHOIS_SERVER == strHost)
+                if (strRIR.Length > 0 && AFRINIC_WHOIS_SERVER == strHost)
                 {
                     //Find the country token and read its value
                     strToken = strRIR.Substring(strRIR.IndexOf("country:") + "country:".Length).Trim();
@@ -112,7 +112,7 @@ namespace IpLookup
 
                 }
 
-                if (APNIC_WHOIS_SERVER == strHost)
+                if (strRIR.Length > 0 && APNIC_WHOIS_SERVER == strHost)
                 {
                     //Find the country token and read its value
                     strToken = strRIR.Substring(strRIR.IndexOf("country:") + "country:".Length).Trim();
@@ -133,7 +133,7 @@ namespace IpLookup
 
                 // This registry reply labels the holder with ownerid and owner rather than netname
                 // and descr.
-                if (LACNIC_WHOIS_SERVER == strHost)
+                if (strRIR.Length > 0 && LACNIC_WHOIS_SERVER == strHost)
                 {
                     //Find the country token and read its value
                     strToken = strRIR.Substring(strRIR.IndexOf("country:") + "country:".Length).Trim();
@@ -237,18 +237,18 @@ namespace IpLookup
         {
             // Each call opens one TCP connection to port 43 and reads until the server closes it;
             // any error gives an empty string.
-            Socket socket;
+            Socket socket = null;
             IPAddress ipAddr;
             string strResult = "";
             byte[] sBuffer = new byte[2048];
 
             try
             {
-                //create a socket
-                socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-
                 //get the ip address for the specifed host
                 ipAddr = GetHostAddr(server);
+
+                //create a socket of the address's family (IPv4 or IPv6)
+                socket = new Socket(ipAddr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 
                 //connect to the WHOIS server
                 socket.Connect(new IPEndPoint(ipAddr, 43));
@@ -274,6 +274,10 @@ namespace IpLookup
             {
                 // A failed query and a server that sends nothing both yield the same empty string.
                 strResult = "";
+                if (socket != null)
+                {
+                    socket.Close();
+                }
             }
 
             return strResult;

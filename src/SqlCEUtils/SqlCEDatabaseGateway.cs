@@ -18,9 +18,10 @@ namespace SqlCEUtils
         public static SqlCeDataReader GetData(String cmdText, int cmdTimeout)
         {
             SqlCeDataReader temp = null;
+            SqlCeConnection cnn = null;
             try
             {
-                var cnn = new SqlCeConnection(selmcrmi.Config.DashboardCacheConnectionString);
+                cnn = new SqlCeConnection(selmcrmi.Config.DashboardCacheConnectionString);
                 cnn.Open();
 
                 SqlCeCommand cm = new SqlCeCommand(cmdText, cnn);
@@ -32,7 +33,11 @@ namespace SqlCEUtils
             {
                 GFILog.LogError("Exception in GetData - cmd {0} - error: {1}, {2}", cmdText, ex.Message, ex.InnerException != null ? ex.InnerException.Message : "");
                 // Failures are logged and swallowed here, so callers must check for null rather
-                // than catch.
+                // than catch. No reader owns the connection, so it is closed here.
+                if (cnn != null)
+                {
+                    cnn.Close();
+                }
                 temp = null;
             }
 
@@ -54,9 +59,10 @@ namespace SqlCEUtils
         /// <param name="userData"></param>
         public static void GetData(String sqlText, SqlCeParameter[] parameters, Func<SqlCeDataReader, int, object, bool> callback, Action endCallback, object userData)
         {
+            SqlCeConnection cnn = null;
             try
             {
-                var cnn = new SqlCeConnection(selmcrmi.Config.DashboardCacheConnectionString);
+                cnn = new SqlCeConnection(selmcrmi.Config.DashboardCacheConnectionString);
                 cnn.Open();
 
                 using (var command = cnn.CreateCommand())
@@ -98,6 +104,12 @@ namespace SqlCEUtils
                 // Unlike the reader overload, this one logs and then rethrows, so exceptions
                 // thrown by the callbacks also reach the caller.
                 GFILog.LogError("Exception in GetData2 - cmd {0} - error: {1}, {2}", sqlText, ex.Message, ex.InnerException != null ? ex.InnerException.Message : "");
+                // A failure before the reader exists leaves the connection open; closing it again
+                // after the reader closed it does nothing.
+                if (cnn != null)
+                {
+                    cnn.Close();
+                }
                 // re-throw since caller may want know about the exception
                 throw;
             }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using EventsManagerStatus.MonitorPanels;
+using Mono.Data.Sqlite;
 using monitorop;
 using monitorop.MonitorData;
 using Xunit;
@@ -122,6 +123,14 @@ namespace EventsManagerStatus.Tests
                 clear.PerformClick();
                 TestHost.WaitFor(() => File.ReadAllLines(audit).Length == 2, "the second audit line");
                 Assert.Empty(new XMLStatisticsWriter(false).DeseralizeLogStats());
+
+                // A statistics store that can't be read is not cleared, and no clearing is audited.
+                host.Settle();
+                File.WriteAllText(Path.Combine(host.DataFolder, "statistics.xml"), "unreadable");
+                StatisticsViewTests.OpenMenu(count).PerformClick();
+                Panel main = TestHost.Find<Panel>(host.Page, "panelMain");
+                TestHost.WaitFor(() => main.Enabled, "the clearing to end");
+                Assert.Equal(2, File.ReadAllLines(audit).Length);
             }
         }
 
@@ -167,6 +176,16 @@ namespace EventsManagerStatus.Tests
                 Assert.Equal(0, host.Database.Count("MESSAGES"));
                 TestHost.WaitFor(() => panel.Controls.Find("lblEmptyList", true)[0].Visible, "the history to reload empty");
                 Assert.True(TestHost.Find<Panel>(host.Page, "panelMain").Enabled);
+
+                // A database error while deleting is not audited as a clearing.
+                using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(host.DataFolder, "database.sqlite")))
+                {
+                    connection.Open();
+                    new SqliteCommand("DROP TABLE MESSAGES", connection).ExecuteNonQuery();
+                }
+                host.Page.SendRequest("OperationalHistoryMonitorPanel", "", "clearMessages");
+                TestHost.WaitFor(() => TestHost.Find<Panel>(host.Page, "panelMain").Enabled, "the clearing to end");
+                Assert.Single(File.ReadAllLines(audit));
             }
         }
 
