@@ -59,9 +59,10 @@ namespace EventsManagerStatus.MonitorPanels
 		/// today up to and including that hour, so both days include the hour itself. Placeholders:
 		/// {0} is the source column expression, {1} a filter prefix, {2} yesterday, {3} today and
 		/// {5} the table. {1} is pasted directly before the opening parenthesis, so it must be
-		/// empty or end with "AND ".
+		/// empty or end with "AND ". This and the two templates below are built on each read, so
+		/// the top count is the TopNQuery that LoadDefaultCacheSettings last set.
 		/// </summary>
-		protected string sql24H = "SELECT TOPn.sourceArg, event_date2 as event_date, HOURS, TOPall.totals from ("+
+		protected string sql24H { get { return "SELECT TOPn.sourceArg, event_date2 as event_date, HOURS, TOPall.totals from ("+
 				"SELECT {0} as sourceArg, DateAdd(hour,DATEPART(hour,event_time)-12,event_date) as event_date2, DATEPART(hour,event_time) as HOURS, COUNT(0) as totals "+
 				"FROM {5}  WITH (nolock) "+ 
 				"WHERE   {1}  ((event_date = {2} AND DATEPART(hour,event_time)>={4}) OR (event_date = {3} AND DATEPART(hour,event_time)<={4})) "+
@@ -72,7 +73,7 @@ namespace EventsManagerStatus.MonitorPanels
 				"WHERE   {1}        ((event_date = {2} AND DATEPART(hour,event_time)>={4}) OR (event_date = {3} AND DATEPART(hour,event_time)<={4})) "+
 				"    GROUP BY {0},DateAdd(hour,DATEPART(hour,event_time)-12,event_date), DATEPART(hour,event_time)   ) TOPnDistinct "+
 				"group by sourceArg "+
-				"order by stotals desc ) TOPn on TOPall.sourceArg = TOPn.sourceArg";
+				"order by stotals desc ) TOPn on TOPall.sourceArg = TOPn.sourceArg"; } }
 
 		/// <summary>
 		/// Placeholders: {0} is the source expression, {1} the filter prefix (empty or ending in
@@ -80,7 +81,7 @@ namespace EventsManagerStatus.MonitorPanels
 		/// open at the start and closed at the end, (today - days, today], so 7 covers today and
 		/// the six days before it.
 		/// </summary>
-		protected string sqlByDays = "SELECT TOPn.sourceArg, event_date as event_date, TOPall.totals from ("+
+		protected string sqlByDays { get { return "SELECT TOPn.sourceArg, event_date as event_date, TOPall.totals from ("+
 				"SELECT {0} as sourceArg, event_date, COUNT(0) as totals "+
 				"FROM {4}  WITH (nolock) "+ 
 				"WHERE   {1}   (event_date  > DateAdd(\"dd\",-{2}, {3}) AND event_date <=  {3}  ) "+ 
@@ -93,13 +94,13 @@ namespace EventsManagerStatus.MonitorPanels
 				"	GROUP BY {0},event_date " +
 				") TOPnDistinct "+
 				"group by sourceArg "+
-				"order by stotals desc ) TOPn on TOPall.sourceArg = TOPn.sourceArg";
+				"order by stotals desc ) TOPn on TOPall.sourceArg = TOPn.sourceArg"; } }
 
 		/// <summary>
 		/// Placeholders: {0} is the source, {1} the filter prefix, {2} the chosen day's date
 		/// expression and {3} the table. Hours are shifted the same way as in sql24H.
 		/// </summary>
-		protected string sqlByDate = "SELECT TOPn.sourceArg, event_date2 as event_date, HOURS, TOPall.totals from ("+
+		protected string sqlByDate { get { return "SELECT TOPn.sourceArg, event_date2 as event_date, HOURS, TOPall.totals from ("+
 				"SELECT {0} as sourceArg, DateAdd(hour,DATEPART(hour,event_time)-12,event_date) as event_date2, DATEPART(hour,event_time) as HOURS, COUNT(0) as totals "+
 				"FROM {3}  WITH (nolock) "+  
 				"WHERE   {1}  (event_date = {2})"+
@@ -110,7 +111,7 @@ namespace EventsManagerStatus.MonitorPanels
 				"	    WHERE   {1}        (event_date = {2})"+
 				"	    GROUP BY {0},DateAdd(hour,DATEPART(hour,event_time)-12,event_date), DATEPART(hour,event_time)   )  TOPnDistinct "+
 				"group by sourceArg "+
-				"order by stotals desc ) TOPn on TOPall.sourceArg = TOPn.sourceArg";
+				"order by stotals desc ) TOPn on TOPall.sourceArg = TOPn.sourceArg"; } }
 
 		private string errorMsg="";
 		

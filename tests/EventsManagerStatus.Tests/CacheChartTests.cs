@@ -100,6 +100,25 @@ namespace EventsManagerStatus.Tests
         }
 
         [Fact]
+        public void LogonChartShowsAsManyTopUsersAsTheCacheSettingsSay()
+        {
+            using (TestHost host = new TestHost(data =>
+            {
+                string options = Path.Combine(data, "toolcfg_cachingoptions.xml");
+                File.WriteAllText(options, File.ReadAllText(options).Replace("<TopNQuery>10</TopNQuery>", "<TopNQuery>2</TopNQuery>"));
+                for (int i = 1; i <= 6; i++)
+                {
+                    Logon(data, i <= 3 ? "alice" : i <= 5 ? "bob" : "carol", 1, 1, now.AddMinutes(-i));
+                }
+            }))
+            {
+                ChartControl chart;
+                StartChart<LogonEventsMonitorPanel>(host, out chart);
+                WaitForTotals(chart, new Dictionary<string, double> { { "alice", 3 }, { "bob", 2 } });
+            }
+        }
+
+        [Fact]
         public void LogonChartShowsAPickedDate()
         {
             using (TestHost host = new TestHost(data =>
