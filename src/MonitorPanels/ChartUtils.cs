@@ -422,11 +422,14 @@ namespace EventsManagerStatus.MonitorPanels
                         else
                             filterData.Add(value + "|" + fullValue);
                     }
-                    reader.Close();
                 }
                 catch (Exception e)
                 {
                     LANDETROLog.LogError("Could not load combo data: {0}", e.ToString());
+                }
+                finally
+                {
+                    reader.Close();
                 }
             }
             return filterData;
@@ -1086,7 +1089,7 @@ namespace EventsManagerStatus.MonitorPanels
                         {
                             sourceTable.Rows.Add(dataRow);
                         }
-                        catch (Exception e) { LANDETROLog.LogWarning("Exception: ", e.Message); }
+                        catch (Exception e) { LANDETROLog.LogWarning("Exception: {0}", e.Message); }
                     }
                     sourceTable.AcceptChanges();
                     sourceReader.Close();

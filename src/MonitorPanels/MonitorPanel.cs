@@ -347,11 +347,14 @@ namespace EventsManagerStatus.MonitorPanels
 					item = path[path.Length-1].Replace(Environment.NewLine," ");
 					comboContent.Add(item+"|"+fullPath);
 				}
-				combodata.Close();
 				}
 				catch(Exception  ex)
 				{
 					LANDETROLog.LogError("Could not load combo data: {0}", ex.ToString());
+				}
+				finally
+				{
+					combodata.Close();
 				}
 			}
 			return comboContent;
@@ -773,7 +776,7 @@ namespace EventsManagerStatus.MonitorPanels
 						}
 						catch(Exception ex) 
 						{
-							LANDETROLog.LogWarning("Exception: ", ex.Message);
+							LANDETROLog.LogWarning("Exception: {0}", ex.Message);
 						}
 					}
 					table.AcceptChanges();
