@@ -564,8 +564,13 @@ namespace EventsManagerStatus.MonitorPanels
         private void backgroundWorkerRefresh_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // This hands the new table to the refresh routine chosen by the constructor:
-            // SetChartData, or SetChecksChartData for checks.
-            if (chart != null)
+            // SetChartData, or SetChecksChartData for checks. A failed load is logged and leaves
+            // the chart as it is, and nothing is drawn once the window has closed during the load.
+            if (e.Error != null)
+            {
+                LANDETROLog.LogError("Exception: {0}", e.Error.Message);
+            }
+            else if (chart != null && !IsClosed)
                 chart.Invoke(delegateShowNewData);
         }
 
