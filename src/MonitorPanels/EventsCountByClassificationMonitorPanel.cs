@@ -29,7 +29,8 @@ namespace EventsManagerStatus.MonitorPanels
                                                   Resources.low, Resources.unclassified, Resources.noise };
         /// <summary>
         /// One running total per label in xval. It must keep the same length as xval for
-        /// DataBindXY.
+        /// DataBindXY. Live stats arrive on the page's queue thread and the two workers rebuild
+        /// on theirs, so every change to it is made under lock (yval).
         /// </summary>
         private double[] yval = new double[6];
         /// <summary>
@@ -77,20 +78,23 @@ namespace EventsManagerStatus.MonitorPanels
             // chosen machine gives 12.
             try
             {
-                for (int i = 0; i < machineStats.Count; i++)
+                lock (yval)
                 {
-                    // A null or empty machineName means all machines. Otherwise only rows whose
-                    // Machine matches ignoring case are counted, so "WEB01" and "web01" both
-                    // count.
-                    if (string.IsNullOrEmpty(machineName))
+                    for (int i = 0; i < machineStats.Count; i++)
                     {
-                        AddMachineStats(machineStats[i]);
-                    }
-                    else
-                    {
-                        if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
+                        // A null or empty machineName means all machines. Otherwise only rows whose
+                        // Machine matches ignoring case are counted, so "WEB01" and "web01" both
+                        // count.
+                        if (string.IsNullOrEmpty(machineName))
                         {
                             AddMachineStats(machineStats[i]);
+                        }
+                        else
+                        {
+                            if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
+                            {
+                                AddMachineStats(machineStats[i]);
+                            }
                         }
                     }
                 }
@@ -115,32 +119,35 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // Totals are rebuilt from a full request, so the bars of the previous machine are
-                // dropped.
-                for (int i = 0; i < yval.Length; i++)
+                lock (yval)
                 {
-                    yval[i] = 0;
-                }
-                List<monitorop.MonitorData.MachineStats> machineStats = 
-                    (List<monitorop.MonitorData.MachineStats>)PanelsCreator.SendRequest(Name, "", "getAllMachineStats");
-                if (string.IsNullOrEmpty(machineName))
-                {
-                    // The menu text follows the selection, so the clear action names what it will
-                    // clear.
-                    clearStatisticsToolStripMenuItem.Text = Resources.clearAllStatistics;
-                    for (int i = 0; i < machineStats.Count; i++)
+                    // Totals are rebuilt from a full request, so the bars of the previous machine are
+                    // dropped.
+                    for (int i = 0; i < yval.Length; i++)
                     {
-                        AddMachineStats(machineStats[i]);
+                        yval[i] = 0;
                     }
-                }
-                else
-                {
-                    clearStatisticsToolStripMenuItem.Text = string.Format(Resources.clearAllStatisticsMachine, machineName);
-                    for (int i = 0; i < machineStats.Count; i++)
+                    List<monitorop.MonitorData.MachineStats> machineStats = 
+                        (List<monitorop.MonitorData.MachineStats>)PanelsCreator.SendRequest(Name, "", "getAllMachineStats");
+                    if (string.IsNullOrEmpty(machineName))
                     {
-                        if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
+                        // The menu text follows the selection, so the clear action names what it will
+                        // clear.
+                        clearStatisticsToolStripMenuItem.Text = Resources.clearAllStatistics;
+                        for (int i = 0; i < machineStats.Count; i++)
                         {
                             AddMachineStats(machineStats[i]);
+                        }
+                    }
+                    else
+                    {
+                        clearStatisticsToolStripMenuItem.Text = string.Format(Resources.clearAllStatisticsMachine, machineName);
+                        for (int i = 0; i < machineStats.Count; i++)
+                        {
+                            if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
+                            {
+                                AddMachineStats(machineStats[i]);
+                            }
                         }
                     }
                 }
@@ -158,22 +165,25 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // Zeroed first because the refresh list is a full snapshot, not an increment.
-                for (int i = 0; i < yval.Length; i++)
+                lock (yval)
                 {
-                    yval[i] = 0;
-                }
-                for (int i = 0; i < machineStatsList.Count; i++)
-                {
-                    if (string.IsNullOrEmpty(machineName))
+                    // Zeroed first because the refresh list is a full snapshot, not an increment.
+                    for (int i = 0; i < yval.Length; i++)
                     {
-                        AddMachineStats(machineStatsList[i]);
+                        yval[i] = 0;
                     }
-                    else
+                    for (int i = 0; i < machineStatsList.Count; i++)
                     {
-                        if (string.Compare(machineStatsList[i].Machine, machineName, true) == 0)
+                        if (string.IsNullOrEmpty(machineName))
                         {
                             AddMachineStats(machineStatsList[i]);
+                        }
+                        else
+                        {
+                            if (string.Compare(machineStatsList[i].Machine, machineName, true) == 0)
+                            {
+                                AddMachineStats(machineStatsList[i]);
+                            }
                         }
                     }
                 }
