@@ -40,7 +40,9 @@ namespace EventsManagerStatus.MonitorPanels
                                      Resources.syslogEvents, Resources.textLogs, Resources.windowsEvents };
         /// <summary>
         /// One running total per label in xval. It must keep the same length as xval for
-        /// DataBindXY.
+        /// DataBindXY. Live stats arrive on the page's queue thread and the two workers rebuild
+        /// on theirs, so every change to it, and the loading of the lists, is made under
+        /// lock (yval).
         /// </summary>
         private double[] yval = new double[6];
         /// <summary>
@@ -103,32 +105,41 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // Totals are rebuilt from a full request, so the bars of the previous machine are
-                // dropped.
-                for (int i = 0; i < yval.Length; i++)
+                lock (yval)
                 {
-                    yval[i] = 0;
-                }
-                List<monitorop.MonitorData.MachineStats> machineStats =
-                    (List<monitorop.MonitorData.MachineStats>)PanelsCreator.SendRequest(Name, "", "getAllMachineStats");
-                if (string.IsNullOrEmpty(machineName))
-                {
-                    // The menu text follows the selection, so the clear action names what it will
-                    // clear.
-                    clearStatisticsToolStripMenuItem.Text = Resources.clearAllStatistics;
-                    for (int i = 0; i < machineStats.Count; i++)
+                    // A switch can come before any stats or refresh loaded the lists, which
+                    // AddMachineStats needs.
+                    if (winLogs == null)
                     {
-                        AddMachineStats(machineStats[i]);
+                        GetLogNames();
                     }
-                }
-                else
-                {
-                    clearStatisticsToolStripMenuItem.Text = string.Format(Resources.clearAllStatisticsMachine, machineName);
-                    for (int i = 0; i < machineStats.Count; i++)
+                    // Totals are rebuilt from a full request, so the bars of the previous machine are
+                    // dropped.
+                    for (int i = 0; i < yval.Length; i++)
                     {
-                        if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
+                        yval[i] = 0;
+                    }
+                    List<monitorop.MonitorData.MachineStats> machineStats =
+                        (List<monitorop.MonitorData.MachineStats>)PanelsCreator.SendRequest(Name, "", "getAllMachineStats");
+                    if (string.IsNullOrEmpty(machineName))
+                    {
+                        // The menu text follows the selection, so the clear action names what it will
+                        // clear.
+                        clearStatisticsToolStripMenuItem.Text = Resources.clearAllStatistics;
+                        for (int i = 0; i < machineStats.Count; i++)
                         {
                             AddMachineStats(machineStats[i]);
+                        }
+                    }
+                    else
+                    {
+                        clearStatisticsToolStripMenuItem.Text = string.Format(Resources.clearAllStatisticsMachine, machineName);
+                        for (int i = 0; i < machineStats.Count; i++)
+                        {
+                            if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
+                            {
+                                AddMachineStats(machineStats[i]);
+                            }
                         }
                     }
                 }
@@ -163,24 +174,27 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // Loaded on first use, because AddMachineStats cannot sort rows without the lists.
-                if (winLogs == null)
+                lock (yval)
                 {
-                    GetLogNames();
-                }
-                // Incoming lists are added on top of the current totals without zeroing. Rows are
-                // filtered by machine ignoring case; an empty machineName takes all machines.
-                for (int i = 0; i < machineStats.Count; i++)
-                {
-                    if (string.IsNullOrEmpty(machineName))
+                    // Loaded on first use, because AddMachineStats cannot sort rows without the lists.
+                    if (winLogs == null)
                     {
-                        AddMachineStats(machineStats[i]);
+                        GetLogNames();
                     }
-                    else
+                    // Incoming lists are added on top of the current totals without zeroing. Rows are
+                    // filtered by machine ignoring case; an empty machineName takes all machines.
+                    for (int i = 0; i < machineStats.Count; i++)
                     {
-                        if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
+                        if (string.IsNullOrEmpty(machineName))
                         {
                             AddMachineStats(machineStats[i]);
+                        }
+                        else
+                        {
+                            if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
+                            {
+                                AddMachineStats(machineStats[i]);
+                            }
                         }
                     }
                 }
@@ -205,26 +219,29 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                if (winLogs == null)
+                lock (yval)
                 {
-                    GetLogNames();
-                }
-                // Zeroed because the refresh list is a full snapshot, not an increment.
-                for (int i = 0; i < yval.Length; i++)
-                {
-                    yval[i] = 0;
-                }
-                for (int i = 0; i < machineStatsList.Count; i++)
-                {
-                    if (string.IsNullOrEmpty(machineName))
+                    if (winLogs == null)
                     {
-                        AddMachineStats(machineStatsList[i]);
+                        GetLogNames();
                     }
-                    else
+                    // Zeroed because the refresh list is a full snapshot, not an increment.
+                    for (int i = 0; i < yval.Length; i++)
                     {
-                        if (string.Compare(machineStatsList[i].Machine, machineName, true) == 0)
+                        yval[i] = 0;
+                    }
+                    for (int i = 0; i < machineStatsList.Count; i++)
+                    {
+                        if (string.IsNullOrEmpty(machineName))
                         {
                             AddMachineStats(machineStatsList[i]);
+                        }
+                        else
+                        {
+                            if (string.Compare(machineStatsList[i].Machine, machineName, true) == 0)
+                            {
+                                AddMachineStats(machineStatsList[i]);
+                            }
                         }
                     }
                 }
@@ -338,12 +355,13 @@ namespace EventsManagerStatus.MonitorPanels
             eventsCountByLogTypeChart.Chart.Series[0].Points.DataBindXY(xval,
                                                                          new System.Collections.IEnumerable[] { yval });
             // The lists must be loaded before MachineChanged, which sorts every row through
-            // AddMachineStats.
+            // AddMachineStats. Its new totals are bound again.
             if (winLogs == null)
             {
                 GetLogNames();
             }
             MachineChanged();
+            SetNewData();
             panel.Show();
         }
         /// <summary>
