@@ -38,7 +38,9 @@ namespace EventsManagerStatus.MonitorPanels
                                                Properties.Resources.fileReplicationService, 
                                                Properties.Resources.others };
         /// <summary>
-        /// There is one count per xval label, index for index. The last slot is Others.
+        /// There is one count per xval label, index for index. The last slot is Others. Live
+        /// stats arrive on the page's queue thread and the two workers recount on theirs, so
+        /// every change to it, and the loading of the log lists, is made under lock (yval).
         /// </summary>
         private double[] yval = new double[7];
         private string customLogsTableName = "CUSTOM_LOGS";
@@ -89,36 +91,44 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // The counts are rebuilt from scratch because AddMachineStats accumulates.
-                for (int i = 0; i < yval.Length; ++i)
+                lock (yval)
                 {
-                    yval[i] = 0;
-                }
-                List<MonitorData.MachineStats> lMachineStats = (List<MonitorData.MachineStats>)PanelsCreator.SendRequest(Name,
-                    "", "getAllMachineStats");
-                // An empty or null machine name means totals across all machines.
-                if (string.IsNullOrEmpty(machineName))
-                {
-                    clearStatisticsToolStripMenuItem.Text =
-                        Properties.Resources.clearAllStatistics;
-
-                    foreach (MonitorData.MachineStats ms in lMachineStats)
+                    // A switch can come before any stats or refresh loaded the log lists.
+                    if (winLogs == null)
                     {
-                        AddMachineStats(ms);
+                        GetLogNames();
                     }
-                }
-                else
-                {
-                    clearStatisticsToolStripMenuItem.Text =
-                        String.Format(
-                        Properties.Resources.clearAllStatisticsMachine, 
-                        machineName);
-
-                    foreach (MonitorData.MachineStats ms in lMachineStats)
+                    // The counts are rebuilt from scratch because AddMachineStats accumulates.
+                    for (int i = 0; i < yval.Length; ++i)
                     {
-                        // Machine names are matched without regard to case.
-                        if (string.Compare(ms.Machine, machineName, true) == 0)
+                        yval[i] = 0;
+                    }
+                    List<MonitorData.MachineStats> lMachineStats = (List<MonitorData.MachineStats>)PanelsCreator.SendRequest(Name,
+                        "", "getAllMachineStats");
+                    // An empty or null machine name means totals across all machines.
+                    if (string.IsNullOrEmpty(machineName))
+                    {
+                        clearStatisticsToolStripMenuItem.Text =
+                            Properties.Resources.clearAllStatistics;
+
+                        foreach (MonitorData.MachineStats ms in lMachineStats)
+                        {
                             AddMachineStats(ms);
+                        }
+                    }
+                    else
+                    {
+                        clearStatisticsToolStripMenuItem.Text =
+                            String.Format(
+                            Properties.Resources.clearAllStatisticsMachine, 
+                            machineName);
+
+                        foreach (MonitorData.MachineStats ms in lMachineStats)
+                        {
+                            // Machine names are matched without regard to case.
+                            if (string.Compare(ms.Machine, machineName, true) == 0)
+                                AddMachineStats(ms);
+                        }
                     }
                 }
             }
@@ -166,6 +176,9 @@ namespace EventsManagerStatus.MonitorPanels
             }
             catch (Exception ex)
             {
+                // Unloaded again, so that the next stats or refresh reads the names anew instead
+                // of sorting every later stat against the part read so far.
+                winLogs = null;
                 LANDETROLog.LogError("Exception: {0}", ex.Message);
             }
         }
@@ -178,29 +191,33 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // Log names are loaded once, on the first data that arrives.
-                if (winLogs == null)
+                lock (yval)
                 {
-                    GetLogNames();
-                }
-
-                PanelsCreator.SendRequest(Name, "", "getAllMachineStats");
-
-                // Unlike RefreshData, this adds the new stats to the current totals without
-                // zeroing them first.
-                for (int i = 0; i < machineStats.Count; i++)
-                {
-                    //The machine has to be in the windows log or other logs.
-                    if (winLogs.Contains(machineStats[i].LogName) ||
-                        others.Contains(machineStats[i].LogName))
+                    // Log names are loaded on the first data that arrives, and again after a failed
+                    // load.
+                    if (winLogs == null)
                     {
-                        if (string.IsNullOrEmpty(machineName))
+                        GetLogNames();
+                    }
+
+                    PanelsCreator.SendRequest(Name, "", "getAllMachineStats");
+
+                    // Unlike RefreshData, this adds the new stats to the current totals without
+                    // zeroing them first.
+                    for (int i = 0; i < machineStats.Count; i++)
+                    {
+                        //The machine has to be in the windows log or other logs.
+                        if (winLogs.Contains(machineStats[i].LogName) ||
+                            others.Contains(machineStats[i].LogName))
                         {
-                            AddMachineStats(machineStats[i]);
-                        }
-                        else if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
-                        {
-                            AddMachineStats(machineStats[i]);
+                            if (string.IsNullOrEmpty(machineName))
+                            {
+                                AddMachineStats(machineStats[i]);
+                            }
+                            else if (string.Compare(machineStats[i].Machine, machineName, true) == 0)
+                            {
+                                AddMachineStats(machineStats[i]);
+                            }
                         }
                     }
                 }
@@ -226,29 +243,32 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                if (winLogs == null)
+                lock (yval)
                 {
-                    GetLogNames();
-                }
-                //Put all values to 0.
-                for (int i = 0; i < yval.Length; ++i)
-                {
-                    yval[i] = 0;
-                }
-
-                //Add the stats of all machines or of the selected machine.
-                for (int i = 0; i < machineStatsList.Count; ++i)
-                {
-
-                    if (string.IsNullOrEmpty(machineName))
+                    if (winLogs == null)
                     {
-                        AddMachineStats(machineStatsList[i]);
+                        GetLogNames();
                     }
-                    else if (string.Compare(machineStatsList[i].Machine, machineName, true) == 0)
+                    //Put all values to 0.
+                    for (int i = 0; i < yval.Length; ++i)
                     {
-                        AddMachineStats(machineStatsList[i]);
+                        yval[i] = 0;
                     }
 
+                    //Add the stats of all machines or of the selected machine.
+                    for (int i = 0; i < machineStatsList.Count; ++i)
+                    {
+
+                        if (string.IsNullOrEmpty(machineName))
+                        {
+                            AddMachineStats(machineStatsList[i]);
+                        }
+                        else if (string.Compare(machineStatsList[i].Machine, machineName, true) == 0)
+                        {
+                            AddMachineStats(machineStatsList[i]);
+                        }
+
+                    }
                 }
             }
             catch (Exception ex)

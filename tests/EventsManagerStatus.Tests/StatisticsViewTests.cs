@@ -171,6 +171,24 @@ namespace EventsManagerStatus.Tests
         }
 
         [Fact]
+        public void EventLogCountsTakeLiveStatsAfterTheLogNamesFailedToLoadOnce()
+        {
+            using (TestHost host = OpenStatistics())
+            {
+                WinEvtCountByEvtLog eventLog = host.PanelOf<WinEvtCountByEvtLog>(host.CurrentView);
+                WaitForBars(eventLog, "winEvtCountByEvtLogChart", new double[] { 40, 0, 10, 0, 6, 0, 2 }, "event logs");
+                string settings = Path.Combine(host.DataFolder, "settings.xml");
+                File.Move(settings, settings + ".away");
+                TestHost.Call(eventLog, "GetLogNames");
+                File.Move(settings + ".away", settings);
+
+                host.Page.SendRequest(host.Page.Name, "WinEvtCountByEvtLog", "machineStatsReceived",
+                    new List<MachineStats> { Stats("WKS-ACCT17", "Application", 3, DateTime.Now) });
+                WaitForBars(eventLog, "winEvtCountByEvtLogChart", new double[] { 40, 3, 10, 0, 6, 0, 2 }, "event logs");
+            }
+        }
+
+        [Fact]
         public void ChoosingAComputerShowsItsCountsOnceEveryPanelHasAnswered()
         {
             using (TestHost host = OpenStatistics())
