@@ -42,6 +42,10 @@ namespace EventsManagerStatus.MonitorPanels
         private int[] groupSizes = { 9 };
         private int interval = 15;
         private NumberFormatInfo numberFormatInfo;
+        /// <summary>
+        /// Live stats arrive on the page's queue thread and the two workers rebuild on theirs, so
+        /// they change this table and the six point lists only under lock (machineStatsTable).
+        /// </summary>
         private Dictionary<string, List<List<int>>> machineStatsTable = new Dictionary<string, List<List<int>>>();
         private DateTime chartMinValue;
         private bool initializeChart;
@@ -213,64 +217,67 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // For all machines, the UI lists are zeroed and then each machine's table is
-                // summed into them slot by slot.
-                if (String.IsNullOrEmpty(machineName))
+                lock (machineStatsTable)
                 {
-                    EmptyUiLists();
-                    clearStatisticsToolStripMenuItem.Text = Properties.Resources.clearAllStatistics;
-                    foreach (List<List<int>> list in machineStatsTable.Values)
+                    // For all machines, the UI lists are zeroed and then each machine's table is
+                    // summed into them slot by slot.
+                    if (String.IsNullOrEmpty(machineName))
                     {
-                        for (int i = 0; i < list[0].Count; i++)
+                        EmptyUiLists();
+                        clearStatisticsToolStripMenuItem.Text = Properties.Resources.clearAllStatistics;
+                        foreach (List<List<int>> list in machineStatsTable.Values)
                         {
-                            winPoints[i] += list[0][i];
+                            for (int i = 0; i < list[0].Count; i++)
+                            {
+                                winPoints[i] += list[0][i];
+                            }
+                            for (int i = 0; i < list[1].Count; i++)
+                            {
+                                w3cPoints[i] += list[1][i];
+                            }
+                            for (int i = 0; i < list[2].Count; i++)
+                            {
+                                syslogPoints[i] += list[2][i];
+                            }
+                            for (int i = 0; i < list[3].Count; i++)
+                            {
+                                snmpPoints[i] += list[3][i];
+                            }
+                            for (int i = 0; i < list[4].Count; i++)
+                            {
+                                sqlPoints[i] += list[4][i];
+                            }
+                            for (int i = 0; i < list[5].Count; i++)
+                            {
+                                oraclePoints[i] += list[5][i];
+                            }
                         }
-                        for (int i = 0; i < list[1].Count; i++)
-                        {
-                            w3cPoints[i] += list[1][i];
-                        }
-                        for (int i = 0; i < list[2].Count; i++)
-                        {
-                            syslogPoints[i] += list[2][i];
-                        }
-                        for (int i = 0; i < list[3].Count; i++)
-                        {
-                            snmpPoints[i] += list[3][i];
-                        }
-                        for (int i = 0; i < list[4].Count; i++)
-                        {
-                            sqlPoints[i] += list[4][i];
-                        }
-                        for (int i = 0; i < list[5].Count; i++)
-                        {
-                            oraclePoints[i] += list[5][i];
-                        }
-                    }
-                }
-                else
-                {
-                    clearStatisticsToolStripMenuItem.Text = String.Format(Resources.clearAllStatisticsMachine, machineName);
-                    if (machineStatsTable.ContainsKey(machineName.ToLower(CultureInfo.InvariantCulture)))
-                    {
-                        List<List<int>> list = machineStatsTable[machineName.ToLower(CultureInfo.InvariantCulture)];
-                        // AddRange copies the int values, so later additions to the UI lists leave
-                        // the per-machine table unchanged.
-                        winPoints.Clear();
-                        winPoints.AddRange(list[0]);
-                        w3cPoints.Clear();
-                        w3cPoints.AddRange(list[1]);
-                        syslogPoints.Clear();
-                        syslogPoints.AddRange(list[2]);
-                        snmpPoints.Clear();
-                        snmpPoints.AddRange(list[3]);
-                        sqlPoints.Clear();
-                        sqlPoints.AddRange(list[4]);
-                        oraclePoints.Clear();
-                        oraclePoints.AddRange(list[5]);
                     }
                     else
                     {
-                        EmptyUiLists();
+                        clearStatisticsToolStripMenuItem.Text = String.Format(Resources.clearAllStatisticsMachine, machineName);
+                        if (machineStatsTable.ContainsKey(machineName.ToLower(CultureInfo.InvariantCulture)))
+                        {
+                            List<List<int>> list = machineStatsTable[machineName.ToLower(CultureInfo.InvariantCulture)];
+                            // AddRange copies the int values, so later additions to the UI lists leave
+                            // the per-machine table unchanged.
+                            winPoints.Clear();
+                            winPoints.AddRange(list[0]);
+                            w3cPoints.Clear();
+                            w3cPoints.AddRange(list[1]);
+                            syslogPoints.Clear();
+                            syslogPoints.AddRange(list[2]);
+                            snmpPoints.Clear();
+                            snmpPoints.AddRange(list[3]);
+                            sqlPoints.Clear();
+                            sqlPoints.AddRange(list[4]);
+                            oraclePoints.Clear();
+                            oraclePoints.AddRange(list[5]);
+                        }
+                        else
+                        {
+                            EmptyUiLists();
+                        }
                     }
                 }
             }
@@ -284,25 +291,29 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                if (winLogs == null) GetLogNames();
-
-                // Midnight rollover: the previous day's data is discarded. chartMinValue stays at
-                // its default until the chart is created, so the first batch also passes through
-                // here. initializeChart asks timerChart_Tick to reset the chart on the UI timer.
-                if (this.chartMinValue < DateTime.Today)
+                lock (machineStatsTable)
                 {
-                    this.initializeChart = true;
-                    machineStatsTable.Clear();
-                    EmptyUiLists();
-                    this.chartMinValue = DateTime.Today;
-                }
+                    if (winLogs == null) GetLogNames();
 
-                // Every record goes to both stores. The UI lists follow the current selection, and
-                // the table lets a later machine switch be served without reloading.
-                for (int i = 0; i < machineStats.Count; i++)
-                {
-                    AddMachineStatsToUiLists(machineStats[i]);
-                    AddMachineStatsToInternalList(machineStats[i]);
+                    // Midnight rollover: the previous day's data is discarded. chartMinValue stays at
+                    // its default until the chart is created, so until then there is no day to roll
+                    // over from, and today's counts that a refresh loaded stay. initializeChart asks
+                    // timerChart_Tick to reset the chart on the UI timer.
+                    if (todayEventsCountChart != null && this.chartMinValue < DateTime.Today)
+                    {
+                        this.initializeChart = true;
+                        machineStatsTable.Clear();
+                        EmptyUiLists();
+                        this.chartMinValue = DateTime.Today;
+                    }
+
+                    // Every record goes to both stores. The UI lists follow the current selection, and
+                    // the table lets a later machine switch be served without reloading.
+                    for (int i = 0; i < machineStats.Count; i++)
+                    {
+                        AddMachineStatsToUiLists(machineStats[i]);
+                        AddMachineStatsToInternalList(machineStats[i]);
+                    }
                 }
             }
             catch (Exception ex)
@@ -358,27 +369,30 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                if (winLogs == null) GetLogNames();
+                lock (machineStatsTable)
+                {
+                    if (winLogs == null) GetLogNames();
 
-                DateTime limiteDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
-                // The "." separator and a group size of 9 keep the day count free of
-                // culture-specific separators, so it can be spliced into the SQL text as a plain
-                // decimal.
-                string begin = (limiteDate.ToOADate() - 2).ToString("N", formatInfo);
+                    DateTime limiteDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
+                    // The "." separator and a group size of 9 keep the day count free of
+                    // culture-specific separators, so it can be spliced into the SQL text as a plain
+                    // decimal.
+                    string begin = (limiteDate.ToOADate() - 2).ToString("N", formatInfo);
 
-                // Midnight plus one interval, formatted the same way. Only its fractional part is
-                // kept below, giving 15/1440 = "0.0104166667" at 10 decimal digits.
-                limiteDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 00, interval, 0);
-                string interv = (limiteDate.ToOADate() - 2).ToString("N", formatInfo);
-                // This relies on formatInfo always producing "." as the decimal separator. A
-                // culture-dependent format would make IndexOf return -1 here.
-                interv = '0' + interv.Substring(interv.IndexOf("."));
+                    // Midnight plus one interval, formatted the same way. Only its fractional part is
+                    // kept below, giving 15/1440 = "0.0104166667" at 10 decimal digits.
+                    limiteDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 00, interval, 0);
+                    string interv = (limiteDate.ToOADate() - 2).ToString("N", formatInfo);
+                    // This relies on formatInfo always producing "." as the decimal separator. A
+                    // culture-dependent format would make IndexOf return -1 here.
+                    interv = '0' + interv.Substring(interv.IndexOf("."));
 
-                databaseGateway.CmdText = String.Format(query, begin, interv);
-                GetStats();
-                // This rebuilds the UI lists from the table for the current selection and updates
-                // the menu text.
-                MachineChanged();
+                    databaseGateway.CmdText = String.Format(query, begin, interv);
+                    GetStats();
+                    // This rebuilds the UI lists from the table for the current selection and updates
+                    // the menu text.
+                    MachineChanged();
+                }
             }
             catch (Exception ex)
             {

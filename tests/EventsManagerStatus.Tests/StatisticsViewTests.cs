@@ -300,6 +300,21 @@ namespace EventsManagerStatus.Tests
         }
 
         [Fact]
+        public void TodaysEventsKeepTheLoadedCountsWhenLiveStatsComeBeforeTheChart()
+        {
+            using (TestHost host = new TestHost(WriteStore))
+            using (TodayEventsCountMonitorPanel today = new TodayEventsCountMonitorPanel { PanelsCreator = host.Page })
+            {
+                // What the refresh worker runs; the chart is created only on the next timer tick.
+                TestHost.Call(today, "RefreshData");
+                today.OnRequest(host.Page.Name, "machineStatsReceived", new List<MachineStats> { Stats("SRV-FILE02", "syslog", 5, DateTime.Now) });
+                Assert.Null(TestHost.Field(today, "todayEventsCountChart"));
+                Assert.Equal(58, ((List<int>)TestHost.Field(today, "winPoints")).Sum());
+                Assert.Equal(13, ((List<int>)TestHost.Field(today, "syslogPoints")).Sum());
+            }
+        }
+
+        [Fact]
         public void ActivityOverviewListsEachSourceWithItsCountsAndSendsTheTotal()
         {
             using (TestHost host = OpenStatistics())
