@@ -58,6 +58,10 @@ namespace EventsManagerStatus.MonitorPanels
         /// here, in the query columns, in GetLogNames and in the branches of ReceivedNewStats.
         /// </summary>
         private string[] xval = { Properties.Resources.windowsEvents, Properties.Resources.textLogs, Properties.Resources.syslogEvents, Properties.Resources.snmpEvents, Properties.Resources.sqlEvents};
+        /// <summary>
+        /// Live stats arrive on the page's queue thread and the refresh runs on the worker's, so
+        /// both change the totals, and load the name lists, only under lock (yval).
+        /// </summary>
         private double[] yval = new double[5];
 
         private UserRightsPolicy userRights;
@@ -80,14 +84,16 @@ namespace EventsManagerStatus.MonitorPanels
         /// <summary>
         /// Builds the body of a SQL IN list: each name becomes an N'...' literal with single quotes
         /// doubled, joined by commas. A null entry becomes an empty literal and an empty list
-        /// returns "". Example: {"System", "a'b"} gives N'System',N'a''b'.
+        /// returns NULL, which matches no name, since SQL Server refuses an empty IN list.
+        /// Example: {"System", "a'b"} gives N'System',N'a''b'.
         /// </summary>
         private string ListToString(List<string> list)
         {
-            string logs = "";
+            string logs = "NULL";
 
             if (list.Count > 0)
             {
+                logs = "";
                 for (int i = 0; i < list.Count - 1; i++)
                 {
                     logs += "N'" + (list[i] ?? "").Replace("'", "''") + "',";
@@ -126,41 +132,44 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // A null winLogs marks that none of the five lists is loaded yet. Either a live
-                // update or a refresh can arrive first, so both load the lists.
-                if (winLogs == null)
+                lock (yval)
                 {
-                    GetLogNames();
-                }
+                    // A null winLogs marks that none of the five lists is loaded yet. Either a live
+                    // update or a refresh can arrive first, so both load the lists.
+                    if (winLogs == null)
+                    {
+                        GetLogNames();
+                    }
 
-                // Counts are added to the current totals, so live updates build on the last
-                // refresh. A name is counted only under the first list that contains it. Names in
-                // no list are logged and dropped.
-                for (int i = 0; i < machineStats.Count; i++)
-                {
-                    if (winLogs.Contains(machineStats[i].LogName))
+                    // Counts are added to the current totals, so live updates build on the last
+                    // refresh. A name is counted only under the first list that contains it. Names in
+                    // no list are logged and dropped.
+                    for (int i = 0; i < machineStats.Count; i++)
                     {
-                        yval[0] += machineStats[i].ScannedMessages;
-                    }
-                    else if (w3cLogs.Contains(machineStats[i].LogName))
-                    {
-                        yval[1] += machineStats[i].ScannedMessages;
-                    }
-                    else if (sysLogs.Contains(machineStats[i].LogName))
-                    {
-                        yval[2] += machineStats[i].ScannedMessages;
-                    }
-                    else if (snmpLogs.Contains(machineStats[i].LogName))
-                    {
-                        yval[3] += machineStats[i].ScannedMessages;
-                    }
-                    else if (sqlLogs.Contains(machineStats[i].LogName))
-                    {
-                        yval[4] += machineStats[i].ScannedMessages;
-                    }
-                    else
-                    {
-                        LANDETROLog.LogInfo("Unknown log name: {0}", machineStats[i].LogName);
+                        if (winLogs.Contains(machineStats[i].LogName))
+                        {
+                            yval[0] += machineStats[i].ScannedMessages;
+                        }
+                        else if (w3cLogs.Contains(machineStats[i].LogName))
+                        {
+                            yval[1] += machineStats[i].ScannedMessages;
+                        }
+                        else if (sysLogs.Contains(machineStats[i].LogName))
+                        {
+                            yval[2] += machineStats[i].ScannedMessages;
+                        }
+                        else if (snmpLogs.Contains(machineStats[i].LogName))
+                        {
+                            yval[3] += machineStats[i].ScannedMessages;
+                        }
+                        else if (sqlLogs.Contains(machineStats[i].LogName))
+                        {
+                            yval[4] += machineStats[i].ScannedMessages;
+                        }
+                        else
+                        {
+                            LANDETROLog.LogInfo("Unknown log name: {0}", machineStats[i].LogName);
+                        }
                     }
                 }
                 // Before the chart exists the totals still accumulate, and timer_Tick binds them
@@ -187,67 +196,75 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                if (winLogs == null)
+                lock (yval)
                 {
-                    GetLogNames();
-                }
-
-                // Zeroing first makes a NULL sum, or a disconnected backend, show as 0. It also
-                // discards live additions made since the previous refresh.
-                for (int i = 0; i < yval.Length; i++)
-                {                    
-                    yval[i] = 0;
-                }
-
-                if ((bool)PanelsCreator.SendRequest(base.Name, "BackendStatusMonitorPanel", "isConnected", null))
-                {
-                    databaseGateway.CmdText = selectSql;
-                    SqlDataReader reader = databaseGateway.GetData();
-                    // GetInt32 needs each SUM to come back as an int. If a column throws, it is
-                    // logged and the later columns of that row keep their zero.
-                    while (reader.Read())
+                    if (winLogs == null)
                     {
-                        try
-                        {
-
-                            if (!reader.IsDBNull(0))
-                            {
-                                yval[0] = reader.GetInt32(0);
-                            }
-
-                            if (!reader.IsDBNull(1))
-                            {
-                                yval[1] = reader.GetInt32(1);
-                            }
-
-                            if (!reader.IsDBNull(2))
-                            {
-                                yval[2] = reader.GetInt32(2);
-                            }
-
-                            if (!reader.IsDBNull(3))
-                            {
-                                yval[3] = reader.GetInt32(3);
-                            }
-
-                            if (!reader.IsDBNull(4))
-                            {
-                                yval[4] = reader.GetInt32(4);
-                            }
-
-                        }
-                        catch (Exception ex)
-                        {
-                            LANDETROLog.LogError("Exception: {0}", ex.Message);
-                        }
+                        GetLogNames();
                     }
-                    reader.Close();
-                    databaseGateway.CloseConnection();
+
+                    // Zeroing first makes a NULL sum, or a disconnected backend, show as 0. It also
+                    // discards live additions made since the previous refresh.
+                    for (int i = 0; i < yval.Length; i++)
+                    {                    
+                        yval[i] = 0;
+                    }
+
+                    if ((bool)PanelsCreator.SendRequest(base.Name, "BackendStatusMonitorPanel", "isConnected", null))
+                    {
+                        databaseGateway.CmdText = selectSql;
+                        SqlDataReader reader = databaseGateway.GetData();
+                        // GetInt32 needs each SUM to come back as an int. If a column throws, it is
+                        // logged and the later columns of that row keep their zero.
+                        while (reader.Read())
+                        {
+                            try
+                            {
+
+                                if (!reader.IsDBNull(0))
+                                {
+                                    yval[0] = reader.GetInt32(0);
+                                }
+
+                                if (!reader.IsDBNull(1))
+                                {
+                                    yval[1] = reader.GetInt32(1);
+                                }
+
+                                if (!reader.IsDBNull(2))
+                                {
+                                    yval[2] = reader.GetInt32(2);
+                                }
+
+                                if (!reader.IsDBNull(3))
+                                {
+                                    yval[3] = reader.GetInt32(3);
+                                }
+
+                                if (!reader.IsDBNull(4))
+                                {
+                                    yval[4] = reader.GetInt32(4);
+                                }
+
+                            }
+                            catch (Exception ex)
+                            {
+                                LANDETROLog.LogError("Exception: {0}", ex.Message);
+                            }
+                        }
+                        reader.Close();
+                        databaseGateway.CloseConnection();
+                    }
                 }
             }
             catch (Exception ex)
             {
                 LANDETROLog.LogError("Exception: {0}", ex.Message);
+            }
+            finally
+            {
+                // Also after a failed read, so the reader and the connection are released.
+                databaseGateway.CloseConnection();
             }
         }
 
