@@ -46,6 +46,10 @@ namespace EventsManagerStatus.MonitorPanels
         /// </summary>
         private string[] xval = { Properties.Resources.critical, Properties.Resources.high, Properties.Resources.medium, Properties.Resources.low, 
                 Properties.Resources.unclassified, Properties.Resources.noise};
+        /// <summary>
+        /// Live stats arrive on the page's queue thread and the refresh runs on the worker's, so
+        /// both change the totals only under lock (yval).
+        /// </summary>
         private double[] yval = new double[6];
 
         private UserRightsPolicy userRights;
@@ -93,10 +97,13 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // Live updates are added on top of the totals from the last refresh.
-                for (int i = 0; i < machineStats.Count; i++)
+                lock (yval)
                 {
-                    AddMachineStats(machineStats[i]);                    
+                    // Live updates are added on top of the totals from the last refresh.
+                    for (int i = 0; i < machineStats.Count; i++)
+                    {
+                        AddMachineStats(machineStats[i]);                    
+                    }
                 }
 
                 // Before the chart exists the totals still accumulate, and timer_Tick binds them
@@ -123,76 +130,84 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                
-                // Must run before reading rows, because AddMachineStats adds each row to whatever
-                // yval holds.
-                for (int i = 0; i < yval.Length; i++)
-                {                    
-                    yval[i] = 0;
-                }
-
-                if ((bool)PanelsCreator.SendRequest(base.Name, "BackendStatusMonitorPanel", "isConnected", null))
+                lock (yval)
                 {
-                    databaseGateway.CmdText = selectSql;
-                    SqlDataReader reader = databaseGateway.GetData();
-                    while (reader.Read())
-                    {
-                        try
-                        {
-                            // A new object per row, so NULL columns leave that field unset rather
-                            // than carrying over the previous machine's value.
-                            MachineStats machineStats = new MachineStats();
-                            if (!reader.IsDBNull(0))
-                            {                                
-                                machineStats.Machine = reader.GetString(0);
-                            }
-
-                            if (!reader.IsDBNull(1))
-                            {
-                                machineStats.CriticalSecMessages = reader.GetInt32(1);
-                            }
-
-                            if (!reader.IsDBNull(2))
-                            {
-                                machineStats.HighSecMessages = reader.GetInt32(2);
-                            }
-
-                            if (!reader.IsDBNull(3))
-                            {
-                                machineStats.MediumSecMessages = reader.GetInt32(3);
-                            }
-
-                            if (!reader.IsDBNull(4))
-                            {
-                                machineStats.LowSecMessages = reader.GetInt32(4);
-                            }
-
-                            if (!reader.IsDBNull(5))
-                            {
-                                machineStats.UnclassifiedMessages = reader.GetInt32(5);
-                            }
-
-                            if (!reader.IsDBNull(6))
-                            {
-                                machineStats.NoiseMessages = reader.GetInt32(6);
-                            }
-                            // Added only after every column is read. A row that throws partway
-                            // contributes nothing.
-                            AddMachineStats(machineStats);
-
-                        }
-                        catch(Exception ex)
-                        {
-                            LANDETROLog.LogError("Exception: {0}", ex.Message);
-                        }
+                
+                    // Must run before reading rows, because AddMachineStats adds each row to whatever
+                    // yval holds.
+                    for (int i = 0; i < yval.Length; i++)
+                    {                    
+                        yval[i] = 0;
                     }
-                    reader.Close();
-                    databaseGateway.CloseConnection();
+
+                    if ((bool)PanelsCreator.SendRequest(base.Name, "BackendStatusMonitorPanel", "isConnected", null))
+                    {
+                        databaseGateway.CmdText = selectSql;
+                        SqlDataReader reader = databaseGateway.GetData();
+                        while (reader.Read())
+                        {
+                            try
+                            {
+                                // A new object per row, so NULL columns leave that field unset rather
+                                // than carrying over the previous machine's value.
+                                MachineStats machineStats = new MachineStats();
+                                if (!reader.IsDBNull(0))
+                                {                                
+                                    machineStats.Machine = reader.GetString(0);
+                                }
+
+                                if (!reader.IsDBNull(1))
+                                {
+                                    machineStats.CriticalSecMessages = reader.GetInt32(1);
+                                }
+
+                                if (!reader.IsDBNull(2))
+                                {
+                                    machineStats.HighSecMessages = reader.GetInt32(2);
+                                }
+
+                                if (!reader.IsDBNull(3))
+                                {
+                                    machineStats.MediumSecMessages = reader.GetInt32(3);
+                                }
+
+                                if (!reader.IsDBNull(4))
+                                {
+                                    machineStats.LowSecMessages = reader.GetInt32(4);
+                                }
+
+                                if (!reader.IsDBNull(5))
+                                {
+                                    machineStats.UnclassifiedMessages = reader.GetInt32(5);
+                                }
+
+                                if (!reader.IsDBNull(6))
+                                {
+                                    machineStats.NoiseMessages = reader.GetInt32(6);
+                                }
+                                // Added only after every column is read. A row that throws partway
+                                // contributes nothing.
+                                AddMachineStats(machineStats);
+
+                            }
+                            catch(Exception ex)
+                            {
+                                LANDETROLog.LogError("Exception: {0}", ex.Message);
+                            }
+                        }
+                        reader.Close();
+                        databaseGateway.CloseConnection();
+                    }
                 }
             }
             catch (Exception ex)
             {
                 LANDETROLog.LogError("Exception: {0}", ex.Message);
+            }
+            finally
+            {
+                // Also after a failed read, so the reader and the connection are released.
+                databaseGateway.CloseConnection();
             }
         }
 
