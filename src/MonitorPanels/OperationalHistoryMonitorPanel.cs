@@ -109,6 +109,12 @@ namespace EventsManagerStatus.MonitorPanels
         /// </summary>
         private int noErrorMessages = 0;
         private List<monitorop.MonitorData.Message> newMessages = new List<monitorop.MonitorData.Message>();
+        /// <summary>
+        /// Guards messages, newMessages, filterMessages and noErrorMessages: messages arrive on the
+        /// page's queue worker, the reload runs on this panel's worker, and the grid reads them on
+        /// the UI thread. It is never held across Invoke.
+        /// </summary>
+        private object messagesLock = new object();
         private UserRightsPolicy userRights;
         private List<string> filters = new List<string>();
         private System.Windows.Forms.ToolStripButton btnControlMessages;
@@ -218,29 +224,35 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                List<monitorop.MonitorData.Message> aux = paused ? newMessages : messages;
-
                 for (int index = 0; index < message.Count; index++)
                 {
-                    if (message[index].Type == monitorop.MonitorData.MessageType.Error)
+                    lock (messagesLock)
                     {
-                        aux.Insert(0, message[index]);
-                        // Held errors are counted when AddNewMessages moves them into the list.
-                        if (!paused)
-                            noErrorMessages++;
-                    }
-                    else
-                    {
-                        // If the counter is not below the list size, the message goes to index 0
-                        // instead, so Insert is never given an index past the end. While paused it
-                        // goes to index 0 too: newMessages holds the newest first.
-                        if (!paused && noErrorMessages < aux.Count)
+                        // Chosen under the lock, so a resume or a reload in between cannot leave
+                        // the message in a list that is no longer shown.
+                        List<monitorop.MonitorData.Message> aux = paused ? newMessages : messages;
+                        if (message[index].Type == monitorop.MonitorData.MessageType.Error)
                         {
-                            aux.Insert(noErrorMessages, message[index]);
+                            aux.Insert(0, message[index]);
+                            // Held errors are counted when AddNewMessages moves them into the
+                            // list.
+                            if (!paused)
+                                noErrorMessages++;
                         }
                         else
                         {
-                            aux.Insert(0, message[index]);
+                            // If the counter is not below the list size, the message goes to
+                            // index 0 instead, so Insert is never given an index past the end.
+                            // While paused it goes to index 0 too: newMessages holds the newest
+                            // first.
+                            if (!paused && noErrorMessages < aux.Count)
+                            {
+                                aux.Insert(noErrorMessages, message[index]);
+                            }
+                            else
+                            {
+                                aux.Insert(0, message[index]);
+                            }
                         }
                     }
 
@@ -271,7 +283,10 @@ namespace EventsManagerStatus.MonitorPanels
 
                 // The cap is applied to the live list even while paused. The buffered newMessages
                 // is trimmed only after resuming.
-                RemoveItems(messages);
+                lock (messagesLock)
+                {
+                    RemoveItems(messages);
+                }
 
                 if (!paused)
                 {
@@ -321,7 +336,10 @@ namespace EventsManagerStatus.MonitorPanels
 
             try
             {
-                this.messages.Clear();
+                lock (messagesLock)
+                {
+                    this.messages.Clear();
+                }
 
                 foreach (PresentationControls.CheckBoxComboBoxItem item in cbComputer.CheckBoxItems)
                 {
@@ -336,23 +354,26 @@ namespace EventsManagerStatus.MonitorPanels
                 // connection. Otherwise the list stays empty after the Clear above.
                 if ((bool)PanelsCreator.SendRequest(this.Name, "BackendStatusMonitorPanel", "isConnected", null))
                 {
-                    // After a reload the list is ordered by timestamp, not errors-first. With the
-                    // counter at zero, later non-error arrivals go to the front until an error
-                    // comes in.
-                    noErrorMessages = 0;
-
-                    if (this.xmlStats == null)
+                    lock (messagesLock)
                     {
-                        this.xmlStats = new XMLStatisticsWriter(false);
-                    }
+                        // After a reload the list is ordered by timestamp, not errors-first. With
+                        // the counter at zero, later non-error arrivals go to the front until an
+                        // error comes in.
+                        noErrorMessages = 0;
 
-                    // This replaces the list object with the deserialized one rather than filling
-                    // the existing list.
-                    messages = xmlStats.DeseralizeMessages();
-                    MessageComparer cmparer = new MessageComparer();
-                    cmparer.colIdx = 1;
-                    cmparer.sortOrder = SortOrder.Descending;
-                    messages.Sort(cmparer);
+                        if (this.xmlStats == null)
+                        {
+                            this.xmlStats = new XMLStatisticsWriter(false);
+                        }
+
+                        // This replaces the list object with the deserialized one rather than
+                        // filling the existing list.
+                        messages = xmlStats.DeseralizeMessages();
+                        MessageComparer cmparer = new MessageComparer();
+                        cmparer.colIdx = 1;
+                        cmparer.sortOrder = SortOrder.Descending;
+                        messages.Sort(cmparer);
+                    }
 
                 }
             }
@@ -360,10 +381,13 @@ namespace EventsManagerStatus.MonitorPanels
             {
                 LANDETROLog.LogError("Exception: {0}", ex.Message);
             }
-            filterMessages.Clear();
-            if (messages.Count > 0)
+            lock (messagesLock)
             {
-                filterMessages.AddRange(this.messages);
+                filterMessages.Clear();
+                if (messages.Count > 0)
+                {
+                    filterMessages.AddRange(this.messages);
+                }
             }
         }
 
@@ -376,13 +400,15 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-
-                filterMessages.Clear();          
-                
-                foreach (monitorop.MonitorData.Message message in messages)
+                lock (messagesLock)
                 {
-                    if ((filters.Count > 0 && filters.Contains(message.Machine.ToUpperInvariant())) || filters.Count == 0)
-                        filterMessages.Add(message);
+                    filterMessages.Clear();
+
+                    foreach (monitorop.MonitorData.Message message in messages)
+                    {
+                        if ((filters.Count > 0 && filters.Contains(message.Machine.ToUpperInvariant())) || filters.Count == 0)
+                            filterMessages.Add(message);
+                    }
                 }
 
                 // The glyph on the previously sorted column is cleared only when a different
@@ -397,7 +423,10 @@ namespace EventsManagerStatus.MonitorPanels
                     MessageComparer cmparer = new MessageComparer();
                     cmparer.colIdx = selectedColumnIdx;
                     cmparer.sortOrder = this.sortOrder;
-                    filterMessages.Sort(cmparer);
+                    lock (messagesLock)
+                    {
+                        filterMessages.Sort(cmparer);
+                    }
                 }
 
                 lblLoading.Hide();
@@ -489,53 +518,56 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                if (e.RowIndex < filterMessages.Count)
+                lock (messagesLock)
                 {
-                    monitorop.MonitorData.Message message;
-                    message = filterMessages[e.RowIndex];
+                    if (e.RowIndex < filterMessages.Count)
+                    {
+                        monitorop.MonitorData.Message message;
+                        message = filterMessages[e.RowIndex];
 
-                    switch (e.ColumnIndex)
-                    {
-                        case 0:
-                            // The message type is used as the image index (0 Error, 1 Warning, 2
-                            // Information). A value past the end of the image list shows the
-                            // Information icon.
-                            e.Value = imageList.Images[((int)message.Type) < imageList.Images.Count ? ((int)message.Type) : 2];
-                            break;
-                        case 1:
-                            e.Value = message.TimeStamp.ToString(selmcrmi.FormatUtils.DateFormatExtraLong);
-                            break;
-                        case 2:
-                            e.Value = message.Machine;
-                            break;
-                        case 3:
-                            e.Value = GetSource(message.Source);
-                            break;
-                        case 4:
-                            e.Value = message.JobId;
-                            break;
-                        case 5:
-                            e.Value = message.LogName;
-                            break;
-                        case 6:
-                            // Line breaks and tabs become spaces so each message fits on one
-                            // non-wrapping 17-pixel row.
-                            string messageText = message.MessageText.Replace("\n", " ");
-                            messageText = messageText.Replace("\t", " ");
-							messageText = messageText.Replace("\r", " ");
-                            e.Value = messageText;
-                            break;
-                    }
-                }
-                else
-                {
-                    if (e.ColumnIndex == 0)
-                    {
-                        e.Value = EventsManagerStatus.Properties.Resources.Template;
+                        switch (e.ColumnIndex)
+                        {
+                            case 0:
+                                // The message type is used as the image index (0 Error, 1 Warning, 2
+                                // Information). A value past the end of the image list shows the
+                                // Information icon.
+                                e.Value = imageList.Images[((int)message.Type) < imageList.Images.Count ? ((int)message.Type) : 2];
+                                break;
+                            case 1:
+                                e.Value = message.TimeStamp.ToString(selmcrmi.FormatUtils.DateFormatExtraLong);
+                                break;
+                            case 2:
+                                e.Value = message.Machine;
+                                break;
+                            case 3:
+                                e.Value = GetSource(message.Source);
+                                break;
+                            case 4:
+                                e.Value = message.JobId;
+                                break;
+                            case 5:
+                                e.Value = message.LogName;
+                                break;
+                            case 6:
+                                // Line breaks and tabs become spaces so each message fits on one
+                                // non-wrapping 17-pixel row.
+                                string messageText = message.MessageText.Replace("\n", " ");
+                                messageText = messageText.Replace("\t", " ");
+								messageText = messageText.Replace("\r", " ");
+                                e.Value = messageText;
+                                break;
+                        }
                     }
                     else
                     {
-                        e.Value = "";
+                        if (e.ColumnIndex == 0)
+                        {
+                            e.Value = EventsManagerStatus.Properties.Resources.Template;
+                        }
+                        else
+                        {
+                            e.Value = "";
+                        }
                     }
                 }
             }
@@ -614,13 +646,20 @@ namespace EventsManagerStatus.MonitorPanels
             }
 
             this.xmlStats.SerializeMessages(new List<monitorop.MonitorData.Message>());
-            this.messages.Clear();
-            this.cbComputer.Clear();
-            this.cbComputer.Items.Clear();
-            this.cbComputer.CheckBoxItems.Clear();
-            this.cbComputer.Text = "";
-            this.filters.Clear();
-            filterMessages.Clear();
+            lock (messagesLock)
+            {
+                this.messages.Clear();
+                // Messages held while paused and the error count go with the list, so none of
+                // them comes back on resume or places later messages.
+                this.newMessages.Clear();
+                this.noErrorMessages = 0;
+                this.cbComputer.Clear();
+                this.cbComputer.Items.Clear();
+                this.cbComputer.CheckBoxItems.Clear();
+                this.cbComputer.Text = "";
+                this.filters.Clear();
+                filterMessages.Clear();
+            }
             dataGridView.RowCount = 0;
             PanelsCreator.SendRequest(Name, "", "clearMessages");
         }
@@ -656,9 +695,12 @@ namespace EventsManagerStatus.MonitorPanels
             {
                 btnControlMessages.Image = EventsManagerStatus.Properties.Resources.Pause16;
                 btnControlMessages.ToolTipText = EventsManagerStatus.Properties.Resources.pauseToolTip;
-                this.AddNewMessages();
-                newMessages.Clear();
-                RemoveItems(messages);
+                lock (messagesLock)
+                {
+                    this.AddNewMessages();
+                    newMessages.Clear();
+                    RemoveItems(messages);
+                }
                 SetNewData();
             }
         }
@@ -769,6 +811,7 @@ namespace EventsManagerStatus.MonitorPanels
         {
             EventsManagerStatus.Dialogs.DialogExportHistoryData dlg = new Dialogs.DialogExportHistoryData();
             dlg.ShowDialog();
+            dlg.Dispose();
         }
 
         private void pnlClient_Resize(object sender, EventArgs e)

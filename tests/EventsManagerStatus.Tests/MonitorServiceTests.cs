@@ -61,6 +61,13 @@ namespace EventsManagerStatus.Tests
             return script;
         }
 
+        /// <summary>One message of the service, as the page hands it to the operational history.</summary>
+        internal static List<monitorop.MonitorData.Message> Messages(monitorop.MonitorData.MessageType type, string text)
+        {
+            return new List<monitorop.MonitorData.Message> { new monitorop.MonitorData.Message {
+                Type = type, TimeStamp = DateTime.Now, Machine = "srv-dc01", JobId = "1", LogName = "Security", MessageText = text } };
+        }
+
         private static List<string> Column(DataGridView grid, int column)
         {
             List<string> values = new List<string>();
@@ -254,6 +261,10 @@ namespace EventsManagerStatus.Tests
                 Assert.Contains("\"Error\"", lines[2]);
                 Assert.Contains("\"access denied\"", lines[2]);
 
+                // A message held while paused goes with the clear and does not come back on resume.
+                ToolStripButton pause = (ToolStripButton)TestHost.Field(panel, "btnControlMessages");
+                pause.PerformClick();
+                panel.OnRequest("test", "messageReceived", Messages(monitorop.MonitorData.MessageType.Information, "held"));
                 ContextMenuStrip menu = grid.ContextMenuStrip;
                 menu.Show(grid, new System.Drawing.Point(5, 30));
                 menu.Items[0].PerformClick();
@@ -262,6 +273,8 @@ namespace EventsManagerStatus.Tests
                 Assert.Contains("Operational history messages cleared.", File.ReadAllText(Path.Combine(host.DataFolder, "audit.log")));
                 Assert.Empty(new monitorop.XMLStatisticsWriter(false).DeseralizeMessages());
                 TestHost.Pump(500);
+                Assert.Equal(0, grid.RowCount);
+                pause.PerformClick();
                 Assert.Equal(0, grid.RowCount);
 
                 ClickLink(TestHost.Find<LinkLabel>(panel, "lnkHelp"));

@@ -138,6 +138,18 @@ namespace EventsManagerStatus.Tests
                     "The statistics of all computers could not be cleared: the database is not available.",
                     "The statistics of SRV-DC01 could not be cleared: the database is not available.",
                     "The operational messages could not be cleared: the database is not available." }, texts);
+
+                // The history clears its list all the same, error count included: a message held while
+                // paused then shows on resume.
+                host.ClickViewButton("Job Activity");
+                OperationalHistoryMonitorPanel history = host.PanelOf<OperationalHistoryMonitorPanel>(host.CurrentView);
+                history.OnRequest("test", "messageReceived", MonitorServiceTests.Messages(monitorop.MonitorData.MessageType.Error, "access denied"));
+                TestHost.AnswerMessageBoxes(() => TestHost.Call(history, "clearAllMessagesToolStripMenuItem_Click", null, EventArgs.Empty));
+                ToolStripButton pause = (ToolStripButton)TestHost.Field(history, "btnControlMessages");
+                pause.PerformClick();
+                history.OnRequest("test", "messageReceived", MonitorServiceTests.Messages(monitorop.MonitorData.MessageType.Information, "held"));
+                pause.PerformClick();
+                Assert.Equal(1, TestHost.Find<DataGridView>(history, "dataGridView").RowCount);
             }
         }
 
