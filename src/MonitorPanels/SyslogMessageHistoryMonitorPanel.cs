@@ -73,23 +73,26 @@ namespace EventsManagerStatus.MonitorPanels
 				// Don't accept new messages if we have lost the license
 				if (hasSyslogLicense)
 				{
-					// Each item is inserted at index 0 in batch order, so the last item of a batch
-					// ends up on top. A batch [a, b, c] shows as c, b, a.
-					for (int i = 0; i < syslogMessage.Count; i++)
+					lock (syslogMessages)
 					{
-						syslogMessages.Insert(0, syslogMessage[i]);
-					}
-
-					// Only keep a certain amount of messages
-					if (syslogMessages.Count >= maxItemsCount)
-					{
-						// This is zero when the count equals the cap exactly, so nothing is
-						// removed.
-						int itemsToRemove = syslogMessages.Count - maxItemsCount;
-
-						for (int i = 0; i < itemsToRemove; i++)
+						// Each item is inserted at index 0 in batch order, so the last item of a batch
+						// ends up on top. A batch [a, b, c] shows as c, b, a.
+						for (int i = 0; i < syslogMessage.Count; i++)
 						{
-							syslogMessages.RemoveAt(syslogMessages.Count - 1);
+							syslogMessages.Insert(0, syslogMessage[i]);
+						}
+
+						// Only keep a certain amount of messages
+						if (syslogMessages.Count >= maxItemsCount)
+						{
+							// This is zero when the count equals the cap exactly, so nothing is
+							// removed.
+							int itemsToRemove = syslogMessages.Count - maxItemsCount;
+
+							for (int i = 0; i < itemsToRemove; i++)
+							{
+								syslogMessages.RemoveAt(syslogMessages.Count - 1);
+							}
 						}
 					}
 				
@@ -110,7 +113,10 @@ namespace EventsManagerStatus.MonitorPanels
 		{
 			try
 			{
-				syslogMessages.Clear();
+				lock (syslogMessages)
+				{
+					syslogMessages.Clear();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -180,7 +186,10 @@ namespace EventsManagerStatus.MonitorPanels
 		{
 			try
 			{
-				syslogMessages.Clear();
+				lock (syslogMessages)
+				{
+					syslogMessages.Clear();
+				}
 				EventsManagerAudit.Audit.LogInfo(Resources.AuditServerMessCleared, new object[0]);
 				SetNewData();
 			}
@@ -263,59 +272,62 @@ namespace EventsManagerStatus.MonitorPanels
 		{
 			try
 			{
-				// First draw the syslog messages
-				//
-				if (e.RowIndex < syslogMessages.Count)
+				lock (syslogMessages)
 				{
-					ServerMessageInfo serverMessageInfo = syslogMessages[e.RowIndex];
+					// First draw the syslog messages
+					//
+					if (e.RowIndex < syslogMessages.Count)
+					{
+						ServerMessageInfo serverMessageInfo = syslogMessages[e.RowIndex];
 
-					switch(e.ColumnIndex)
-					{
-						// Icon
-						case 0:
-							// Index 0 is the Warning.ico key and index 1 is Information.ico. Any
-							// rejected message marks the batch with the warning icon.
-							e.Value = imageList.Images[serverMessageInfo.MessagesRejected > 0 ? 0 : 1];
-							break;
-						// Date
-						case 1:
-							e.Value = serverMessageInfo.TimeStamp.ToString(selmcrmi.FormatUtils.DateFormatExtraLong);
-							break;
-						// Message type
-						case 2:
-							e.Value = GetMessageType(serverMessageInfo.Source);
-							LANDETROLog.LogInfo("Server message history. message.Source: {0} e.Value: {1} machine: {2} ", serverMessageInfo.Source, e.Value, serverMessageInfo.Machine);
-							break;
-						// Source string
-						case 3:
-							e.Value = serverMessageInfo.Machine;
-							break;
-						// Message count
-						case 4:
-							e.Value = serverMessageInfo.MessagesCount.ToString("N", numberFormatInfo);
-							break;
-						// Archived count
-						case 5:
-							e.Value = serverMessageInfo.ArchivedMessagesCount.ToString("N", numberFormatInfo);
-							break;
-						// Rejected count
-						case 6:
-							e.Value = serverMessageInfo.MessagesRejected.ToString("N", numberFormatInfo);
-							break;
-						default:
-							break;
+						switch(e.ColumnIndex)
+						{
+							// Icon
+							case 0:
+								// Index 0 is the Warning.ico key and index 1 is Information.ico. Any
+								// rejected message marks the batch with the warning icon.
+								e.Value = imageList.Images[serverMessageInfo.MessagesRejected > 0 ? 0 : 1];
+								break;
+							// Date
+							case 1:
+								e.Value = serverMessageInfo.TimeStamp.ToString(selmcrmi.FormatUtils.DateFormatExtraLong);
+								break;
+							// Message type
+							case 2:
+								e.Value = GetMessageType(serverMessageInfo.Source);
+								LANDETROLog.LogInfo("Server message history. message.Source: {0} e.Value: {1} machine: {2} ", serverMessageInfo.Source, e.Value, serverMessageInfo.Machine);
+								break;
+							// Source string
+							case 3:
+								e.Value = serverMessageInfo.Machine;
+								break;
+							// Message count
+							case 4:
+								e.Value = serverMessageInfo.MessagesCount.ToString("N", numberFormatInfo);
+								break;
+							// Archived count
+							case 5:
+								e.Value = serverMessageInfo.ArchivedMessagesCount.ToString("N", numberFormatInfo);
+								break;
+							// Rejected count
+							case 6:
+								e.Value = serverMessageInfo.MessagesRejected.ToString("N", numberFormatInfo);
+								break;
+							default:
+								break;
+						}
 					}
-				}
-				// Template other
-				else
-				{
-					if (e.ColumnIndex == 0)
-					{
-						e.Value = Resources.Template;
-					}
+					// Template other
 					else
 					{
-						e.Value = "";
+						if (e.ColumnIndex == 0)
+						{
+							e.Value = Resources.Template;
+						}
+						else
+						{
+							e.Value = "";
+						}
 					}
 				}
 			}
