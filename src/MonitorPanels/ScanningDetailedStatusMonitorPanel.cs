@@ -31,6 +31,10 @@ namespace EventsManagerStatus.MonitorPanels
         private DelegateSetNewData delegateSetNewData;
         private DelegateRefreshGrid delegateRefreshGrid;
 
+        /// <summary>
+        /// Filled by the refresh worker and by live stats on the page's queue worker, and read by
+        /// the grid on the UI thread, so every use locks it.
+        /// </summary>
         private Dictionary<string, MachineStatus> machinesStatus = new Dictionary<string, MachineStatus>();
         private List<EventSource> computersList = new List<EventSource>();
 
@@ -78,23 +82,26 @@ namespace EventsManagerStatus.MonitorPanels
             bool listChanged = false;
             List<string> machinesToRemove = new List<string>();
 
-            Dictionary<string, MachineStatus> auxMachinesStatus =
-                new Dictionary<string, MachineStatus>(this.machinesStatus);
-
-            foreach (string machine in auxMachinesStatus.Keys)
+            lock (this.machinesStatus)
             {
-                if (this.FindInComputerList(machine) == -1)
+                Dictionary<string, MachineStatus> auxMachinesStatus =
+                    new Dictionary<string, MachineStatus>(this.machinesStatus);
+
+                foreach (string machine in auxMachinesStatus.Keys)
                 {
-                    machinesToRemove.Add(machine);
-                    listChanged = true;
+                    if (this.FindInComputerList(machine) == -1)
+                    {
+                        machinesToRemove.Add(machine);
+                        listChanged = true;
+                    }
                 }
-            }
 
-            if (listChanged)
-            {
-                for (int i = machinesToRemove.Count - 1; i >= 0; i--)
+                if (listChanged)
                 {
-                    this.machinesStatus.Remove(machinesToRemove[i]);
+                    for (int i = machinesToRemove.Count - 1; i >= 0; i--)
+                    {
+                        this.machinesStatus.Remove(machinesToRemove[i]);
+                    }
                 }
             }
 
@@ -128,19 +135,25 @@ namespace EventsManagerStatus.MonitorPanels
         private void GetMachinesStatus(List<MachineStats> machineStatsList)
         {
             // Clear the dictionary.
-            this.machinesStatus.Clear();
+            lock (this.machinesStatus)
+            {
+                this.machinesStatus.Clear();
+            }
 
             try
             {
-                for (int i = 0; i < machineStatsList.Count; i++)
+                lock (this.machinesStatus)
                 {
-                    try
+                    for (int i = 0; i < machineStatsList.Count; i++)
                     {
-                        this.AddMachineStats(machineStatsList[i]);
-                    }
-                    catch (Exception ex)
-                    {
-                        LANDETROLog.LogError("Exception: {0}", ex.Message);
+                        try
+                        {
+                            this.AddMachineStats(machineStatsList[i]);
+                        }
+                        catch (Exception ex)
+                        {
+                            LANDETROLog.LogError("Exception: {0}", ex.Message);
+                        }
                     }
                 }
 
@@ -286,9 +299,12 @@ namespace EventsManagerStatus.MonitorPanels
 
                 // Unlike RefreshData, these counts are added on top of what is already held for
                 // each machine.
-                for (int i = 0; i < machineStats.Count; i++)
+                lock (this.machinesStatus)
                 {
-                    this.AddMachineStats(machineStats[i]);
+                    for (int i = 0; i < machineStats.Count; i++)
+                    {
+                        this.AddMachineStats(machineStats[i]);
+                    }
                 }
 
                 // Call the refresh on UI.
@@ -378,14 +394,17 @@ namespace EventsManagerStatus.MonitorPanels
 
             if (this.machinesStatus != null)
             {
-                foreach (string machine in this.machinesStatus.Keys)
+                lock (this.machinesStatus)
                 {
-                    totalSumQSD += this.machinesStatus[machine].SNMPTrapsEvtCount +
-                        this.machinesStatus[machine].SQLServerEvtCount +
-                        this.machinesStatus[machine].OracleServerEvtCount +
-                        this.machinesStatus[machine].SyslogEvtCount +
-                        this.machinesStatus[machine].W3CEvtCount +
-                        this.machinesStatus[machine].WinEvtCount;
+                    foreach (string machine in this.machinesStatus.Keys)
+                    {
+                        totalSumQSD += this.machinesStatus[machine].SNMPTrapsEvtCount +
+                            this.machinesStatus[machine].SQLServerEvtCount +
+                            this.machinesStatus[machine].OracleServerEvtCount +
+                            this.machinesStatus[machine].SyslogEvtCount +
+                            this.machinesStatus[machine].W3CEvtCount +
+                            this.machinesStatus[machine].WinEvtCount;
+                    }
                 }
             }
 
@@ -476,187 +495,190 @@ namespace EventsManagerStatus.MonitorPanels
         {
             try
             {
-                // Rows past the end of computersList get the placeholder image and empty text.
-                if (e.RowIndex < this.computersList.Count)
+                lock (this.machinesStatus)
                 {
-                    EventSource computer = this.computersList[e.RowIndex];
-
-                    if (this.machinesStatus.ContainsKey(computer.Name.ToLowerInvariant()))
+                    // Rows past the end of computersList get the placeholder image and empty text.
+                    if (e.RowIndex < this.computersList.Count)
                     {
-                        MachineStatus machineStatus = this.machinesStatus[computer.Name.ToLowerInvariant()];
+                        EventSource computer = this.computersList[e.RowIndex];
 
-                        // Cell with the value needed.
-                        switch (e.ColumnIndex)
+                        if (this.machinesStatus.ContainsKey(computer.Name.ToLowerInvariant()))
                         {
-                            case 0:
-                                {
-                                    int imageIndex = 0;
-                                    // Indices follow the image list: 0 computer, 2 SQL Server, 3
-                                    // Oracle. Index 1 is not used here, and any other source type
-                                    // shows the computer image.
-                                    switch (computer.SourceType)
-                                    {
-                                        case EventSourceType.Computer:
-                                            imageIndex = 0;
-                                            break;
-                                        case EventSourceType.SQLServer:
-                                            imageIndex = 2;
-                                            break;
-                                        case EventSourceType.OracleServer:
-                                            imageIndex = 3;
-                                            break;
-                                    }
+                            MachineStatus machineStatus = this.machinesStatus[computer.Name.ToLowerInvariant()];
 
-                                    e.Value = this.imageList.Images[imageIndex];
-                                    break;
-                                }
-                            case 1:
-                                {
-                                    e.Value = computer.Name;
-                                    break;
-                                }
-                            // Windows, W3C, syslog and SNMP counts apply only to Computer sources;
-                            // other types show NA.
-                            case 2:
-                                {
-                                    e.Value = computer.SourceType == EventSourceType.Computer ?
-                                        machineStatus.WinEvtCount.ToString("N", this.numberFormatInfo) :
-                                        Properties.Resources.NA;
-                                    break;
-                                }
-                            case 3:
-                                {
-                                    e.Value = computer.SourceType == EventSourceType.Computer ?
-                                        machineStatus.W3CEvtCount.ToString("N", this.numberFormatInfo) :
-                                        Properties.Resources.NA;
-                                    break;
-                                }
-                            case 4:
-                                {
-                                    e.Value = computer.SourceType == EventSourceType.Computer ?
-                                        machineStatus.SyslogEvtCount.ToString("N", this.numberFormatInfo) :
-                                        Properties.Resources.NA;
-                                    break;
-                                }
-                            case 5:
-                                {
-                                    e.Value = computer.SourceType == EventSourceType.Computer ?
-                                        machineStatus.SNMPTrapsEvtCount.ToString("N", this.numberFormatInfo) :
-                                        Properties.Resources.NA;
-                                    break;
-                                }
-                            // The SQL Server count is shown for every source type.
-                            case 6:
-                                {
-                                    e.Value = machineStatus.SQLServerEvtCount.ToString("N", this.numberFormatInfo);
-                                    break;
-                                }
-                            case 7:
-                                {
-                                    // The Oracle count applies only to Oracle sources.
-                                    e.Value = computer.SourceType == EventSourceType.OracleServer ?
-                                        machineStatus.OracleServerEvtCount.ToString("N", this.numberFormatInfo) :
-                                        Properties.Resources.NA;
-                                    break;
-                                }
-                            case 8:
-                                {
-                                    // MinValue means no activity has been recorded.
-                                    e.Value = (machineStatus.LastActivity != DateTime.MinValue) ?
-                                        machineStatus.LastActivity.ToString(selmcrmi.FormatUtils.DateFormatLong) :
-                                        Properties.Resources.notScanned;
-                                    break;
-                                }
+                            // Cell with the value needed.
+                            switch (e.ColumnIndex)
+                            {
+                                case 0:
+                                    {
+                                        int imageIndex = 0;
+                                        // Indices follow the image list: 0 computer, 2 SQL Server, 3
+                                        // Oracle. Index 1 is not used here, and any other source type
+                                        // shows the computer image.
+                                        switch (computer.SourceType)
+                                        {
+                                            case EventSourceType.Computer:
+                                                imageIndex = 0;
+                                                break;
+                                            case EventSourceType.SQLServer:
+                                                imageIndex = 2;
+                                                break;
+                                            case EventSourceType.OracleServer:
+                                                imageIndex = 3;
+                                                break;
+                                        }
+
+                                        e.Value = this.imageList.Images[imageIndex];
+                                        break;
+                                    }
+                                case 1:
+                                    {
+                                        e.Value = computer.Name;
+                                        break;
+                                    }
+                                // Windows, W3C, syslog and SNMP counts apply only to Computer sources;
+                                // other types show NA.
+                                case 2:
+                                    {
+                                        e.Value = computer.SourceType == EventSourceType.Computer ?
+                                            machineStatus.WinEvtCount.ToString("N", this.numberFormatInfo) :
+                                            Properties.Resources.NA;
+                                        break;
+                                    }
+                                case 3:
+                                    {
+                                        e.Value = computer.SourceType == EventSourceType.Computer ?
+                                            machineStatus.W3CEvtCount.ToString("N", this.numberFormatInfo) :
+                                            Properties.Resources.NA;
+                                        break;
+                                    }
+                                case 4:
+                                    {
+                                        e.Value = computer.SourceType == EventSourceType.Computer ?
+                                            machineStatus.SyslogEvtCount.ToString("N", this.numberFormatInfo) :
+                                            Properties.Resources.NA;
+                                        break;
+                                    }
+                                case 5:
+                                    {
+                                        e.Value = computer.SourceType == EventSourceType.Computer ?
+                                            machineStatus.SNMPTrapsEvtCount.ToString("N", this.numberFormatInfo) :
+                                            Properties.Resources.NA;
+                                        break;
+                                    }
+                                // The SQL Server count is shown for every source type.
+                                case 6:
+                                    {
+                                        e.Value = machineStatus.SQLServerEvtCount.ToString("N", this.numberFormatInfo);
+                                        break;
+                                    }
+                                case 7:
+                                    {
+                                        // The Oracle count applies only to Oracle sources.
+                                        e.Value = computer.SourceType == EventSourceType.OracleServer ?
+                                            machineStatus.OracleServerEvtCount.ToString("N", this.numberFormatInfo) :
+                                            Properties.Resources.NA;
+                                        break;
+                                    }
+                                case 8:
+                                    {
+                                        // MinValue means no activity has been recorded.
+                                        e.Value = (machineStatus.LastActivity != DateTime.MinValue) ?
+                                            machineStatus.LastActivity.ToString(selmcrmi.FormatUtils.DateFormatLong) :
+                                            Properties.Resources.notScanned;
+                                        break;
+                                    }
+                            }
+                        }
+                        else
+                        {
+                            // This source has no stats yet. The count columns show 0 or NA by the same
+                            // type rules, and the date shows not scanned.
+                            switch (e.ColumnIndex)
+                            {
+                                case 0:
+                                    {
+                                        int imageIndex = 0;
+                                        switch (computer.SourceType)
+                                        {
+                                            case EventSourceType.Computer:
+                                                imageIndex = 0;
+                                                break;
+                                            case EventSourceType.SQLServer:
+                                                imageIndex = 2;
+                                                break;
+                                            case EventSourceType.OracleServer:
+                                                imageIndex = 3;
+                                                break;
+                                        }
+                                        e.Value = this.imageList.Images[imageIndex];
+                                        break;
+                                    }
+                                case 1:
+                                    {
+                                        e.Value = computer.Name;
+                                        break;
+                                    }
+                                case 2:
+                                    {
+                                        // Windows events
+                                        e.Value = computer.SourceType == EventSourceType.Computer ?
+                                            "0" :
+                                            Properties.Resources.NA;
+                                        break;
+                                    }
+                                case 3:
+                                    {
+                                        // W3C events
+                                        e.Value = computer.SourceType == EventSourceType.Computer ?
+                                            "0" :
+                                            Properties.Resources.NA;
+                                        break;
+                                    }
+                                case 4:
+                                    {
+                                        // Syslog messages
+                                        e.Value = computer.SourceType == EventSourceType.Computer ?
+                                            "0" :
+                                            Properties.Resources.NA;
+                                        break;
+                                    }
+                                case 5:
+                                    {
+                                        // SNMP notifications
+                                        e.Value = computer.SourceType == EventSourceType.Computer ?
+                                            "0" :
+                                            Properties.Resources.NA;
+                                        break;
+                                    }
+                                case 6:
+                                    {
+                                        e.Value = 0;
+                                        break;
+                                    }
+                                case 7:
+                                    {
+                                        e.Value = 0;
+                                        break;
+                                    }
+                                case 8:
+                                    {
+                                        e.Value = Properties.Resources.notScanned;
+                                        break;
+                                    }
+                            }
                         }
                     }
                     else
                     {
-                        // This source has no stats yet. The count columns show 0 or NA by the same
-                        // type rules, and the date shows not scanned.
-                        switch (e.ColumnIndex)
+                        if (e.ColumnIndex == 0)
                         {
-                            case 0:
-                                {
-                                    int imageIndex = 0;
-                                    switch (computer.SourceType)
-                                    {
-                                        case EventSourceType.Computer:
-                                            imageIndex = 0;
-                                            break;
-                                        case EventSourceType.SQLServer:
-                                            imageIndex = 2;
-                                            break;
-                                        case EventSourceType.OracleServer:
-                                            imageIndex = 3;
-                                            break;
-                                    }
-                                    e.Value = this.imageList.Images[imageIndex];
-                                    break;
-                                }
-                            case 1:
-                                {
-                                    e.Value = computer.Name;
-                                    break;
-                                }
-                            case 2:
-                                {
-                                    // Windows events
-                                    e.Value = computer.SourceType == EventSourceType.Computer ?
-                                        "0" :
-                                        Properties.Resources.NA;
-                                    break;
-                                }
-                            case 3:
-                                {
-                                    // W3C events
-                                    e.Value = computer.SourceType == EventSourceType.Computer ?
-                                        "0" :
-                                        Properties.Resources.NA;
-                                    break;
-                                }
-                            case 4:
-                                {
-                                    // Syslog messages
-                                    e.Value = computer.SourceType == EventSourceType.Computer ?
-                                        "0" :
-                                        Properties.Resources.NA;
-                                    break;
-                                }
-                            case 5:
-                                {
-                                    // SNMP notifications
-                                    e.Value = computer.SourceType == EventSourceType.Computer ?
-                                        "0" :
-                                        Properties.Resources.NA;
-                                    break;
-                                }
-                            case 6:
-                                {
-                                    e.Value = 0;
-                                    break;
-                                }
-                            case 7:
-                                {
-                                    e.Value = 0;
-                                    break;
-                                }
-                            case 8:
-                                {
-                                    e.Value = Properties.Resources.notScanned;
-                                    break;
-                                }
+                            e.Value = Properties.Resources.Template;
                         }
-                    }
-                }
-                else
-                {
-                    if (e.ColumnIndex == 0)
-                    {
-                        e.Value = Properties.Resources.Template;
-                    }
-                    else
-                    {
-                        e.Value = "";
+                        else
+                        {
+                            e.Value = "";
+                        }
                     }
                 }
             }
@@ -802,6 +824,7 @@ namespace EventsManagerStatus.MonitorPanels
             DialogExportActivityOverviewData exportActivityOverviewData = new DialogExportActivityOverviewData();
             exportActivityOverviewData.Text = "Export Activity Overview Data";
             exportActivityOverviewData.ShowDialog();
+            exportActivityOverviewData.Dispose();
         }
 
         private void pnlClient_Resize(object sender, EventArgs e)
