@@ -325,7 +325,7 @@ namespace EventsManagerStatus.MonitorPanels
             {
                 DateTime date;
                 // DateTime.Parse throws on text that is neither a known range label nor a date.
-                date = DateTime.Parse(timeRange);
+                date = DateTime.Parse(timeRange, CultureInfo.InvariantCulture);
                 date1 = ((date.AddHours(12)).ToOADate() - 2d).ToString("N", numberFormat);
                 date1Str = string.Format(" cast( {0} as datetime )  ", date1);
                 return string.Format(sqlByDateChecks,
@@ -623,7 +623,7 @@ namespace EventsManagerStatus.MonitorPanels
                     }
                     else
                         if (timeRange.Equals(EventsManagerStatus.Properties.Resources.filterLast24h) ||
-                            (DateTime.TryParse(timeRange, out parsedDate)) //last 24h or specific date
+                            (DateTime.TryParse(timeRange, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsedDate)) //last 24h or specific date
                             )
                         {
                             axisY.DateTimeMeasureUnit = DevExpress.XtraCharts.DateTimeMeasurementUnit.Hour;
@@ -1142,7 +1142,7 @@ namespace EventsManagerStatus.MonitorPanels
         public string GetDate(string timeRange)
         {
             DateTime today;
-            bool isSpecificDay = DateTime.TryParse(timeRange, out today);
+            bool isSpecificDay = DateTime.TryParse(timeRange, CultureInfo.InvariantCulture, DateTimeStyles.None, out today);
             if (!isSpecificDay)
                 today = DateTime.Now;
 

@@ -280,7 +280,7 @@ namespace EventsManagerStatus.MonitorPanels
 				cbComputerGroup.Text = doc.SelectSingleNode("/generalstatus/checks/filters/computergroups").InnerText;
 				string period = doc.SelectSingleNode("/generalstatus/checks/filters/period").InnerText;
 				DateTime date;
-				if(DateTime.TryParse(period, out date))
+				if(DateTime.TryParse(period, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
 				{
 					// A saved specific date is not among the fixed items. It is appended so that
 					// setting Text on the drop-down-only list can select it, landing at index 4
@@ -355,7 +355,7 @@ namespace EventsManagerStatus.MonitorPanels
 			// run, so dateTime keeps Now. A text that does not parse as a date hides the label.
 			if(timeRange.Equals(Resources.filterLast24h) ||
 				timeRange.Equals(Resources.filterLastHour) ||
-				DateTime.TryParse(timeRange, out dateTime))
+				DateTime.TryParse(timeRange, CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime))
 			{
 				lbDate.Visible = true;
 				lbDate.Text = dateTime.ToString(FormatUtils.DateFormatShort);
@@ -646,7 +646,7 @@ namespace EventsManagerStatus.MonitorPanels
 				MessageBox.Show(string.Format(Resources.selectDateMsg, ChartUtils.ChartTimeRange), Resources.specificDate);
 				return;
 			}
-			timeRange = string.Format("{0:MM/dd/yy}", e.Start);
+			timeRange = string.Format(CultureInfo.InvariantCulture, "{0:MM/dd/yy}", e.Start);
 
 			//Delete previously picked date (if any)
 			if(cbDate.Items.Count > 4)

@@ -219,7 +219,7 @@ namespace EventsManagerStatus.MonitorPanels
                 DateTime dateTime;
                 // A saved specific date is added as an item so the drop-down list can select it by
                 // text.
-                if (DateTime.TryParse(strDate, out dateTime))
+                if (DateTime.TryParse(strDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime))
                     cbDate.Items.Add(strDate);
                 cbDate.Text = strDate;
 
@@ -268,7 +268,7 @@ namespace EventsManagerStatus.MonitorPanels
             // The label shows today for the last-24h range or the chosen specific date. It is
             // hidden for "last X days". TryParse is not reached when the range is last 24h, so dt
             // stays DateTime.Now.
-            if (timeRange.Equals(Resources.filterLast24h) || DateTime.TryParse(timeRange, out dt))
+            if (timeRange.Equals(Resources.filterLast24h) || DateTime.TryParse(timeRange, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
             {
                 lbDate.Visible = true;
                 lbDate.Text = dt.ToString(FormatUtils.DateFormatShort);
@@ -295,9 +295,9 @@ namespace EventsManagerStatus.MonitorPanels
                 return;
             }
 
-            // Culture-dependent: "/" in a custom .NET format becomes the current date separator,
-            // and SetDateLabel parses it back with the same culture.
-            timeRange = string.Format("{0:MM/dd/yy}", e.Start);
+            // Written and parsed back with the invariant culture, so the text is month first
+            // with "/" whatever the regional settings.
+            timeRange = string.Format(CultureInfo.InvariantCulture, "{0:MM/dd/yy}", e.Start);
 
             // Only one custom date is kept, in slot 3 after the three fixed choices. Selecting it
             // raises cbDate_SelectedIndexChanged, which runs the query.

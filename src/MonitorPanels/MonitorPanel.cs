@@ -278,7 +278,7 @@ namespace EventsManagerStatus.MonitorPanels
 
 
 			//last day
-			 DateTime dt = DateTime.Parse(timeRange);		
+			 DateTime dt = DateTime.Parse(timeRange, CultureInfo.InvariantCulture);		
 			hr = (dt.AddHours(12).ToOADate() - 2).ToString("N", numberFormat);
 			string datestampL = String.Format(" cast( {0} as datetime )  ", hr);
 			return String.Format(sqlByDate,  sourceArg, filters, datestampL, tableName);

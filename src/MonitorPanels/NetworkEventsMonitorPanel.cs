@@ -439,7 +439,7 @@ namespace EventsManagerStatus.MonitorPanels
                 DateTime dt;
                 // A saved specific date must be added as an item before cbDate.Text can select it.
                 // Any other saved value must equal one of the fixed item texts.
-                if (DateTime.TryParse(periodChoice, out dt))
+                if (DateTime.TryParse(periodChoice, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
                     cbDate.Items.Add(periodChoice);
                 cbDate.Text = periodChoice;
 
@@ -554,7 +554,7 @@ namespace EventsManagerStatus.MonitorPanels
         private void SetDateLabel()
         {
             DateTime dt = DateTime.Now;
-            if (timeRange.Equals(Resources.filterLast24h) || DateTime.TryParse(timeRange, out dt))
+            if (timeRange.Equals(Resources.filterLast24h) || DateTime.TryParse(timeRange, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
             {
                 lbDate.Visible = true;
                 lbDate.Text = dt.ToString(FormatUtils.DateFormatShort);
@@ -904,10 +904,10 @@ namespace EventsManagerStatus.MonitorPanels
                 MessageBox.Show(string.Format(Resources.selectDateMsg, MonitorPanel.ChartTimeRange), Resources.specificDate);
                 return;
             }
-            // The month comes first and the year has two digits. The "/" in the format is the
-            // current culture's date separator. This text is what saveSettings stores and
-            // SetDefaults parses back.
-            timeRange = string.Format("{0:MM/dd/yy}", e.Start);
+            // The month comes first and the year has two digits. The text is written and parsed
+            // back with the invariant culture, so the "/" stays whatever the regional settings.
+            // This text is what saveSettings stores and SetDefaults parses back.
+            timeRange = string.Format(CultureInfo.InvariantCulture, "{0:MM/dd/yy}", e.Start);
             // Items 0 to 2 are the three fixed entries. Index 3 holds at most one picked date and
             // is replaced on each pick.
             if (cbDate.Items.Count > 3)

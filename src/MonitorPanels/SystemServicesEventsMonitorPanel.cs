@@ -208,7 +208,7 @@ namespace EventsManagerStatus.MonitorPanels
 				DateTime tempd;
 				// A saved date is not among the fixed items, so it is added before Text is set,
 				// letting the drop-down list select it.
-				if (DateTime.TryParse(period, out tempd))
+				if (DateTime.TryParse(period, CultureInfo.InvariantCulture, DateTimeStyles.None, out tempd))
 				{
 					cbDate.Items.Add(period);
 				}
@@ -309,7 +309,7 @@ namespace EventsManagerStatus.MonitorPanels
 			DateTime d = DateTime.Now;
 			// For the last-24h choice TryParse is short-circuited, so d keeps DateTime.Now. For a
 			// date string, d is that date. Any other range hides the label.
-			if ((timeRange.Equals(Resources.filterLast24h) || (DateTime.TryParse(timeRange, out d))))
+			if ((timeRange.Equals(Resources.filterLast24h) || (DateTime.TryParse(timeRange, CultureInfo.InvariantCulture, DateTimeStyles.None, out d))))
 			{
 				lbDate.Visible = true;
 				lbDate.Text = d.ToString(selmcrmi.FormatUtils.DateFormatShort);
@@ -345,7 +345,7 @@ namespace EventsManagerStatus.MonitorPanels
 			// Items 0 to 2 are the fixed designer entries. Index 3 holds at most one picked date
 			// and is replaced on each pick. Selecting it raises SelectedIndexChanged, which starts
 			// the reload.
-			timeRange = String.Format("{0:MM/dd/yy}", e.Start);
+			timeRange = String.Format(CultureInfo.InvariantCulture, "{0:MM/dd/yy}", e.Start);
 			if (cbDate.Items.Count > 3) cbDate.Items.RemoveAt(3);
 			cbDate.Items.Add(timeRange);
 			cbDate.SelectedIndex = 3;

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using DevExpress.XtraCharts;
@@ -53,6 +55,29 @@ namespace EventsManagerStatus.Tests
             combo.CheckBoxItems[item].Checked = true;
             combo.DropDownControl.Close();
             TestHost.Pump(100);
+        }
+
+        /// <summary>Picks a day in the chart's calendar, as a user does.</summary>
+        private static void PickDate(MonitorPanel panel, DateTime day)
+        {
+            TestHost.Find<ComboBox>(panel, "cbDate").SelectedIndex = 2;
+            TestHost.Call(TestHost.Find<MonthCalendar>(panel, "dtPicker"), "OnDateSelected", new DateRangeEventArgs(day, day));
+        }
+
+        /// <summary>Runs the action under a day-first regional setting, on the UI thread and the workers.</summary>
+        private static void DayFirst(Action action)
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
 
         private static void Logon(string data, string user, int category, int workHours, DateTime time, string computer = "SRV-DC01")
@@ -139,6 +164,14 @@ namespace EventsManagerStatus.Tests
                 TestHost.Call(calendar, "OnDateSelected", new DateRangeEventArgs(day, day));
                 WaitForTotals(chart, new Dictionary<string, double> { { "alice", 2 } });
                 Assert.Equal(day.ToString("d"), TestHost.Find<Label>(panel, "lbDate").Text);
+
+                // A day-first regional setting picks the same day, not the one with day and month swapped.
+                DayFirst(() =>
+                {
+                    PickDate(panel, now.AddDays(-4).Date);
+                    WaitForTotals(chart, new Dictionary<string, double> { { "bob", 1 } });
+                    Assert.Equal(now.AddDays(-4).Date.ToString("d"), TestHost.Find<Label>(panel, "lbDate").Text);
+                });
             }
         }
 
@@ -347,6 +380,7 @@ namespace EventsManagerStatus.Tests
                 Service(data, "Spooler", 4, "SRV-FILE02", now.AddMinutes(-2));
                 Service(data, "BITS", 4, "SRV-DC01", now.AddMinutes(-3));
                 Service(data, "Spooler", 1, "SRV-DC01", now.AddMinutes(-4));
+                Service(data, "Spooler", 4, "SRV-DC01", now.AddDays(-3));
             }))
             {
                 ChartControl chart;
@@ -359,6 +393,13 @@ namespace EventsManagerStatus.Tests
                 TestHost.Tick(panel, "timerCache");
                 Choose(services, "Spooler");
                 WaitForTotals(chart, new Dictionary<string, double> { { "SRV-DC01", 1 }, { "SRV-FILE02", 1 } });
+
+                // A day picked under a day-first regional setting gives that day's period.
+                DayFirst(() =>
+                {
+                    PickDate(panel, now.AddDays(-3).Date);
+                    WaitForTotals(chart, new Dictionary<string, double> { { "SRV-DC01", 1 } });
+                });
             }
         }
 
