@@ -23,6 +23,9 @@ namespace EventsManagerStatus.MonitorPanels
     private bool maintenanceStarted;
 
     private List<MaintenanceJob> maintenanceJobsList = new List<MaintenanceJob>();
+    // Guards maintenanceJobsList and maintenanceStarted: updates come on the page's queue worker,
+    // refreshes on this panel's worker, and the grid reads the list on the UI thread.
+    private object jobsLock = new object();
     /// <summary>
     /// This pairs a job's stored settings with the latest progress reported for it. It is a struct,
     /// so list entries are replaced whole rather than edited in place.
@@ -148,23 +151,27 @@ namespace EventsManagerStatus.MonitorPanels
     {
       try
       {
-        if (!maintenanceStarted)
+        lock (jobsLock)
         {
-          // The list is built once per maintenance run and anchored on the first update's job id.
-          // This assumes the first update names the earliest job in the run. An empty update list
-          // throws here and is only logged.
-          maintenanceJobsList = GetMaintenanceJobsList(jobInfo[0]);
-          maintenanceStarted = true;
-        }
+          if (!maintenanceStarted)
+          {
+            // The list is built once per maintenance run and anchored on the first update's job
+            // id. This assumes the first update names the earliest job in the run. An empty update
+            // list throws here and is only logged. A run whose jobs could not be read is not
+            // counted as started, so the next update reads them again.
+            maintenanceJobsList = GetMaintenanceJobsList(jobInfo[0]);
+            maintenanceStarted = maintenanceJobsList.Count > 0;
+          }
 
-        for (int i = 0; i < jobInfo.Count; i++)
-        {
-          MaintenanceJobInfo job = jobInfo[i];
-          UpdateMaintenanceJob(job);
+          for (int i = 0; i < jobInfo.Count; i++)
+          {
+            MaintenanceJobInfo job = jobInfo[i];
+            UpdateMaintenanceJob(job);
+          }
         }
 
         // Updates arrive off the UI thread, so the grid refresh is marshalled through Invoke. The
-        // list itself is mutated on the caller's thread.
+        // list itself is mutated on the caller's thread, under the lock.
         dataGridView.Invoke(delegateSetNewData);
       }
       catch (Exception exc)
@@ -177,8 +184,11 @@ namespace EventsManagerStatus.MonitorPanels
     {
       try
       {
-        maintenanceJobsList.Clear();
-        maintenanceStarted = false;
+        lock (jobsLock)
+        {
+          maintenanceJobsList.Clear();
+          maintenanceStarted = false;
+        }
       }
       catch (Exception exc)
       {
@@ -197,8 +207,11 @@ namespace EventsManagerStatus.MonitorPanels
         // the tracked jobs are dropped so stale rows disappear.
         if (!(bool) PanelsCreator.SendRequest(Name, "BackendStatusMonitorPanel", "isServiceRunning", null))
         {
-          maintenanceJobsList.Clear();
-          maintenanceStarted = false;
+          lock (jobsLock)
+          {
+            maintenanceJobsList.Clear();
+            maintenanceStarted = false;
+          }
         }
 
         // The grid is in virtual mode, so setting RowCount is what drives the number of
@@ -297,39 +310,42 @@ namespace EventsManagerStatus.MonitorPanels
     {
       try
       {
-        // The row index may be out of range if the list shrinks between RowCount being set and
-        // painting. Such rows get a placeholder image and blank text.
-        if (e.RowIndex >= 0 && e.RowIndex < maintenanceJobsList.Count)
+        lock (jobsLock)
         {
-          MaintenanceJob jobInfo = maintenanceJobsList[e.RowIndex];
-          switch (e.ColumnIndex)
+          // The row index may be out of range if the list shrinks between RowCount being set and
+          // painting. Such rows get a placeholder image and blank text.
+          if (e.RowIndex >= 0 && e.RowIndex < maintenanceJobsList.Count)
           {
-            case 0:
-              e.Value = imageList.Images[GetItemImageIndex(jobInfo.ImpExpJob)];
-              break;
-            case 1:
-              e.Value = FormatJobId(jobInfo.ImpExpJob);
-              break;
-            case 2:
-              e.Value = BuildJobDescription(jobInfo.ImpExpJob);
-              break;
-            case 3:
-              e.Value = jobInfo.JobInfo.StartTime != DateTime.MinValue ? jobInfo.JobInfo.StartTime.ToString() : Resources.NA;
-              break;
-            case 4:
-              e.Value = jobInfo.JobInfo.PercentCompleted >= 0 ? String.Format("{0}%", jobInfo.JobInfo.PercentCompleted) : Resources.NA;
-              break;
-            case 5:
-              e.Value = GetJobStateString(jobInfo.JobInfo.State);
-              break;
+            MaintenanceJob jobInfo = maintenanceJobsList[e.RowIndex];
+            switch (e.ColumnIndex)
+            {
+              case 0:
+                e.Value = imageList.Images[GetItemImageIndex(jobInfo.ImpExpJob)];
+                break;
+              case 1:
+                e.Value = FormatJobId(jobInfo.ImpExpJob);
+                break;
+              case 2:
+                e.Value = BuildJobDescription(jobInfo.ImpExpJob);
+                break;
+              case 3:
+                e.Value = jobInfo.JobInfo.StartTime != DateTime.MinValue ? jobInfo.JobInfo.StartTime.ToString() : Resources.NA;
+                break;
+              case 4:
+                e.Value = jobInfo.JobInfo.PercentCompleted >= 0 ? String.Format("{0}%", jobInfo.JobInfo.PercentCompleted) : Resources.NA;
+                break;
+              case 5:
+                e.Value = GetJobStateString(jobInfo.JobInfo.State);
+                break;
+            }
           }
-        }
-        else
-        {
-          if (e.ColumnIndex == 0)
-            e.Value = Resources.Template;
           else
-            e.Value = "";
+          {
+            if (e.ColumnIndex == 0)
+              e.Value = Resources.Template;
+            else
+              e.Value = "";
+          }
         }
       }
       catch (Exception exc)
