@@ -348,6 +348,7 @@ namespace EventsManagerStatus.MonitorPanels
                     }
                     else
                     {
+                        key.Close();
                         // A stopped service has no process, so the last recorded service activity
                         // is shown in place of a start time.
                         startedTime = ConfigMgr.LastServiceActivity.ToString();
@@ -705,6 +706,7 @@ namespace EventsManagerStatus.MonitorPanels
         /// </summary>
         private void backgroundWorkerStartService_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
+            bool started = false;
             //Preventing double message
             if (serviceController.Status == ServiceControllerStatus.Stopped || serviceController.Status == ServiceControllerStatus.StopPending)
             {
@@ -719,9 +721,17 @@ namespace EventsManagerStatus.MonitorPanels
                 // redraw that follows shows them.
                 RefreshDatabaseBackendData();
                 RefreshServersData();
+                started = true;
             }
             //overlapping bug fix
             SetNewServiceStatusData();
+            // Drawn after the service status, as SetNewData does, and only when they were
+            // reloaded above; this also sends the database change that the reload found.
+            if (started)
+            {
+                SetNewDatabaseData();
+                SetNewServersData();
+            }
         }
         #endregion
  
