@@ -94,6 +94,8 @@ namespace EventsManagerStatus.MonitorPanels
 		private string computerGroup = "";
 		private string sourceArg = "";
 		private string filters = "";
+		// Guards filters: the chart worker and a double-click on the UI thread both build the query.
+		private object filtersLock = new object();
 		private DataTable tableChecks = new DataTable("Checks");
 		private DateTime StartTime = DateTime.Now;
 		private bool StartupCachingTimedOut = true;
@@ -149,59 +151,62 @@ namespace EventsManagerStatus.MonitorPanels
 
 		protected string GetFormatedQuery()
 		{
-			filters = "";
-			string filterComputers = "";
-			string filterComputerGroups = "";
-			string filterChecks = "";
-			// An empty selection becomes a non-empty placeholder, so an IN clause is still built
-			// for it. Only the "all" entry leaves that column unfiltered.
-			string checkFilter = check.Trim().Equals("") ? "zzzzzzzzxxxx" : check;
-			string scannedComputerFilter = scannedComputer.Trim().Equals("") ? "zzzzzzzzxxx" : scannedComputer;
-			string computerGroupFilter = computerGroup.Trim().Equals("") ? "zzzzzzzzxxxx" : computerGroup;
-
-			if(!scannedComputerFilter.Equals(""))
+			lock (filtersLock)
 			{
-				if(scannedComputerFilter.IndexOf(Resources.filterAllComputers) < 0)
+				filters = "";
+				string filterComputers = "";
+				string filterComputerGroups = "";
+				string filterChecks = "";
+				// An empty selection becomes a non-empty placeholder, so an IN clause is still built
+				// for it. Only the "all" entry leaves that column unfiltered.
+				string checkFilter = check.Trim().Equals("") ? "zzzzzzzzxxxx" : check;
+				string scannedComputerFilter = scannedComputer.Trim().Equals("") ? "zzzzzzzzxxx" : scannedComputer;
+				string computerGroupFilter = computerGroup.Trim().Equals("") ? "zzzzzzzzxxxx" : computerGroup;
+
+				if(!scannedComputerFilter.Equals(""))
 				{
-					// Quotes are doubled, then each ", " separator closes one literal and opens
-					// the next. Example: "PC1, PC'2" gives " computer_name in ('PC1','PC''2') ".
-					filterComputers = " computer_name in ('" + scannedComputerFilter.Replace("'", "''").Replace(", ", "','") + "') ";
+					if(scannedComputerFilter.IndexOf(Resources.filterAllComputers) < 0)
+					{
+						// Quotes are doubled, then each ", " separator closes one literal and opens
+						// the next. Example: "PC1, PC'2" gives " computer_name in ('PC1','PC''2') ".
+						filterComputers = " computer_name in ('" + scannedComputerFilter.Replace("'", "''").Replace(", ", "','") + "') ";
+					}
 				}
-			}
 
-			if(!computerGroupFilter.Equals(""))
-			{
-				if(computerGroupFilter.IndexOf(Resources.filterAllComputerGroups) < 0)
+				if(!computerGroupFilter.Equals(""))
 				{
-					filterComputerGroups = " computer_group in ('" + computerGroupFilter.Replace("'", "''").Replace(", ", "','") + "') ";
+					if(computerGroupFilter.IndexOf(Resources.filterAllComputerGroups) < 0)
+					{
+						filterComputerGroups = " computer_group in ('" + computerGroupFilter.Replace("'", "''").Replace(", ", "','") + "') ";
+					}
 				}
-			}
 
-			if(!checkFilter.Equals(""))
-			{
-				if(checkFilter.IndexOf(Resources.filterAllChecks) < 0)
+				if(!checkFilter.Equals(""))
 				{
-					filterChecks = " rule_name in ('" + checkFilter.Replace("'", "''").Replace(", ", "','") + "') ";
+					if(checkFilter.IndexOf(Resources.filterAllChecks) < 0)
+					{
+						filterChecks = " rule_name in ('" + checkFilter.Replace("'", "''").Replace(", ", "','") + "') ";
+					}
 				}
+
+				filters = filterComputers;
+				filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(filterComputers) ? " AND " : "") + filterComputers;
+				filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(filterComputerGroups) ? " AND " : "") + filterComputerGroups;
+				filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(filterChecks) ? " AND " : "") + filterChecks;
+				filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(pcAlertLevel) ? " AND " : "") + pcAlertLevel;
+				filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(logType) ? " AND " : "") + logType;
+
+				// Whenever any condition is set, the filter text ends with " AND ", and
+				// FormattedSqlString receives it in that form.
+				if(!string.IsNullOrEmpty(filters))
+				{ 
+					filters += " AND ";
+				}
+
+				// sourceArg must hold two comma-separated column names, as every dictSourceArg value
+				// does. For example, "rule_name,computer_name" passes "rule_name" and "computer_name".
+				return chartUtils.FormattedSqlString(timeRange, sourceArg.Split(',')[0], filters, @"cache_critical_events", sourceArg.Split(',')[1]);
 			}
-
-			filters = filterComputers;
-			filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(filterComputers) ? " AND " : "") + filterComputers;
-			filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(filterComputerGroups) ? " AND " : "") + filterComputerGroups;
-			filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(filterChecks) ? " AND " : "") + filterChecks;
-			filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(pcAlertLevel) ? " AND " : "") + pcAlertLevel;
-			filters += (!string.IsNullOrEmpty(filters) && !string.IsNullOrEmpty(logType) ? " AND " : "") + logType;
-
-			// Whenever any condition is set, the filter text ends with " AND ", and
-			// FormattedSqlString receives it in that form.
-			if(!string.IsNullOrEmpty(filters))
-			{ 
-				filters += " AND ";
-			}
-
-			// sourceArg must hold two comma-separated column names, as every dictSourceArg value
-			// does. For example, "rule_name,computer_name" passes "rule_name" and "computer_name".
-			return chartUtils.FormattedSqlString(timeRange, sourceArg.Split(',')[0], filters, @"cache_critical_events", sourceArg.Split(',')[1]);
 		}
 
 		private void SetDefaults()
@@ -598,7 +603,7 @@ namespace EventsManagerStatus.MonitorPanels
 			}
 			catch(Exception e)
 			{
-				LANDETROLog.LogWarning("Exception: ", e.Message);
+				LANDETROLog.LogWarning("Exception: {0}", e.Message);
 			}
 
 			// This runs after every request, including failed ones.
@@ -704,7 +709,7 @@ namespace EventsManagerStatus.MonitorPanels
 			}
 			catch(Exception ex)
 			{
-				LANDETROLog.LogInfo("ChecksMonitorTab : Error in LoadChartData. ", ex.Message);
+				LANDETROLog.LogInfo("ChecksMonitorTab : Error in LoadChartData. {0}", ex.Message);
 			}
 		}
 

@@ -29,6 +29,9 @@ namespace EventsManagerStatus.MonitorPanels
         /// address is looked up once for the panel's lifetime.
         /// </summary>
         private Dictionary<string, string> ipInfos;
+        // Guards ipInfos between the IP lookup worker, which adds to it, and the tooltips on the
+        // UI thread, which read it.
+        private object ipInfosLock = new object();
 
         private string helpTopicGeneral;
         #region delegates
@@ -615,7 +618,10 @@ namespace EventsManagerStatus.MonitorPanels
                     {
                         ipInfo = "";
                     }
-                    ipInfos.Add(dr[0].ToString(), ipInfo);
+                    lock (ipInfosLock)
+                    {
+                        ipInfos.Add(dr[0].ToString(), ipInfo);
+                    }
                 }
             }
         }
@@ -943,8 +949,8 @@ namespace EventsManagerStatus.MonitorPanels
         }
 
         /// <summary>
-        /// Exceptions are swallowed, so a failed load keeps the previous table and the completion
-        /// handler redraws it.
+        /// Exceptions are logged, and a failed load keeps the previous table, which the completion
+        /// handler redraws.
         /// </summary>
         private void backgroundWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
@@ -952,8 +958,9 @@ namespace EventsManagerStatus.MonitorPanels
             {
                 LoadChartData();
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                LANDETROLog.LogError("Exception: {0}", ex.Message);
             }
         }
 
@@ -1215,17 +1222,20 @@ namespace EventsManagerStatus.MonitorPanels
             }
             else
             {
-                if (ipInfos == null || !ipInfos.ContainsKey(ip))
+                lock (ipInfosLock)
                 {
-                    ipInfo = "N/A";
-                }
-                else if (ipInfos[ip] == "")
-                {
-                    ipInfo = "N/A";
-                }
-                else
-                {
-                    ipInfo = ipInfos[ip];
+                    if (ipInfos == null || !ipInfos.ContainsKey(ip))
+                    {
+                        ipInfo = "N/A";
+                    }
+                    else if (ipInfos[ip] == "")
+                    {
+                        ipInfo = "N/A";
+                    }
+                    else
+                    {
+                        ipInfo = ipInfos[ip];
+                    }
                 }
             }
             return ipInfo;

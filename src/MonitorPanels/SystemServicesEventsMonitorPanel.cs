@@ -101,44 +101,47 @@ namespace EventsManagerStatus.MonitorPanels
 		/// </summary>
 		protected string GetFormatedQuery()
 		{
-			filters = "";
-			string scannedComputer = this.scannedComputer.Replace("'", "''");
-			string serviceName = this.serviceName.Replace("'", "''");
-
-			//check we have to display anything
-			if ((serviceName.Equals("")) || scannedComputer.Equals("")) return "";
-
-			//comp
-			string filterComp = "";
-			if ((!scannedComputer.Equals("")) && (scannedComputer.IndexOf(Resources.filterAllComputers) < 0))
-				filterComp = " scanned_computer in ('" + (scannedComputer.Replace(", ", "','")) + "') ";
-
-			//srvc
-			string filterServ = "";
-			if ((!serviceName.Equals("")) && (serviceName.IndexOf(Resources.filterAllServices) < 0))
-				filterServ = "servicename in ('" + (serviceName.Replace(", ", "','")) + "') ";
-
-			oneServiceSelectedOnly = false;
-			// A single service is detected by the absence of a comma. The bars are then grouped by
-			// scanned_computer; otherwise they are grouped by servicename.
-			if ((serviceName.IndexOf(",") < 0) && (!filterServ.Equals("")))
-			{ //it's only 1 service selected
-				oneServiceSelectedOnly = true;
-				sourceArg = "scanned_computer";
-				filters += ((!filterComp.Equals(""))) ? filterComp + " AND servicename ='" + serviceName + "' " : "servicename ='" + serviceName + "'";
-			}
-			else
+			lock (filtersLock)
 			{
-				sourceArg = "servicename";
-				filters += filterComp + ((!string.IsNullOrEmpty(filterComp) && (!string.IsNullOrEmpty(filterServ))) ? " AND " : "") + filterServ;
-			}
-			// The state condition is always added, and filters always ends with " AND ". For
-			// example, a single "Spooler" with all computers and state index 0 gives "servicename
-			// ='Spooler' AND  [FLAGS] = 4  AND ".
-			if (!string.IsNullOrEmpty(filters)) filters += " AND " + serviceState + " AND ";
-			else filters = serviceState + " AND ";
+				filters = "";
+				string scannedComputer = this.scannedComputer.Replace("'", "''");
+				string serviceName = this.serviceName.Replace("'", "''");
 
-			return FormattedSqlString(timeRange, sourceArg, filters, "cache_services");
+				//check we have to display anything
+				if ((serviceName.Equals("")) || scannedComputer.Equals("")) return "";
+
+				//comp
+				string filterComp = "";
+				if ((!scannedComputer.Equals("")) && (scannedComputer.IndexOf(Resources.filterAllComputers) < 0))
+					filterComp = " scanned_computer in ('" + (scannedComputer.Replace(", ", "','")) + "') ";
+
+				//srvc
+				string filterServ = "";
+				if ((!serviceName.Equals("")) && (serviceName.IndexOf(Resources.filterAllServices) < 0))
+					filterServ = "servicename in ('" + (serviceName.Replace(", ", "','")) + "') ";
+
+				oneServiceSelectedOnly = false;
+				// A single service is detected by the absence of a comma. The bars are then grouped by
+				// scanned_computer; otherwise they are grouped by servicename.
+				if ((serviceName.IndexOf(",") < 0) && (!filterServ.Equals("")))
+				{ //it's only 1 service selected
+					oneServiceSelectedOnly = true;
+					sourceArg = "scanned_computer";
+					filters += ((!filterComp.Equals(""))) ? filterComp + " AND servicename ='" + serviceName + "' " : "servicename ='" + serviceName + "'";
+				}
+				else
+				{
+					sourceArg = "servicename";
+					filters += filterComp + ((!string.IsNullOrEmpty(filterComp) && (!string.IsNullOrEmpty(filterServ))) ? " AND " : "") + filterServ;
+				}
+				// The state condition is always added, and filters always ends with " AND ". For
+				// example, a single "Spooler" with all computers and state index 0 gives "servicename
+				// ='Spooler' AND  [FLAGS] = 4  AND ".
+				if (!string.IsNullOrEmpty(filters)) filters += " AND " + serviceState + " AND ";
+				else filters = serviceState + " AND ";
+
+				return FormattedSqlString(timeRange, sourceArg, filters, "cache_services");
+			}
 		}
 
 		private System.Data.DataTable tableServices = new System.Data.DataTable("Services");
@@ -148,6 +151,9 @@ namespace EventsManagerStatus.MonitorPanels
 		string serviceState = "";
 		string scannedComputer = "";
 		string filters = "";
+		// Guards filters, sourceArg and oneServiceSelectedOnly: the chart worker and a double-click
+		// on the UI thread both build the query.
+		object filtersLock = new object();
 
 		Dictionary<string, string> dictServiceStates = new Dictionary<string, string>();
 
@@ -366,9 +372,9 @@ namespace EventsManagerStatus.MonitorPanels
 			}
 
 
-			catch (Exception)
+			catch (Exception ex)
 			{
-				LANDETROLog.LogError("System Services: Error in LoadChartData");
+				LANDETROLog.LogError("System Services: Error in LoadChartData: {0}", ex.Message);
 			}
 		}
 
