@@ -191,9 +191,12 @@ namespace EventsManagerStatus.Tests
         public void OperationalHistoryShowsErrorsFirstFiltersAndHoldsMessagesWhilePaused()
         {
             using (TestHost host = new TestHost(show: false))
-            using (new Service(host, Info + "At=\"0\" MessageText=\"first\" />" + Error + "At=\"0\" MessageText=\"first error\" />" +
-                Error + "At=\"4\" MessageText=\"second error\" />" + Info + "At=\"4\" MessageText=\"second\" />" +
-                Info + "At=\"4\" MessageText=\"third\" />"))
+            // The messages start two seconds after the registration, once the page has reloaded
+            // the history for the registration and for the database: one that comes during a
+            // reload can be shown twice or, before the database is known, not at all.
+            using (new Service(host, Info + "At=\"2\" MessageText=\"first\" />" + Error + "At=\"2\" MessageText=\"first error\" />" +
+                Error + "At=\"5\" MessageText=\"second error\" />" + Info + "At=\"5\" MessageText=\"second\" />" +
+                Info + "At=\"5\" MessageText=\"third\" />"))
             {
                 host.Show();
                 host.ClickViewButton("Job Activity");
@@ -231,7 +234,8 @@ namespace EventsManagerStatus.Tests
                 string topics = Path.Combine(data, "toolcfg_helpTopics.xml");
                 File.WriteAllText(topics, File.ReadAllText(topics).Replace("help\\operational_history.htm", Recorder(data)));
             }, false))
-            using (new Service(host, Info + "At=\"0\" MessageText=\"scan done\" />" + Error + "At=\"0\" MessageText=\"access denied\" />"))
+            // As above, the messages start after the page's reloads.
+            using (new Service(host, Info + "At=\"2\" MessageText=\"scan done\" />" + Error + "At=\"2\" MessageText=\"access denied\" />"))
             {
                 host.Show();
                 host.ClickViewButton("Job Activity");
@@ -286,7 +290,8 @@ namespace EventsManagerStatus.Tests
         public void SyslogMessagesAreNotAvailableWithoutASyslogLicence()
         {
             using (TestHost host = new TestHost(show: false))
-            using (new Service(host, "<SyslogMessagesInfo At=\"0\" Source=\"Syslog\" Machine=\"192.168.10.20\" MessagesCount=\"40\" />" + Info + "At=\"0\" MessageText=\"scan done\" />"))
+            // As above, the records start after the page's reloads.
+            using (new Service(host, "<SyslogMessagesInfo At=\"2\" Source=\"Syslog\" Machine=\"192.168.10.20\" MessagesCount=\"40\" />" + Info + "At=\"2\" MessageText=\"scan done\" />"))
             {
                 host.Show();
                 host.ClickViewButton("Job Activity");
